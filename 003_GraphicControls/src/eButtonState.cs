@@ -1,0 +1,13 @@
+namespace GraphicControls
+{
+	/// <summary>
+	/// Visual states a graphic button can show, each tied to one image.
+	/// </summary>
+	public enum eButtonState
+	{
+		Normal,      
+		Disabled,    
+		Over,       
+		Pressed,     
+	}
+}
