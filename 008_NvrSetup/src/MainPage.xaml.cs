@@ -378,9 +378,9 @@ namespace NvrSetup
                     }
 
                     int nIdx = 0;
-                    nIdx = System.Convert.ToInt32(m_systemInfo.PreValue)/10 - 1;                    
+                    nIdx = cbSchedulePreAlarm.Items.IndexOf(m_systemInfo.PreValue);                    
                     cbSchedulePreAlarm.SelectedIndex= nIdx;
-                    nIdx = System.Convert.ToInt32(m_systemInfo.PostValue)/10 - 1;                    
+                    nIdx = cbSchedulePostAlarm.Items.IndexOf(m_systemInfo.PostValue);                    
                     cbSchedulePostAlarm.SelectedIndex = nIdx;
                     
                     labSystemInformation.Content = "Version : " + m_systemInfo.VerInfo + "  /  Release Date : " + m_systemInfo.RelDate;
@@ -1660,7 +1660,7 @@ namespace NvrSetup
             string strPostEn = "&PostEn=";
             string strPostValue = "&PostValue=";
             strPreEn += (chkSchedulePreAlarm.IsChecked == true) ? "1" : "0";
-            strPreValue += ((cbSchedulePreAlarm.SelectedIndex + 1) * 10).ToString();
+            strPreValue += cbSchedulePreAlarm.SelectedItem;
             strPostEn += (chkSchedulePostAlarm.IsChecked == true) ? "1" : "0";
             // Post-alarm indexes 0, 1 and 2 map to the combo's 10, 15 and 30 seconds. Any other
             // index sends an empty PostValue.
@@ -1730,7 +1730,7 @@ namespace NvrSetup
             string strPostEn = "&PostEn=";
             string strPostValue = "&PostValue=";
             strPreEn += (chkSchedulePreAlarm.IsChecked == true) ? "1" : "0";
-            strPreValue += ((cbSchedulePreAlarm.SelectedIndex + 1) * 10).ToString();
+            strPreValue += cbSchedulePreAlarm.SelectedItem;
             strPostEn += (chkSchedulePostAlarm.IsChecked == true) ? "1" : "0";
             if (cbSchedulePostAlarm.SelectedIndex == 0)
             {
@@ -1803,13 +1803,13 @@ namespace NvrSetup
             {
                 if (nResult == -406)
                 {
-                    MessageBox.Show(App.GetString("MSG_SUCCESS") + "(" + m_strScheduleComplete + "," + nResult + ")");
+                    MessageBox.Show(App.GetString("MSG_FAILED") + "(" + m_strScheduleComplete + "," + nResult + ")");
                     m_strScheduleComplete = "";
 
                     return;
                 }
                 
-                MessageBox.Show(App.GetString("MSG_SUCCESS") + "(" + m_strScheduleComplete + "," + nResult + ")");
+                MessageBox.Show(App.GetString("MSG_FAILED") + "(" + m_strScheduleComplete + "," + nResult + ")");
                 m_strScheduleComplete = "";
             }
             else if (nResult == 0)
