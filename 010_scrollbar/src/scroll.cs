@@ -48,6 +48,7 @@ namespace scrollbar
         {
             InitializeComponent();
             this.BackColor = colorBack;
+            panelLine.BackColor = colorLine;
 
             panelCurser.BackColor = colorCurser;
         }
@@ -122,12 +123,12 @@ namespace scrollbar
         /// </summary>
         public void setValue(int value)
         {
-            if (value < 0) return;
+            if (value < nMinimum) return;
             if (value > nMaximum) return;
 
             nValue = value;
 
-            float f = nValue;
+            float f = nValue - nMinimum;
 
             // Offset from the line start. Example: value 10 at 2 px per unit puts the thumb centre
             // 20 px along.
@@ -216,12 +217,12 @@ namespace scrollbar
                     if (nValue >= nMaximum) return;
 
                     // nValue changes before setValue checks it, so the guard above keeps it within
-                    // 0 and nMaximum.
+                    // nMinimum and nMaximum.
                     setValue(++nValue);
                 }
                 else
                 {
-                    if (nValue <= 0) return;
+                    if (nValue <= nMinimum) return;
 
                     setValue(--nValue);
                 }
@@ -232,7 +233,7 @@ namespace scrollbar
 
         private void panelUp_MouseDown(object sender, MouseEventArgs e)
         {
-            if (nValue <= 0) return;
+            if (nValue <= nMinimum) return;
 
             setValue(--nValue);
 
@@ -273,7 +274,7 @@ namespace scrollbar
             }
             else
             {
-                if (nValue <= 0) return;
+                if (nValue <= nMinimum) return;
 
                 setValue(--nValue);
             }
@@ -317,13 +318,13 @@ namespace scrollbar
 
                         // Each move event changes the value by at most one step. The value steps
                         // once the centre passes the pixel position of the next or previous value.
-                        if (t >= (int)((nValue + 1) * nRange))
+                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * nRange))
                         {
                             setValue(++nValue);
 
                             if (Scroll != null) Scroll(this, new EventArgs());
                         }
-                        else if (t <= (int)((nValue - 1) * nRange))
+                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * nRange))
                         {
                             setValue(--nValue);
 
@@ -343,13 +344,13 @@ namespace scrollbar
 
                         t = panelCurser.Left + panelCurser.Width / 2 - panelLine.Location.X;
 
-                        if (t >= (int)((nValue + 1) * nRange))
+                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * nRange))
                         {
                             setValue(++nValue);
 
                             if (Scroll != null) Scroll(this, new EventArgs());
                         }
-                        else if (t <= (int)((nValue - 1) * nRange))
+                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * nRange))
                         {
                             setValue(--nValue);
 

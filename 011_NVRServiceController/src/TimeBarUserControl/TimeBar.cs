@@ -1414,12 +1414,11 @@ namespace TimeBarUserControl
                 {
                     this.Event_panelAxisMouseClick(this, e);
                 }
-                // The flag is only cleared on this path. If anything above throws, the catch
-                // leaves it set, and later axis and virtual-line clicks return early.
                 m_bLimitDoubleClick = false;
             }
             catch (System.Exception)
             {
+                m_bLimitDoubleClick = false;
             }
         }
         private void panelAxisMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1546,6 +1545,7 @@ namespace TimeBarUserControl
             }
             catch (System.Exception)
             {
+                m_bLimitDoubleClick = false;
             }
         }
 
