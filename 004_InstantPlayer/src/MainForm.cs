@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using InstantPlayer.NetFS;
 using InstantPlay;
 using TimeBarUserControl;
+using NVRClient;
 
 
 namespace InstantPlayer
@@ -35,8 +36,7 @@ namespace InstantPlayer
         System.Windows.Forms.Timer timer_100ms = new System.Windows.Forms.Timer();
         NetFS.NetFS netFS;
         /// <summary>
-        /// Date context for seeks. SeekTimeBar combines this date with the requested time, and the
-        /// day-map handler takes its year and month from here.
+        /// Date context for seeks. SeekTimeBar combines this date with the requested time.
         /// </summary>
         System.DateTime SearchDate = DateTime.Now;
         bool bRemote = false;
@@ -291,10 +291,9 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// Marks the days of SearchDate's month that have recordings. Char i stands for day i+1,
-        /// and anything but '0' counts: "0011" highlights days 3 and 4. GetMonthInfo sets
-        /// SearchDate to the first of the requested month before asking, which keeps the year and
-        /// month here right. The data must not run past the month's last day, or the DateTime
+        /// Marks the days that have recordings in the month GetMonthInfo asked for (selYear,
+        /// selMonth). Char i stands for day i+1, and anything but '0' counts: "0011" highlights
+        /// days 3 and 4. The data must not run past the month's last day, or the DateTime
         /// constructor throws.
         /// </summary>
         void netFS_Event_ResponseDaysInfo(object sender, EventArgs e)
@@ -330,7 +329,7 @@ namespace InstantPlayer
                     if (startDate == 0)
                         startDate = i + 1;
                     Pabo.Calendar.DateItem item = new Pabo.Calendar.DateItem();
-                    item.Date = new DateTime(SearchDate.Year, SearchDate.Month, i + 1);
+                    item.Date = new DateTime(selYear, selMonth, i + 1);
                     item.BackColor1 = System.Drawing.Color.GreenYellow;
                     item.Enabled = true;
                     item.BoldedDate = true;
@@ -567,7 +566,8 @@ namespace InstantPlayer
                         MemoryStream ms = new MemoryStream(args.Buffer, 128, nDataSize);
                         using (Image img = Image.FromStream(ms))
                         {
-                            imageList1.Images.Add(img);
+                            // A copy: the list draws from the image it holds, after img is disposed.
+                            imageList1.Images.Add(new Bitmap(img));
                         }
                     }
                     
@@ -590,9 +590,11 @@ namespace InstantPlayer
                     }
 
                     Camera cam = GetCameraByNo( recordEvt.dwChannel );
-                    // Rows for a channel that is not in cameras are not listed and do not advance
-                    // listBoxIndex.
-                    if (cam != null)
+                    // Rows for a channel that is not in cameras are not listed; they leave the
+                    // total instead of advancing listBoxIndex.
+                    if (cam == null)
+                        eventTotal--;
+                    else
                     {
                         string strMsg = string.Format("{0}.{1};{2};{3}", ++listBoxIndex, cam.Name, strEventName, dtLocal.ToString());
                         // The new thumbnail is the last image in imageList1. Rows without one use
@@ -612,12 +614,12 @@ namespace InstantPlayer
                         listBoxEvent.Items.Add(item);
                         lbEventCounts.Text = string.Format("Count : {0}/{1}", listBoxIndex, eventTotal);
                         SetProgress(listBoxIndex );
-                        if (eventTotal <= listBoxIndex)
-                        {
-                            ShowProgress(false, 0);
-                            listBoxEvent.EndUpdate();
-                            listBoxEvent.Enabled = true;
-                        }
+                    }
+                    if (eventTotal <= listBoxIndex)
+                    {
+                        ShowProgress(false, 0);
+                        listBoxEvent.EndUpdate();
+                        listBoxEvent.Enabled = true;
                     }
                 }
                 catch (Exception ex)
@@ -660,6 +662,7 @@ namespace InstantPlayer
                 SelectedCamera = GetCameraByNo(selCameraNo);
                 if (SelectedCamera == null)
                     SelectedCamera = cameras[0];
+                cbCameraList.Items.Clear();
                 foreach (Camera cam in cameras)
                 {
                     cbCameraList.Items.Add(cam.Name);
@@ -748,15 +751,16 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// Saves a relayed XML file under the Remote folder. Combine plus GetFullPath collapses any
-        /// ".." segments, and a rooted name replaces baseDir. A name that resolves outside baseDir
-        /// fails the prefix test and is dropped. Only the exact, case-sensitive name "device.xml"
-        /// reruns LoadCameraInfo and Initialize.
+        /// Saves a relayed XML file in this server's folder under Remote, where LoadCameraInfo
+        /// reads device.xml. GetFullPath collapses any ".." segments; a name that resolves outside
+        /// baseDir fails the prefix test and is dropped. Only the exact, case-sensitive name
+        /// "device.xml" reruns LoadCameraInfo; its new selection reloads the camera at the next
+        /// tick.
         /// </summary>
         void ResponseXml(NetCmdEventArgs e)
         {
-            string baseDir = Path.GetFullPath(@"C:\ProgramData\\NVR" + @"\Remote\");
-            string filename = Path.GetFullPath(Path.Combine(baseDir, requestXml));
+            string baseDir = Path.GetFullPath(@"C:\ProgramData\\NVR" + @"\Remote\" + Server_IP + "_" + Server_LivePort.ToString() + @"\");
+            string filename = Path.GetFullPath(baseDir + requestXml);
             if (!filename.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
             {
                 DebugView.Out("ResponseXml: invalid file name " + requestXml);
@@ -769,7 +773,6 @@ namespace InstantPlayer
             if (requestXml.Equals("device.xml"))
             {
                 LoadCameraInfo();
-                Initialize();
             }
 
         }
@@ -979,8 +982,15 @@ namespace InstantPlayer
             {
                 if (!bRemote)
                 {
+                    GetMonthInfo(selYear, selMonth);
                     DateTime dtNow = new DateTime(selYear, selMonth, selDay);
                     FS_ReadHourInfo(dtNow);
+                    // A bookmark being gone to is sought instead of the day's first recording.
+                    if (curBookMark != null)
+                    {
+                        SearchDate = curBookMark.tmBookMark;
+                        curBookMark = null;
+                    }
                     timeBar1.setTimeIndex((uint)(this.SearchDate.Hour * 60 + this.SearchDate.Minute));
 
                     SeekTimeBar(SearchDate.Hour, SearchDate.Minute, 0, true);
@@ -989,13 +999,15 @@ namespace InstantPlayer
                 }
                 else
                 {
+                    m_WaitProcess.Reset();
                     if(!bReOpenCamera)
                         netFS.OpenCamera(SelectedCamera.No);
                     else
                         netFS.ReOpenCamera(SelectedCamera.No);
+                    WaitForMilisecond(MAX_DELAY_TIME);
 
-                    // True only if the camera-open reply has already set bOpenCamera. Otherwise
-                    // the month and day are not requested here.
+                    // The camera-open reply sets bOpenCamera and ends the wait. Without it the
+                    // month and day are not requested here.
                     if (SelectedCamera.bOpenCamera)
                     {
                         GetMonthInfo(selYear, selMonth);
@@ -1044,13 +1056,14 @@ namespace InstantPlayer
                     nReadEventCount = 0;
                 }
             }
-            // One-shot connect after Initialize. m_WaitProcess is reset before Init_RelayMedia
-            // because a ManualResetEvent stays signaled until reset. netCmd_Event_Connected sets
-            // it and ends the wait early; otherwise the wait runs for MAX_DELAY_TIME.
+            // One-shot connect after Initialize, in remote mode. m_WaitProcess is reset before
+            // Init_RelayMedia because a ManualResetEvent stays signaled until reset.
+            // netCmd_Event_Connected sets it and ends the wait early; otherwise the wait runs for
+            // MAX_DELAY_TIME.
             if (bInitLoad)
             {
                 bInitLoad = false;
-                if (netCmd.SockIdx == -1)
+                if (bRemote && netCmd.SockIdx == -1)
                 {
                     m_WaitProcess.Reset();
                     netCmd.Init_RelayMedia();
@@ -1290,11 +1303,13 @@ namespace InstantPlayer
             
 
             one.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right));
-            one.Width = splitContainer1.Panel1.Width - 10;
+            // Mono's SplitterPanel.Width reads 0; the client width is the same (no border).
+            one.Width = splitContainer1.Panel1.ClientSize.Width - 10;
             one.Height = panel2.Location.Y - (panel1.Location.Y + panel1.Height) - 10;
             one.Location = new System.Drawing.Point(6, 36);
             splitContainer1.Panel1.Controls.Add(one);
             one.Event_ReadDataTime += new EventHandler(one_Event_ReadDataTime);
+            one.Event_AVIBackupDone += new EventHandler(one_Event_AVIBackupDone);
             one.MouseDoubleClick += new MouseEventHandler(one_MouseDoubleClick);
             one.SetNetCmd(netCmd, netFS);
         }
@@ -1612,6 +1627,8 @@ namespace InstantPlayer
                 DebugView.Out("Play : " + enable.ToString()); 
             }
 
+            try
+            {
             if (bPlaying == false)
             {
                 btnPlay.Image = Image.FromFile(SKINSPATH + "btnPlay.Image.png");
@@ -1630,6 +1647,12 @@ namespace InstantPlayer
                     btnPlay.Image = Image.FromFile(SKINSPATH + "btnStop.Image.png");
                     
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                // A missing skin file leaves the button's image as it was (as in LoadSkins).
+                DebugView.Out(ex.Message + Environment.NewLine + ex.StackTrace);
             }
             Application.DoEvents();
             Thread.Sleep(100);
@@ -1657,7 +1680,6 @@ namespace InstantPlayer
                         return;
                     selYear = year;
                     selMonth = month;
-                    SearchDate = new DateTime(year, month, 1);
                     netFS.RequestDaysInfo(SelectedCamera.No, year, month);
                     try
                     {
@@ -1729,14 +1751,12 @@ namespace InstantPlayer
         #endregion
 
         /// <summary>
-        /// Reverse play only. The index steps 5, 6 and wraps back to 4 at Length - 3, so the
-        /// negative entries are never used in reverse.
+        /// Either direction. The index steps down one speed at a time (x32 ... x1, 1/2 ... 1/16)
+        /// and wraps back to 4 (x1) below index 0.
         /// </summary>
         private void btnSlow_Click(object sender, EventArgs e)
         {
-            if (one.BackPlay == false) return;
-
-            if (++idxPlaySpeed >= arPlaySpeed.Length - 3)
+            if (--idxPlaySpeed < 0)
             {
                 idxPlaySpeed = 4;
                 one.PBInterval = arPlaySpeed[idxPlaySpeed];
@@ -1831,13 +1851,12 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// Forward play only. The index steps 5, 6, 7, 8 and wraps back to 4 at Length - 1, so
-        /// index 9 ("x32") is never reached from here.
+        /// Forward play only. The index steps up to 9 ("x32") and wraps back to 4 past the end.
         /// </summary>
         private void btnFast_Click(object sender, EventArgs e)
         {
             if (one.BackPlay) return;
-            if (++idxPlaySpeed >= arPlaySpeed.Length - 1)
+            if (++idxPlaySpeed >= arPlaySpeed.Length)
             {
                 idxPlaySpeed = 4;
                 one.PBInterval = arPlaySpeed[idxPlaySpeed];
@@ -1979,9 +1998,10 @@ namespace InstantPlayer
 
         /// <summary>
         /// Matches the bookmark's camera by number first and refreshes its stored name from
-        /// cameras; a name match alone also counts. curBookMark stays set, so the remote minute-map
-        /// reply seeks to it. Reselecting the same camera calls the change handler directly,
-        /// because setting the already selected item raises no SelectedIndexChanged.
+        /// cameras; a name match alone also counts. curBookMark stays set, so the camera reload
+        /// (local) or the remote minute-map reply seeks to it. Reselecting the same camera calls the
+        /// change handler directly, because setting the already selected item raises no
+        /// SelectedIndexChanged.
         /// </summary>
         private void btnBookmarkGo_Click(object sender, EventArgs e)
         {
@@ -2084,16 +2104,15 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// The edited text is stored on m_curListViewItem, the row most recently added by
-        /// AddBookMarkListView.
+        /// The edited text is stored on the bookmark of the edited row.
         /// </summary>
         private void lvBookMark_AfterLabelEdit(object sender, LabelEditEventArgs e)
         {
-            if (e.Label == null || m_curListViewItem == null)
+            if (e.Label == null)
                 return;
             try
             {
-                ListViewItem item = m_curListViewItem;
+                ListViewItem item = lvBookMark.Items[e.Item];
                 BookMark bm = (BookMark)item.Tag;
                 bm.Comment = (string)e.Label;
             }
@@ -2384,7 +2403,8 @@ namespace InstantPlayer
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            netFS.RequestEventCancel(SelectedCamera.No);
+            if (netFS != null)
+                netFS.RequestEventCancel(SelectedCamera.No);
             bCancelEventRequest = true;
             ShowProgress(false, 0);
             listBoxEvent.ResumeLayout();
@@ -2798,7 +2818,7 @@ namespace InstantPlayer
             this.monthCalendar1.Header.TextColor = System.Drawing.Color.White;
             this.monthCalendar1.ImageList = null;
             this.monthCalendar1.Location = new System.Drawing.Point(3, 6);
-            this.monthCalendar1.MaxDate = new System.DateTime(2021, 10, 11, 17, 45, 34, 589);
+            this.monthCalendar1.MaxDate = new System.DateTime(2100, 12, 31, 0, 0, 0, 0);
             this.monthCalendar1.MinDate = new System.DateTime(2001, 10, 11, 17, 45, 34, 589);
             this.monthCalendar1.Month.BackgroundImage = null;
             this.monthCalendar1.Month.DateFont = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));

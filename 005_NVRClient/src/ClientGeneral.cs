@@ -91,8 +91,8 @@ namespace NVRClient
             else
             {
                 ckAutoLogin.Checked = false;
-                // Assumes userList has at least one entry; index 0 on an empty list throws.
-                cbAutoLoginUser.SelectedIndex = 0;
+                if (cbAutoLoginUser.Items.Count > 0)
+                    cbAutoLoginUser.SelectedIndex = 0;
             }
 
             if (Program.mainWnd.setup != null)

@@ -452,7 +452,7 @@ namespace NVRClient
 
                 // One file per camera, overwritten by each snapshot. Camera 3 is written as
                 // C03.jpg.
-                String fileName = String.Format("{0}\\C{1}.jpg", path, camera.No.ToString("00"));
+                String fileName = String.Format("{0}C{1}.jpg", path, camera.No.ToString("00"));
                 using (System.IO.FileStream fs = System.IO.File.Open(fileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
                 {
                     fs.Write(Data, 0, nLength);
@@ -488,7 +488,7 @@ namespace NVRClient
                         int channel = int.Parse(oneValue[0]) - 1;
                         Camera camera = GetCameraBySockAndNo(arg.SockIdx, channel);
                         if (camera == null)
-                            return;
+                            continue;
                         if (oneValue.Length >= 2)
                             camera.RecordType = int.TryParse(oneValue[1], out channel) ? channel : 1;
                         // A hold value of 0 becomes 5, and any other value n becomes n + 1. From
@@ -732,9 +732,9 @@ namespace NVRClient
 
                 int No = bDual ? camera.DisplayPos2nd : camera.DisplayPos;
 
-                // A camera with no position leaves its tile blank, and the tile gets a free
-                // position below.
-                if (No == -1) //
+                // A camera with no position (or one beyond the tiles) leaves its tile blank, and
+                // the tile gets a free position below.
+                if (No == -1 || No >= MAX_LIVE_CH) //
                 {
                     mIdx++;
                     continue;
@@ -841,7 +841,9 @@ namespace NVRClient
 
         private void DisplayLive_Load(object sender, EventArgs e)
         {
-            CreateLiveWnd();
+            // The second panel made its tiles in its constructor.
+            if (liveList.Count == 0)
+                CreateLiveWnd();
             this.timer.Tick += new EventHandler(timer_Tick);
             this.timer.Interval = 1000;
 

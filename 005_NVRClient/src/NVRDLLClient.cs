@@ -109,6 +109,4 @@ namespace NVRClient
     public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int widht, int height, int dwReserved);
 
 
-    public delegate void SubItemEndEditingEventHandler(object sender, SubItemEndEditingEventArgs e);
-    public delegate void SubItemEventHandler(object sender, SubItemEventArgs e);
 }

@@ -62,7 +62,7 @@ namespace NVRClient
         }
         #endregion
 
-        public bool Init_RelayMedia()
+        public unsafe bool Init_RelayMedia()
         {
 
             try

@@ -2,7 +2,6 @@ using System;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using System.Media;
-using AxSHDocVw;
 
 namespace NVRClient
 {

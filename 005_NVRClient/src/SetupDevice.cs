@@ -912,8 +912,8 @@ namespace NVRClient
             this.dataGridViewSearch.Columns[1].Width = 80;
             this.dataGridViewSearch.Columns[2].Width = 100;
             this.dataGridViewSearch.Columns[3].Width = 40;
-            this.dataGridViewSearch.Columns[4].Width = 0;
-            this.dataGridViewSearch.Columns[5].Width = 0;
+            this.dataGridViewSearch.Columns[4].Width = this.dataGridViewSearch.Columns[4].MinimumWidth;
+            this.dataGridViewSearch.Columns[5].Width = this.dataGridViewSearch.Columns[5].MinimumWidth;
             int nSearchWidth = this.dataGridViewSearch.Size.Width;
             nColumnsWidth = 0;
             for (int i = 0; i < (this.dataGridViewSearch.ColumnCount - 1); i++)
@@ -1046,17 +1046,17 @@ namespace NVRClient
             if (e.KeyCode == Keys.Down)
             {
                 DataGridViewSelectedRowCollection selectedRows = this.dataGridViewSearch.SelectedRows;
-                if (selectedRows.Count > 0)
+                if ((selectedRows.Count > 0) && ((selectedRows[0].Index + 1) < this.dataGridViewSearch.Rows.Count))
                 {
-                    this.dataGridViewSearch_SelectIndexDisplay(selectedRows[0].Index);
+                    this.dataGridViewSearch_SelectIndexDisplay(selectedRows[0].Index + 1);
                 }
             }
             else if (e.KeyCode == Keys.Up)
             {
                 DataGridViewSelectedRowCollection selectedRows = this.dataGridViewSearch.SelectedRows;
-                if (selectedRows.Count > 0)
+                if ((selectedRows.Count > 0) && ((selectedRows[0].Index - 1) >= 0))
                 {
-                    this.dataGridViewSearch_SelectIndexDisplay(selectedRows[0].Index);
+                    this.dataGridViewSearch_SelectIndexDisplay(selectedRows[0].Index - 1);
                 }
             }
         }

@@ -96,8 +96,23 @@ namespace NVRClient
             }
             catch (Exception)
             {
-                TopMostMessageBox.Show("can't get data because of the followeing error");
+                // WMI is missing under Mono: the processor's name comes from the system instead.
+                labelCPU.Text = GetCpuName();
             }
+        }
+
+        // CPU 이름: "model name" of /proc/cpuinfo, else the number of processors and their kind
+        private string GetCpuName()
+        {
+            if (File.Exists("/proc/cpuinfo"))
+            {
+                foreach (string line in File.ReadAllLines("/proc/cpuinfo"))
+                {
+                    if (line.StartsWith("model name"))
+                        return line.Substring(line.IndexOf(':') + 1).Trim();
+                }
+            }
+            return Environment.ProcessorCount + " CPU (" + RuntimeInformation.OSArchitecture + ")";
         }
 
         //볼륨 시리얼 넘버 얻어오기
@@ -169,7 +184,9 @@ namespace NVRClient
             string lPath = "C:\\ProgramData\\" + @"\NVR\Remote\" + main.SelectedServer.IP + "_" + main.SelectedServer.Port + "\\";
 
             lPath += "system.xml";
-            LoadXML2Main(lPath);
+            // Until the recorder has sent its system.xml there is nothing to show.
+            if (File.Exists(lPath))
+                LoadXML2Main(lPath);
         }
         public void UpdateMainMsg(int cmd, string strRet)
         {

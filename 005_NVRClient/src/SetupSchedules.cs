@@ -308,6 +308,10 @@ namespace NVRClient
                         {
                             str2 = str2 + "3";
                         }
+                        else
+                        {
+                            str2 = str2 + "0";
+                        }
                     }
                 }
                 for (num3 = 0; num3 < this.dataGridViewHol.Columns.Count; num3++)
@@ -418,6 +422,10 @@ namespace NVRClient
                         else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor == Color.Gray)
                         {
                             str2 = str2 + "3";
+                        }
+                        else
+                        {
+                            str2 = str2 + "0";
                         }
                     }
                 }
@@ -1382,7 +1390,7 @@ namespace NVRClient
             this.monthCalendar1.Header.TextColor = Color.White;
             this.monthCalendar1.ImageList = null;
             this.monthCalendar1.Location = new Point(10, 10);
-            this.monthCalendar1.MaxDate = new DateTime(0x7e6, 3, 0x13, 14, 0x10, 0x13, 0x18d);
+            this.monthCalendar1.MaxDate = DateTime.MaxValue;
             this.monthCalendar1.MinDate = new DateTime(0x7d2, 3, 0x13, 14, 0x10, 0x13, 0x18d);
             this.monthCalendar1.Month.BackgroundImage = null;
             this.monthCalendar1.Month.DateFont = new Font("Microsoft Sans Serif", 8.25f);
@@ -1723,7 +1731,7 @@ namespace NVRClient
                     }
                     else
                     {
-                        this.comboName.SelectedIndex = this.m_nSelectChannel;
+                        this.comboBoxChannel.SelectedIndex = this.m_nSelectChannel;
                     }
                 }
                 // The XPath must match the element name exactly as spelled in schedule.xml.
@@ -2156,7 +2164,7 @@ namespace NVRClient
                 {
                     if (this.dataGridViewHoilday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
                     {
-                        TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG_INPUT_HOLIDAY_NAME_MSG_INPUT_HOLIDAY_NAME_ALREADY"));
+                        TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG_INPUT_HOLIDAY_NAME_ALREADY"));
                         return;
                     }
                 }

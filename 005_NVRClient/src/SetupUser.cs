@@ -257,9 +257,9 @@ namespace NVRClient
                     if (main.SelectedServer.ServerID == main.SelectedServer.userData[i].m_strUserID &&
                         main.SelectedServer.ServerPW == main.SelectedServer.userData[i].m_strUstrPW)
                     {
+                        // The grid has no group column (Mono refuses a value beyond the columns).
                         dataGridViewUser.Rows.Add((i + 1).ToString(),
-                                                  main.SelectedServer.userData[i].m_strUserID,
-                                                  main.SelectedServer.userData[i].m_strGroupName);
+                                                  main.SelectedServer.userData[i].m_strUserID);
 
                         int.TryParse(dataGridViewUser.Rows[i].Cells[0].Value.ToString(),
                                      out m_nSelectedList);
@@ -426,7 +426,10 @@ namespace NVRClient
                 int nCount = 0;
                 for (int i = 0; i < treeViewUser.Nodes[1].Nodes[0].Nodes.Count; ++i)
                 {
-                    if (userData.cameraEnable.m_bCameraEnable[i])
+                    string[] strText = treeViewUser.Nodes[1].Nodes[0].Nodes[i].Text.Split(']');
+                    int nCh = 0;
+                    int.TryParse(strText[0].Replace('[', ' '), out nCh);
+                    if (userData.cameraEnable.m_bCameraEnable[nCh - 1])
                     {
                         ++nCount;
                     }

@@ -30,7 +30,7 @@ namespace NVRClient {
             // Set only after the owner is shown and brought to front.
             topmostForm.TopMost = true;
 
-            DialogResult result = MessageBox.Show(topmostForm, message, "NVRClient", buttons);
+            DialogResult result = MessageBox.Show(topmostForm, message, title, buttons);
             // The owner form is only needed while the dialog is open, so it is disposed as soon as
             // the dialog returns.
             topmostForm.Dispose();

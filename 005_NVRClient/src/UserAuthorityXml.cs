@@ -95,8 +95,10 @@ namespace NVRClient
                 foreach (var uAuth in sList)
                 {
                     // ServInfo is rebuilt from ServerAccounts, so the account list is what gets
-                    // saved. A null ServerAccounts throws into the catch, and then nothing is
-                    // written.
+                    // saved. A loaded user has only ServInfo, which is parsed into the accounts
+                    // first.
+                    if (uAuth.ServerAccounts == null)
+                        ConvertServerArgs(uAuth);
                     uAuth.ServInfo = "";
                     foreach (var serverInfo in uAuth.ServerAccounts)
                     {
@@ -205,7 +207,7 @@ namespace NVRClient
             foreach (var account in serverArgs)
             {
                 string[] accountArgs = account.Split(new char[] { ',' });
-                if (accountArgs.Length >= 3)
+                if (accountArgs.Length >= 4)
                 {
                     ServerAccount serverAccount = new ServerAccount();
                     serverAccount.Name = accountArgs[0];
@@ -215,10 +217,10 @@ namespace NVRClient
 
                     // An account is added only inside this check, so entries with fewer fields are
                     // dropped.
-                    if (accountArgs.Length >= 5)
+                    if (accountArgs.Length >= 6)
                     {
                         serverAccount.IP = accountArgs[4];
-                        serverAccount.IP = accountArgs[5];
+                        serverAccount.Port = Convert.ToInt32(accountArgs[5]);
                         ua.ServerAccounts.Add(serverAccount);
                     }
                     

@@ -129,7 +129,8 @@ namespace NVRPlugin
                 // With no resolver, a DTD or external entity in the device description is not
                 // fetched.
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(HttpWebRequest.Create(url).GetResponse().GetResponseStream());
+                using (WebResponse response = HttpWebRequest.Create(url).GetResponse())
+                    xmlDoc.Load(response.GetResponseStream());
 
                 XmlNamespaceManager ns = new XmlNamespaceManager(xmlDoc.NameTable);
                 ns.AddNamespace("tns", "urn:schemas-upnp-org:device-1-0");
@@ -159,7 +160,7 @@ namespace NVRPlugin
                 camera.Manufacture = xmlNode.Value;
 
                 camera.Ip = camera.Ip.Replace("http://", "");
-                camera.Ip = camera.Ip.Replace("/", "");
+                camera.Ip = camera.Ip.Split('/')[0];
 
                 String[] values = camera.Ip.Split(':');
                 if (values.Length > 1)
@@ -167,6 +168,7 @@ namespace NVRPlugin
                     camera.Ip = values[0];
                     camera.Port = int.Parse(values[1]);
                 }
+                else camera.Port = 80; // 포트가 없는 URL은 http 기본 포트
             }catch(Exception e) 
             {
                 // Network, parse and missing-node failures all end here, and the caller only sees
@@ -192,7 +194,8 @@ namespace NVRPlugin
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(HttpWebRequest.Create(url).GetResponse().GetResponseStream());
+                using (WebResponse response = HttpWebRequest.Create(url).GetResponse())
+                    xmlDoc.Load(response.GetResponseStream());
 
                 XmlNamespaceManager ns = new XmlNamespaceManager(xmlDoc.NameTable);
                 ns.AddNamespace("tns", "urn:schemas-upnp-org:device-1-0");
@@ -226,7 +229,7 @@ namespace NVRPlugin
                 nvr.Port = int.Parse(xmlNode.Value);
 
                 nvr.Ip = nvr.Ip.Replace("http://", "");
-                nvr.Ip = nvr.Ip.Replace("/", "");
+                nvr.Ip = nvr.Ip.Split('/')[0];
 
                 String[] values = nvr.Ip.Split(':');
                 if (values.Length > 0)
@@ -252,7 +255,8 @@ namespace NVRPlugin
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(HttpWebRequest.Create(url).GetResponse().GetResponseStream());
+                using (WebResponse response = HttpWebRequest.Create(url).GetResponse())
+                    xmlDoc.Load(response.GetResponseStream());
 
                 XmlNamespaceManager ns = new XmlNamespaceManager(xmlDoc.NameTable);
                 ns.AddNamespace("tns", "urn:schemas-upnp-org:device-1-0");
@@ -386,15 +390,12 @@ namespace NVRPlugin
             String fileName = @"C:\ProgramData\NVR\Web\xml\denyDevice.txt";
 
             //파일을 작성
-            if (!File.Exists(fileName))
-            {
                 using (StreamWriter sw = File.AppendText(fileName))
                 {
                     sw.Write(strData);
                     sw.Flush();
                     sw.Close();
                 }
-            }
         }
 
         /// <summary>

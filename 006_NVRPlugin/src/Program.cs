@@ -38,7 +38,7 @@ namespace NVRPlugin
                     // This copy has not created its window yet, so a window with this title
                     // belongs to the copy already running. Code 9 restores it if minimized before
                     // it is brought forward.
-                    hd = FindWindow(null, _ProjectName);
+                    try { hd = FindWindow(null, _ProjectName); } catch (EntryPointNotFoundException) { } // user32 없음 (Mono)
                     if (hd != IntPtr.Zero)
                     {
                         ShowWindow(hd.ToInt32(), 9);

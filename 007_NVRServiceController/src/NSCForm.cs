@@ -176,10 +176,10 @@ namespace NVRServiceController
             // DataGridView  설정
             this.lvConnectedList.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(this.lvCamera_DrawColumnHeader);
             
-            // This is the folder of this executable with a trailing backslash, for example
+            // This is the folder of this executable with a trailing separator, for example
             // "C:\X\App.exe" gives "C:\X\". The server and client are started from it.
-            string fullname = Process.GetCurrentProcess().MainModule.FileName;
-            int dname = fullname.LastIndexOf('\\') + 1;
+            string fullname = Application.ExecutablePath;
+            int dname = fullname.LastIndexOf(Path.DirectorySeparatorChar) + 1;
             this.path = fullname.Substring(0, dname);
 
             dataGridView1.RowHeadersVisible = false;                     // set it to false if not needed
@@ -232,12 +232,13 @@ namespace NVRServiceController
 
             setup = cSetupXml.Load();
             // Setting cbAutoLogout.SelectedIndex in either branch raises
-            // cbAutoLogout_SelectedIndexChanged. That handler creates setup when it is null and
-            // saves it, so setup is non-null after this block.
+            // cbAutoLogout_SelectedIndexChanged, which saves setup. Without saved settings the
+            // port starts as the NVR's own port from NVRInfoXml.
             if (setup == null)
             {
+                setup = new Setup { NVRPort = GetNVRPort() };
                 cbAutoLogout.SelectedIndex = 1;
-                tbNVRPort.Text = "7500";
+                tbNVRPort.Text = $"{setup.NVRPort}";
             }
             else
             {
@@ -267,10 +268,11 @@ namespace NVRServiceController
             if (LoginUser == null)
             {
                 // With m_bForceExit false, Close is cancelled by Form1_FormClosing. A refused
-                // login therefore hides the form to the tray instead of ending the program.
+                // login therefore hides the form to the tray instead of ending the program. The
+                // Close runs after Load, since a form hidden during Load is shown anyway.
                 if (CheckAuth((int)NSCForm.AuthType.LOGIN) == false)
                 {
-                    this.Close();
+                    this.BeginInvoke(new MethodInvoker(this.Close));
                     return;
                 }
             }
@@ -411,7 +413,10 @@ namespace NVRServiceController
             catch (Exception ex)
             {
                 System.Console.WriteLine(ex.StackTrace);
+                // The timer would tick on inside the box and stack one more every 10 seconds.
+                timer_1sec.Stop();
                 MessageBox.Show(strProcess + " Excute Error");
+                timer_1sec.Start();
             }
             this.Cursor = Cursors.Arrow;            
         }
@@ -450,7 +455,8 @@ namespace NVRServiceController
             }
             else
             {
-                if (bNVRStarted == true)
+                // btnStop is still enabled at start, so the stopped state is shown once then too.
+                if (bNVRStarted == true || btnStop.Enabled)
                 {
                     btnStart.Enabled = true;
                     btnStop.Enabled = false;
@@ -487,7 +493,7 @@ namespace NVRServiceController
             }
             else if (btnName == "btnStartMedia")
             {
-                bUserNVRStop = false;
+                bUserMediaStop = false;
                 RunProcess(path + "NVRMedia.EXE");
             }
         }
@@ -512,7 +518,7 @@ namespace NVRServiceController
                 // the timed forced kill.
                 foreach (Process process in Process.GetProcesses())
                 {
-                    if (process.ProcessName.StartsWith(NVRSERVER_APPNAME ))
+                    if (NameOf(process).StartsWith(NVRSERVER_APPNAME ))
                     {
                         KillServerbyTcp();
                         SockIdx = -1;
@@ -523,7 +529,7 @@ namespace NVRServiceController
                 //UPnP 서버 죽이기
                 foreach (Process process in Process.GetProcesses())
                 {
-                    if (process.ProcessName.StartsWith("NvrUpnpCtlPoint"))
+                    if (NameOf(process).StartsWith("NvrUpnpCtlPoint"))
                     {
                         process.Kill();
                     }
@@ -536,7 +542,7 @@ namespace NVRServiceController
                 bUserMediaStop = true;
                 foreach (Process process in Process.GetProcesses())
                 {
-                    if (process.ProcessName.StartsWith(NVRMEDIA_APPNAME))
+                    if (NameOf(process).StartsWith(NVRMEDIA_APPNAME))
                     {
                         process.Kill();
                     }
@@ -579,7 +585,7 @@ namespace NVRServiceController
 
             try
             {
-                Process.Start(path + NVRCLIENT_APPNAME);
+                Process.Start(path + NVRCLIENT_APPNAME + ".exe");
 
             }
             catch (Exception ex)
@@ -639,8 +645,8 @@ namespace NVRServiceController
 
         /// <summary>
         /// Records TryConnect before connecting, so the reconnect throttle holds even if no result
-        /// callback ever arrives. The port comes from NVRInfoXml and replaces whatever
-        /// setup.NVRPort held.
+        /// callback ever arrives. The port is setup.NVRPort: the one typed in the setup tab, or
+        /// the NVR's own port from NVRInfoXml when nothing was saved yet.
         /// </summary>
         public void Connect_RelayServer()
         {
@@ -652,7 +658,6 @@ namespace NVRServiceController
             NVR_ID  = LoginUser.ToCharArray();
             NVR_PW  = LoginPW.ToCharArray();
 
-            setup.NVRPort = GetNVRPort();
             NetRS.ConnectToHost(NVR_IP, NVR_ID, NVR_PW, (uint)setup.NVRPort, 0);
         }
 
@@ -775,7 +780,7 @@ namespace NVRServiceController
                     {
                         byte[] Unicode_buff2 = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, CmdBuff, 0, size);
                         string recieve_cmd2 = Encoding.Unicode.GetString(Unicode_buff2);
-                        substr2 = recieve_cmd2.Replace(substr, "");
+                        substr2 = recieve_cmd2.Substring(4);
                     }
 
                     switch (int.Parse(substr))
@@ -1014,6 +1019,22 @@ namespace NVRServiceController
             }
         }
 
+        /// <summary>
+        /// The name of a process from Process.GetProcesses, or "" when it has ended meanwhile
+        /// (Mono then throws on ProcessName; the server ends right after the stop frame).
+        /// </summary>
+        private static string NameOf(Process process)
+        {
+            try
+            {
+                return process.ProcessName;
+            }
+            catch (InvalidOperationException)
+            {
+                return "";
+            }
+        }
+
         private void KillProcessesByName(string appName)
         {
             try
@@ -1195,7 +1216,7 @@ namespace NVRServiceController
                 switch (parseInt)
                 {
                     case 1:
-                        lbStatus.Text = "Recoding";
+                        lbStatus.Text = "Recording";
                         break;
                     case 2:
                         lbStatus.Text = "Not Recording";
@@ -1627,14 +1648,13 @@ namespace NVRServiceController
         }
 
         /// <summary>
-        /// The typed port is saved at once. Connect_RelayServer later overwrites setup.NVRPort in
-        /// memory with the port from NVRInfoXml. Manual connects are throttled to one per 5
-        /// seconds, against 30 for automatic ones.
+        /// The typed port is saved at once; text that is no number leaves the port as it was.
+        /// Manual connects are throttled to one per 5 seconds, against 30 for automatic ones.
         /// </summary>
         private void btnConnect_Click(object sender, EventArgs e)
         {
             double tick = CTime.ConvertToUnixTimestamp(DateTime.Now);
-            setup.NVRPort = Convert.ToInt32(tbNVRPort.Text);
+            setup.NVRPort = int.TryParse(tbNVRPort.Text, out int nPort) ? nPort : setup.NVRPort;
             lbVersion.Text = m_ResourceManager.GetString("MSG6");
             if (tick - TryConnect >= 5)
             {

@@ -7,7 +7,6 @@ using System.Drawing;
 
 using NVRClient.Server;
 
-using DebugUtls;
 
 namespace NVRClient.Live
 {
@@ -328,18 +327,18 @@ namespace NVRClient.Live
         }
 
         /// <summary>
-        /// Returns 0 for an empty selection. Otherwise, if the combo reports no selected text, the
-        /// size comes from the table. For example, 7 cameras give 8.
+        /// Returns 0 for an empty selection. Otherwise the chosen mode, or, with none chosen, the
+        /// size from the table. For example, 7 cameras give 8.
         /// </summary>
         public int GetViewMode()
         {
             if (lbSelectedCameras.Items.Count == 0)
                 return 0;
 
-            if (cbViewMode.SelectedText == "")
+            if (cbViewMode.Text == "")
                 return viewForcameras[this.lbSelectedCameras.Items.Count-1];
             else
-                return int.Parse(cbViewMode.SelectedText);
+                return int.Parse(cbViewMode.Text);
         }
 
         #region message Event handler
