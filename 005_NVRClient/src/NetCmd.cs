@@ -78,9 +78,13 @@ namespace NVRClient
         ConnectResult connectResult;
         DisconnectResult disconnectResult;
         RelayCommand relayCommand;
+        RelayVideoData relayVideoData;
+        RelayAudioData relayAudioData;
         GCHandle gc_connectResult;
         GCHandle gc_disconnectResult;
         GCHandle gc_relayCommand;
+        GCHandle gc_relayVideoData;
+        GCHandle gc_relayAudioData;
 
         public unsafe void Init_RelayServer()
         {
@@ -102,6 +106,12 @@ namespace NVRClient
             relayCommand = new RelayCommand(CB_RelayCommand);
             NetRS.NET_SetCB_RelayCommand(relayCommand);
             gc_relayCommand = GCHandle.Alloc(relayCommand);
+            relayVideoData = new RelayVideoData(CB_RelayVideoData);
+            NetRS.NET_SetCB_RelayVideoData(relayVideoData);
+            gc_relayVideoData = GCHandle.Alloc(relayVideoData);
+            relayAudioData = new RelayAudioData(CB_RelayAudioData);
+            NetRS.NET_SetCB_RelayAudioData(relayAudioData);
+            gc_relayAudioData = GCHandle.Alloc(relayAudioData);
         }
 
         /// <summary>
@@ -184,6 +194,8 @@ namespace NVRClient
             if (gc_connectResult.IsAllocated) gc_connectResult.Free();
             if (gc_disconnectResult.IsAllocated) gc_disconnectResult.Free();
             if (gc_relayCommand.IsAllocated) gc_relayCommand.Free();
+            if (gc_relayVideoData.IsAllocated) gc_relayVideoData.Free();
+            if (gc_relayAudioData.IsAllocated) gc_relayAudioData.Free();
         }
 
         void CB_ConnectResult(int iSockidx, int reason)
@@ -251,6 +263,49 @@ namespace NVRClient
                 }
 
                 Publish(Event_ReceivedData, null, arg);
+            }
+            catch (Exception ex)
+            {
+                DebugView.Out(ex.Message + Environment.NewLine + ex.StackTrace);
+            }
+        }
+
+        /// <summary>
+        /// A live frame of a selected channel (zero-based), copied out of the library's buffer.
+        /// </summary>
+        unsafe void CB_RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int width, int height, int dwReserved)
+        {
+            try
+            {
+                NetVidEventArgs arg = new NetVidEventArgs();
+                arg.SockIdx = iSockidx;
+                arg.CameraNo = channel;
+                arg.Buffer = new byte[size];
+                Marshal.Copy((IntPtr)data, arg.Buffer, 0, size);
+                arg.Size = size;
+                arg.Codec = codec;
+                arg.FrameType = frameType;
+                arg.Width = width;
+                arg.Hieght = height;
+                Publish(Event_RecvVideoData, null, arg);
+            }
+            catch (Exception ex)
+            {
+                DebugView.Out(ex.Message + Environment.NewLine + ex.StackTrace);
+            }
+        }
+
+        unsafe void CB_RelayAudioData(int iSockidx, int channel, byte* data, int size, int codec, int dwReserved)
+        {
+            try
+            {
+                NetAudEventArgs arg = new NetAudEventArgs();
+                arg.SockIdx = iSockidx;
+                arg.CameraNo = channel;
+                arg.Buffer = new byte[size];
+                Marshal.Copy((IntPtr)data, arg.Buffer, 0, size);
+                arg.Size = size;
+                Publish(Event_RecvAudioData, null, arg);
             }
             catch (Exception ex)
             {

@@ -32,6 +32,12 @@ namespace NVRClient
         [DllImport("NetRS.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern void NET_SetCB_RelayCommand(RelayCommand cb);
 
+        [DllImport("NetRS.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void NET_SetCB_RelayVideoData(RelayVideoData cb);
+
+        [DllImport("NetRS.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void NET_SetCB_RelayAudioData(RelayAudioData cb);
+
         [DllImport("NetRS.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "ConnectToHost")]
         private static extern int ConnectToHost(byte[] ip, byte[] id, byte[] pw, uint port, int flag);
 

@@ -409,7 +409,6 @@ namespace NVRClient
             this.btnPresetGo.Size = new System.Drawing.Size(40, 23);
             this.btnPresetGo.TabIndex = 3;
             this.btnPresetGo.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
-            this.btnPresetGo.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmdStop);
             // 
             // btnPresetDel
             // 
@@ -419,7 +418,6 @@ namespace NVRClient
             this.btnPresetDel.Size = new System.Drawing.Size(40, 23);
             this.btnPresetDel.TabIndex = 3;
             this.btnPresetDel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
-            this.btnPresetDel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmdStop);
             // 
             // btnPresetSet
             // 
@@ -429,7 +427,6 @@ namespace NVRClient
             this.btnPresetSet.Size = new System.Drawing.Size(40, 23);
             this.btnPresetSet.TabIndex = 3;
             this.btnPresetSet.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
-            this.btnPresetSet.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmdStop);
             // 
             // cbPtzPreset
             // 

@@ -421,7 +421,7 @@ namespace NVRClient
                 }
                 else if (btnFocusNear.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_NEAR_STOP;
+                    nCmd = bMenuOn ? (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_NEAR_MENU_STOP : (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_NEAR_STOP;
                     btnFocusNear.BackgroundImage = Image.FromFile(skinspath + "Minus.png");
                 }
                 else if (btnFocusFar.Equals(sender)) {
@@ -443,27 +443,27 @@ namespace NVRClient
                 }
                 else if (this.btnMenuDown.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_UP_OSD_STOP;
+                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_DOWN_OSD_STOP;
                     btnMenuDown.BackgroundImage = Image.FromFile(skinspath + "OSD_Down.png");
                 }
                 else if (this.btnMenuLeft.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_UP_OSD_STOP;
+                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_LEFT_OSD_STOP;
                     btnMenuLeft.BackgroundImage = Image.FromFile(skinspath + "OSD_Left.png");
                 }
                 else if (this.btnMenuRight.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_UP_OSD_STOP;
+                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_RIGHT_OSD_STOP;
                     btnMenuRight.BackgroundImage = Image.FromFile(skinspath + "OSD_Right.png");
                 }
                 else if (btnMenuSet.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_UP_OSD_STOP;
+                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_NEAR_MENU_STOP;
                     btnMenuLeft.BackgroundImage = Image.FromFile(skinspath + "OSD_Left.png");
                 }
                 else if (btnMenuBack.Equals(sender))
                 {
-                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_DIRECTION_UP_OSD_STOP;
+                    nCmd = (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_FAR_MENU_STOP;
                     btnMenuRight.BackgroundImage = Image.FromFile(skinspath + "OSD_Right.png");
                 }
                 else if (this.btnHome.Equals(sender))

@@ -119,8 +119,8 @@ namespace NVRClient
             if (this.InvokeRequired)
             {
                 SetStatusSafe d = new SetStatusSafe(SetStatus);
-                // Invoke blocks the calling thread until the UI thread has updated the status.
-                this.Invoke(d, new object[] { cmd, status });
+                // The sender thread does not wait for the UI thread, which joins it on close.
+                this.BeginInvoke(d, new object[] { cmd, status });
                 return;
             }
             System.Resources.ResourceManager _ResourceManager = Program.mainWnd.m_ResourceManager;

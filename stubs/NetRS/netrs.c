@@ -9,6 +9,11 @@
  *   NETRS_CMD_LOGIN  client: "<id>\0<pw>\0<process>\0"; server: "1" accepted, anything else refused
  *   NETRS_CMD_RELAY  client: a relay command ("1102", "1236Index=..."); server: its reply
  *                    (4-digit code + payload), handed to the RelayCommand callback
+ *   NETRS_CMD_VIDEO  server: a live frame of a channel the program selected ("1208<mask>"):
+ *                    int32 channel (zero-based), codec, frame type, width, height, then the
+ *                    picture; handed to the RelayVideoData callback
+ *   NETRS_CMD_AUDIO  server: live sound of a channel: int32 channel, codec, then the samples;
+ *                    handed to the RelayAudioData callback
  * The connect callback is raised only when the login is accepted (reason 1). A failed connect or
  * a refused login raises nothing. A link that drops after login raises Disconnected; one closed
  * by DisconnectToHost or Close does not.
@@ -28,12 +33,16 @@
 
 #define NETRS_CMD_LOGIN  0x01000001
 #define NETRS_CMD_RELAY  0x01000002
+#define NETRS_CMD_VIDEO  0x01000003
+#define NETRS_CMD_AUDIO  0x01000004
 #define MAX_SESSIONS     64
 #define MAX_FRAME        (4 * 1024 * 1024)
 
 typedef void (*ConnectResultCB)(int sock, int reason);
 typedef void (*DisconnectedCB)(int sock, int reason);
 typedef void (*RelayCommandCB)(int sock, char *data, int size);
+typedef void (*RelayVideoDataCB)(int sock, int channel, char *data, int size, int codec, int frameType, int width, int height, int reserved);
+typedef void (*RelayAudioDataCB)(int sock, int channel, char *data, int size, int codec, int reserved);
 
 typedef struct {
     int used;
@@ -53,6 +62,8 @@ static pthread_cond_t table_cond = PTHREAD_COND_INITIALIZER;
 static volatile ConnectResultCB cb_connect;
 static volatile DisconnectedCB cb_disconnected;
 static volatile RelayCommandCB cb_relay;
+static volatile RelayVideoDataCB cb_video;
+static volatile RelayAudioDataCB cb_audio;
 static char process_name[128];
 
 static int write_all(int fd, const void *buf, size_t len)
@@ -198,8 +209,16 @@ static void *session_thread(void *arg)
         cb_connect(idx, 1);
 
     while (read_frame(fd, &cmd, &payload, &len) == 0) {
+        int32_t h[5];
         if (cmd == NETRS_CMD_RELAY && !s->closing && cb_relay)
             cb_relay(idx, payload, len);
+        else if (cmd == NETRS_CMD_VIDEO && len >= 20 && !s->closing && cb_video) {
+            memcpy(h, payload, 20);
+            cb_video(idx, h[0], payload + 20, len - 20, h[1], h[2], h[3], h[4], 0);
+        } else if (cmd == NETRS_CMD_AUDIO && len >= 8 && !s->closing && cb_audio) {
+            memcpy(h, payload, 8);
+            cb_audio(idx, h[0], payload + 8, len - 8, h[1], 0);
+        }
         free(payload);
         payload = NULL;
     }
@@ -256,6 +275,8 @@ void Open(void)
 void NET_SetCB_ConnectResult(ConnectResultCB cb) { cb_connect = cb; }
 void NET_SetCB_Disconnected(DisconnectedCB cb) { cb_disconnected = cb; }
 void NET_SetCB_RelayCommand(RelayCommandCB cb) { cb_relay = cb; }
+void NET_SetCB_RelayVideoData(RelayVideoDataCB cb) { cb_video = cb; }
+void NET_SetCB_RelayAudioData(RelayAudioDataCB cb) { cb_audio = cb; }
 
 /* Starts connecting and returns the session index at once; the result comes through the
  * connect callback. -1 when no session is free. */
@@ -343,4 +364,6 @@ void Close(void)
     cb_connect = NULL;
     cb_disconnected = NULL;
     cb_relay = NULL;
+    cb_video = NULL;
+    cb_audio = NULL;
 }

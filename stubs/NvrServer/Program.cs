@@ -29,6 +29,8 @@ namespace NvrServer
             Upnp.Start();
             Recorder.Start();
             Media.Start();
+            Live.Start();
+            Ptz.Start();
             StartConsole();
 
             stopped.WaitOne();

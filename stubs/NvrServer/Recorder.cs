@@ -69,6 +69,7 @@ namespace NvrServer
             using (MemoryStream ms = new MemoryStream())
             {
                 g.Clear(colors[(camera - 1 + colors.Length) % colors.Length]);
+                Ptz.Draw(g, camera);
                 g.FillRectangle(Brushes.White, 0, 230, 320 * (time.Second + 1) / 60, 10);
                 g.DrawString(name, big, Brushes.White, 10, 60);
                 g.DrawString(time.ToString("yyyy-MM-dd"), small, Brushes.White, 10, 120);

@@ -49,6 +49,32 @@ namespace NvrServer
                 }
             }
         }
+
+        /// <summary>
+        /// Sends a relay reply given as bytes (4-digit code + binary payload).
+        /// </summary>
+        public void SendBytes(byte[] reply)
+        {
+            SendFrame(RelayServer.CMD_RELAY, reply);
+        }
+
+        /// <summary>
+        /// Sends a frame of another kind (live video, Live.cs) to this program.
+        /// </summary>
+        public void SendFrame(int cmd, byte[] payload)
+        {
+            lock (sendLock)
+            {
+                try
+                {
+                    RelayServer.WriteFrame(Client.GetStream(), cmd, payload);
+                }
+                catch (Exception ex)
+                {
+                    Program.Log("send to " + SockIdx + ": " + ex.Message);
+                }
+            }
+        }
     }
 
     public static class RelayServer

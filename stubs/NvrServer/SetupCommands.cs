@@ -13,7 +13,8 @@
 //   1223Mode=3&ChNo=a,b,   removes those channels: "103"
 //   1224Mode=2&ChNo&...    edits the camera of ChNo (the same fields as adding): "102"; none: "-102"
 //                   A camera added or removed gets or loses its schedule (all hours '3', none);
-//                   an edited one keeps it under its new name.
+//                   an edited one keeps it under its new name. So do cameras put into device.xml
+//                   otherwise, when the stand-in starts and when schedule.xml is asked for.
 //   1228&ChNo&W1..W7&HO&PreEn&PreValue&PostEn&PostValue
 //                   the week (W1 Sunday .. W7 Saturday) and holiday rows of the schedule of ChNo, or
 //                   of every camera for ChNo=0, stored as sent: "401"; no such camera: "-401"

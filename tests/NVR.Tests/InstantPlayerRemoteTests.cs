@@ -44,10 +44,9 @@ namespace NVR.Tests
             public Nvr()
             {
                 const string xml = @"C:\ProgramData\NVR\Web\xml\";
-                string none = new string('3', 24);
                 File.WriteAllText(xml + "system.xml", $"<system><VerInfo>1.0.0</VerInfo><NVRServer>{LivePort}</NVRServer><MediaServer>{MediaPort}</MediaServer></system>");
                 File.WriteAllText(xml + "device.xml", "<devices>" + Device(1, "Front") + Device(2, "Back") + "</devices>");
-                File.WriteAllText(xml + "schedule.xml", $"<schedules><schedule><ChNo>1</ChNo><Sun>{none}</Sun><Mon>{none}</Mon><Tue>{none}</Tue><Wed>{none}</Wed><Thu>{none}</Thu><Fri>{none}</Fri><Sat>{none}</Sat><Hol>{none}</Hol></schedule></schedules>");
+                File.WriteAllText(xml + "schedule.xml", "<schedules />");
                 File.WriteAllText("upnp.xml", $"<upnp><SsdpPort>{FreePort()}</SsdpPort><HttpPort>{FreePort()}</HttpPort></upnp>");
                 File.Copy(xml + "device.xml", $@"C:\ProgramData\\NVR\Remote\127.0.0.1_{LivePort}\device.xml");
                 foreach (string skin in new[] { "btnBack", "btnBackPlay", "btnFast", "btnNext", "btnPlay", "btnSlow", "btnStop" })
