@@ -54,8 +54,9 @@ int main(int argc, char **argv)
         return 1;
     }
     if (child == 0) {
-        /* SIGKILL of the launcher cannot be caught: the kernel ends the child for it. */
-        prctl(PR_SET_PDEATHSIG, SIGTERM);
+        /* SIGKILL of the launcher cannot be caught: the kernel ends the child for it, with a
+         * signal the Mono runtime cannot defer. */
+        prctl(PR_SET_PDEATHSIG, SIGKILL);
         if (getppid() != parent)
             _exit(1);
         execlp("mono", "mono", server, (char *)NULL);

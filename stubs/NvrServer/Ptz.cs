@@ -71,7 +71,7 @@ namespace NvrServer
         static readonly object stateLock = new object();
         static readonly Dictionary<int, State> states = new Dictionary<int, State>();
         /// <summary>Camera last selected by each session (1240).</summary>
-        public static readonly Dictionary<int, int> Selected = new Dictionary<int, int>();
+        static readonly Dictionary<int, int> selected = new Dictionary<int, int>();
         static readonly HashSet<int> httpPorts = new HashSet<int>();
 
         public static void Start()
@@ -79,7 +79,7 @@ namespace NvrServer
             RelayServer.Handlers[1240] = (s, arg) =>
             {
                 lock (stateLock)
-                    Selected[s.SockIdx] = int.Parse(arg);
+                    selected[s.SockIdx] = int.Parse(arg);
                 Program.Log("ptz: session " + s.SockIdx + " selected camera " + arg);
             };
             RelayServer.Handlers[1241] = (s, arg) => Command(int.Parse(arg.Substring(0, 2)), arg.Substring(2));
@@ -271,19 +271,6 @@ namespace NvrServer
                 st.Presets.Count > 0 ? " presets " + string.Join(",", st.Presets.Keys.OrderBy(k => k)) : "",
                 st.Recording != 0 ? " recording " + st.Recording : st.Running != 0 ? " running " + st.Running : "",
                 st.MenuOn ? " menu row " + st.MenuRow + (st.MenuEntered ? " entered" : "") : "");
-        }
-
-        /// <summary>
-        /// The camera's state as text (pan, tilt, zoom, focus, iris, held key, presets, pattern, menu).
-        /// </summary>
-        public static string Describe(int camera)
-        {
-            lock (stateLock)
-            {
-                State st = Get(camera);
-                Settle(st, DateTime.Now);
-                return Describe(st);
-            }
         }
 
         /// <summary>

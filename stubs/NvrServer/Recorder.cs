@@ -15,6 +15,9 @@ namespace NvrServer
 {
     public static class Recorder
     {
+        /// <summary>libgdiplus draws text with pango, which is not thread-safe: one frame at a time.</summary>
+        static readonly object drawing = new object();
+
         public static void Start()
         {
             Thread t = new Thread(Run) { IsBackground = true, Name = "Recorder" };
@@ -62,6 +65,7 @@ namespace NvrServer
         public static byte[] DrawFrame(int camera, string name, DateTime time)
         {
             Color[] colors = { Color.FromArgb(30, 60, 110), Color.FromArgb(30, 100, 50), Color.FromArgb(110, 40, 40), Color.FromArgb(90, 70, 20) };
+            lock (drawing)
             using (Bitmap bmp = new Bitmap(320, 240))
             using (Graphics g = Graphics.FromImage(bmp))
             using (Font big = new Font(FontFamily.GenericSansSerif, 20F, FontStyle.Bold))

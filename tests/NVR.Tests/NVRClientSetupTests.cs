@@ -313,7 +313,8 @@ namespace NVR.Tests
                         rights.Nodes[4].Nodes[0].Checked = true;
                         Get<TextBox>(page, "textBoxUserPWConfirm").Text = "1234";
                         Get<Button>(page, "button_Edit").PerformClick();
-                        Assert.True(WaitFor(() => guest() == "guest,1234,1,1110," + cameras + ",1000000", 30));
+                        // The page stays locked until the reply; the list it then reloads holds the change.
+                        Assert.True(WaitFor(() => guest() == "guest,1234,1,1110," + cameras + ",1000000" && main.SelectedServer.userData.Single(u => u.m_strUserID == "guest").setupCheck.m_bDevice, 30));
 
                         Call(page, "dataGridViewUser_CellClick", null, new DataGridViewCellEventArgs(1, 0));
                         Assert.False(Get<Button>(page, "button_Delete").Enabled);
