@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using InstantPlay;
 using InstantPlayer;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -66,7 +67,7 @@ namespace NVR.Tests
                 });
                 process.OutputDataReceived += (s, e) => { lock (Log) Log.Add(e.Data); };
                 process.BeginOutputReadLine();
-                Assert.True(Wait(() => Listening(MediaPort), 20), "the NVR stand-in does not listen");
+                Assert.True(Pump(() => Listening(MediaPort), 20), "the NVR stand-in does not listen");
             }
 
             static void Record(DateTime time, string second)
@@ -81,7 +82,7 @@ namespace NVR.Tests
             public void Type(string line, string logged)
             {
                 process.StandardInput.WriteLine(line);
-                Assert.True(Wait(() => { lock (Log) return Log.Any(l => l != null && l.Contains(logged)); }, 10), line);
+                Assert.True(Pump(() => { lock (Log) return Log.Any(l => l != null && l.Contains(logged)); }, 10), line);
             }
 
             public void Dispose()
@@ -92,37 +93,12 @@ namespace NVR.Tests
             }
         }
 
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         static bool Listening(int port)
         {
             try { using (new TcpClient("127.0.0.1", port)) return true; }
             catch (SocketException) { return false; }
         }
 
-        /// <summary>
-        /// Pumps the UI thread until the condition holds or the time is up.
-        /// </summary>
-        static bool Wait(Func<bool> until, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!until() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return until();
-        }
-
-        static T Get<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
-        static void Call(object o, string name, params object[] args) { o.GetType().GetMethod(name, Any).Invoke(o, args); }
 
         /// <summary>
         /// Answers the player's message boxes: the overlap question with No (the later recording),
@@ -160,8 +136,8 @@ namespace NVR.Tests
             form.Show();
             Application.DoEvents();
             Call(form, "timer_1sec_Tick", null, EventArgs.Empty);
-            SearchOne one = Get<SearchOne>(form, "one");
-            Assert.True(Wait(() => one.SeekDT == Today.AddHours(10), 10), "no first frame: " + one.SeekDT);
+            SearchOne one = Field<SearchOne>(form, "one");
+            Assert.True(Pump(() => one.SeekDT == Today.AddHours(10), 10), "no first frame: " + one.SeekDT);
             return form;
         }
 
@@ -181,8 +157,8 @@ namespace NVR.Tests
                 MainForm form = Start(nvr);
                 try
                 {
-                    Pabo.Calendar.MonthCalendar calendar = Get<Pabo.Calendar.MonthCalendar>(form, "monthCalendar1");
-                    TimeBarUserControl.TimeBar bar = Get<TimeBarUserControl.TimeBar>(form, "timeBar1");
+                    Pabo.Calendar.MonthCalendar calendar = Field<Pabo.Calendar.MonthCalendar>(form, "monthCalendar1");
+                    TimeBarUserControl.TimeBar bar = Field<TimeBarUserControl.TimeBar>(form, "timeBar1");
                     Assert.Single(calendar.GetDateInfo(Today));
                     Assert.Empty(calendar.GetDateInfo(Today.AddDays(Today.Day == 1 ? 1 : -1)));
                     Assert.Equal(1, bar.getCameraEvent(0, 600));
@@ -207,25 +183,25 @@ namespace NVR.Tests
                 MainForm form = Start(nvr);
                 try
                 {
-                    SearchOne one = Get<SearchOne>(form, "one");
+                    SearchOne one = Field<SearchOne>(form, "one");
                     foreach (int s in new[] { 1, 2, 300 })
                     {
                         Call(form, "btnNext_Click", null, EventArgs.Empty);
-                        Assert.True(Wait(() => one.SeekDT == Today.AddHours(10).AddSeconds(s), 5), "next: " + one.SeekDT);
+                        Assert.True(Pump(() => one.SeekDT == Today.AddHours(10).AddSeconds(s), 5), "next: " + one.SeekDT);
                     }
 
                     // Browsing to another month keeps the day the time bar shows.
                     DateTime next = Today.AddMonths(1);
                     Call(form, "monthCalendar1_MonthChanged", null, new Pabo.Calendar.MonthChangedEventArgs(next.Year, next.Month));
-                    Get<TimeBarUserControl.TimeBar>(form, "timeBar1").setTimeIndex(600);
+                    Field<TimeBarUserControl.TimeBar>(form, "timeBar1").setTimeIndex(600);
                     Call(form, "timeBar_panelCursorMouseClick", null, EventArgs.Empty);
-                    Assert.True(Wait(() => one.SeekDT == Today.AddHours(10), 5));
+                    Assert.True(Pump(() => one.SeekDT == Today.AddHours(10), 5));
                     Assert.Empty(dialogs.Messages);
-                    Get<TimeBarUserControl.TimeBar>(form, "timeBar1").setTimeIndex(605);
+                    Field<TimeBarUserControl.TimeBar>(form, "timeBar1").setTimeIndex(605);
                     Call(form, "timeBar_panelCursorMouseClick", null, EventArgs.Empty);
-                    Assert.True(Wait(() => one.SeekDT == Today.AddHours(10).AddMinutes(5), 5));
+                    Assert.True(Pump(() => one.SeekDT == Today.AddHours(10).AddMinutes(5), 5));
                     Assert.Equal(new[] { form.m_ResourceManager.GetString("MSG7") }, dialogs.Messages);
-                    Assert.True(Get<InstantPlayer.NetFS.NetFS>(form, "netFS").OverlapTime);
+                    Assert.True(Field<InstantPlayer.NetFS.NetFS>(form, "netFS").OverlapTime);
                 }
                 finally
                 {
@@ -244,18 +220,18 @@ namespace NVR.Tests
                 MainForm form = Start(nvr);
                 try
                 {
-                    SearchOne one = Get<SearchOne>(form, "one");
+                    SearchOne one = Field<SearchOne>(form, "one");
                     List<DateTime> shown = new List<DateTime>();
                     one.Event_ReadDataTime += (s, e) => shown.Add((DateTime)s);
                     DateTime at = Today.AddHours(10);
 
                     Call(form, "btnPlay_Click", null, EventArgs.Empty);
-                    Assert.True(Wait(() => !Get<bool>(form, "bPlaying"), 20), "the recording's end does not stop playback");
+                    Assert.True(Pump(() => !Field<bool>(form, "bPlaying"), 20), "the recording's end does not stop playback");
                     Assert.Equal(new[] { at.AddSeconds(1), at.AddSeconds(2), at.AddMinutes(5) }, shown);
 
                     shown.Clear();
                     Call(form, "btnBackPlay_Click", null, EventArgs.Empty);
-                    Assert.True(Wait(() => !Get<bool>(form, "bPlaying"), 20), "the recording's start does not stop playback");
+                    Assert.True(Pump(() => !Field<bool>(form, "bPlaying"), 20), "the recording's start does not stop playback");
                     Assert.Equal(new[] { at.AddSeconds(2), at.AddSeconds(1), at }, shown);
                 }
                 finally
@@ -278,21 +254,21 @@ namespace NVR.Tests
                     nvr.Type("event 1 M", "event camera 1");
                     nvr.Type("event 2 S", "event camera 2");
                     nvr.Type("event 9 A", "event camera 9");
-                    ListBox list = Get<ListBox>(form, "listBoxEvent");
-                    ProgressBar progress = Get<ProgressBar>(form, "progressBar1");
-                    Get<TabControl>(form, "tabControl1").SelectedIndex = 2;
-                    Get<DateTimePicker>(form, "dtpEvent").Value = DateTime.Now;
-                    Get<ComboBox>(form, "cbEventStart").SelectedIndex = DateTime.Now.Hour;
+                    ListBox list = Field<ListBox>(form, "listBoxEvent");
+                    ProgressBar progress = Field<ProgressBar>(form, "progressBar1");
+                    Field<TabControl>(form, "tabControl1").SelectedIndex = 2;
+                    Field<DateTimePicker>(form, "dtpEvent").Value = DateTime.Now;
+                    Field<ComboBox>(form, "cbEventStart").SelectedIndex = DateTime.Now.Hour;
                     Call(form, "btnReload_Click", null, EventArgs.Empty);
 
                     // Camera 9 is not in the list: its row is left out and the list still completes.
-                    Assert.True(Wait(() => Get<int>(form, "eventTotal") == 2, 10), "rows: " + list.Items.Count);
+                    Assert.True(Pump(() => Field<int>(form, "eventTotal") == 2, 10), "rows: " + list.Items.Count);
                     Assert.False(progress.Visible);
                     Assert.Equal(2, list.Items.Count);
                     Assert.StartsWith("1.Front;Motion;", list.Items[0].ToString());
                     Assert.StartsWith("2.Back;Sensor;", list.Items[1].ToString());
                     // A thumbnail per row that came, the left-out one's included.
-                    Assert.Equal(3, Get<ImageList>(form, "imageList1").Images.Count);
+                    Assert.Equal(3, Field<ImageList>(form, "imageList1").Images.Count);
                 }
                 finally
                 {
@@ -312,8 +288,8 @@ namespace NVR.Tests
                 try
                 {
                     File.WriteAllText(@"C:\ProgramData\NVR\Web\xml\device.xml", "<devices>" + Device(1, "Front") + Device(2, "Back") + Device(3, "Side") + "</devices>");
-                    ComboBox cameras = Get<ComboBox>(form, "cbCameraList");
-                    Assert.True(Wait(() => cameras.Items.Count == 3, 10), "cameras: " + cameras.Items.Count);
+                    ComboBox cameras = Field<ComboBox>(form, "cbCameraList");
+                    Assert.True(Pump(() => cameras.Items.Count == 3, 10), "cameras: " + cameras.Items.Count);
                     Assert.Equal(new object[] { "Front", "Back", "Side" }, cameras.Items.Cast<object>().ToArray());
                     Assert.Contains("Side", File.ReadAllText($@"C:\ProgramData\\NVR\Remote\127.0.0.1_{nvr.LivePort}\device.xml"));
                     Assert.Equal("Front", cameras.SelectedItem);

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using InstantPlay;
 using InstantPlayer;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -81,11 +82,6 @@ namespace NVR.Tests
         static T Get<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
-        static void Call(object o, string name, params object[] args)
-        {
-            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
         }
 
         // A click on the time bar's cursor strip at that minute.

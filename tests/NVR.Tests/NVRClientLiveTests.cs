@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using NVRClient;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -57,8 +58,7 @@ namespace NVR.Tests
             {
                 if (withNvr)
                 {
-                    nvr = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(NvrServer.RelayServer).Assembly.Location + "\"")
-                    { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Environment.CurrentDirectory });
+                    nvr = StartNvr();
                     Thread.Sleep(1500);
                 }
                 main = new NVRClientMain();
@@ -79,23 +79,8 @@ namespace NVR.Tests
                 if (main != null)
                     main.Close();
                 if (nvr != null)
-                {
-                    if (!nvr.HasExited)
-                        nvr.Kill();
-                    nvr.WaitForExit();
-                }
+                    Stop(nvr);
             }
-        }
-
-        static bool WaitFor(Func<bool> done, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return done();
         }
 
         static LiveOne[] Tiles(Control panel)

@@ -13,6 +13,7 @@ using NAudio.Wave;
 using NVRClient;
 using RALLEBEX;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -65,8 +66,7 @@ namespace NVR.Tests
             {
                 if (withNvr)
                 {
-                    nvr = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(NvrServer.RelayServer).Assembly.Location + "\"")
-                    { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Environment.CurrentDirectory });
+                    nvr = StartNvr();
                     nvr.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
                     nvr.BeginOutputReadLine();
                     Thread.Sleep(1500);
@@ -89,23 +89,8 @@ namespace NVR.Tests
                 if (main != null)
                     main.Close();
                 if (nvr != null)
-                {
-                    if (!nvr.HasExited)
-                        nvr.Kill();
-                    nvr.WaitForExit();
-                }
+                    Stop(nvr);
             }
-        }
-
-        static bool WaitFor(Func<bool> done, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return done();
         }
 
         /// <summary>
@@ -116,11 +101,6 @@ namespace NVR.Tests
             Func<string> find = () => { lock (lines) return lines.LastOrDefault(l => l.Length > 11 && l.Substring(11).StartsWith(prefix)); };
             WaitFor(() => find() != null, 10);
             return find();
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         static void Mouse(Control c, bool down)

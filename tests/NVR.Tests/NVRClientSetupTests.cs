@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using NVRClient;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -39,18 +40,7 @@ namespace NVR.Tests
             }
         }
 
-        static T Get<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
-        static void Call(object o, string name, params object[] args) { o.GetType().GetMethod(name, Any).Invoke(o, args); }
         static XElement Load(string file) { return XElement.Load(Xml + file); }
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
 
         /// <summary>
         /// The recorder's files: system.xml (its 14 settings) with the test's ports, root/admin, the cameras
@@ -109,7 +99,7 @@ namespace NVR.Tests
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
                     {
-                        Messages.Add(Get<string>(f, "msgbox_text"));
+                        Messages.Add(Field<string>(f, "msgbox_text"));
                         f.DialogResult = DialogResult.Yes;
                         f.Close();
                     }
@@ -145,7 +135,7 @@ namespace NVR.Tests
                 main.Show();
                 Assert.True(WaitFor(() => main.SelectedServer.bConnected && main.SelectedServer.cameras != null, 30));
                 Call(main, "btnSetup_Click", null, EventArgs.Empty);
-                TreeView tree = Get<TreeView>(main, "treeSetup");
+                TreeView tree = Field<TreeView>(main, "treeSetup");
                 tree.SelectedNode = tree.Nodes[page];
                 test(main);
             }
@@ -165,9 +155,9 @@ namespace NVR.Tests
                 using (new Nvr())
                     Use("System", main =>
                     {
-                        SetupMain page = Get<SetupMain>(main, "setupMain");
-                        Assert.True(WaitFor(() => Get<Label>(page, "labelVersion").Text == "Version : 2.1.7", 30));
-                        Assert.NotEqual("label1", Get<Label>(page, "labelCPU").Text);
+                        SetupMain page = Field<SetupMain>(main, "setupMain");
+                        Assert.True(WaitFor(() => Field<Label>(page, "labelVersion").Text == "Version : 2.1.7", 30));
+                        Assert.NotEqual("label1", Field<Label>(page, "labelCPU").Text);
                         Assert.Empty(dialogs.Messages);
                     });
             }
@@ -186,26 +176,26 @@ namespace NVR.Tests
                 using (new Nvr())
                     Use("Device", main =>
                     {
-                        SetupDevice page = Get<SetupDevice>(main, "setupDevice");
-                        DataGridView grid = Get<DataGridView>(page, "dataGridView1"), found = Get<DataGridView>(page, "dataGridViewSearch");
-                        TextBox name = Get<TextBox>(page, "textBoxName");
+                        SetupDevice page = Field<SetupDevice>(main, "setupDevice");
+                        DataGridView grid = Field<DataGridView>(page, "dataGridView1"), found = Field<DataGridView>(page, "dataGridViewSearch");
+                        TextBox name = Field<TextBox>(page, "textBoxName");
                         Func<string> cells = () => string.Join("|", grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Take(8).Select(c => c.Value))));
                         // Firmware of the camera on the network (none for the other) and the record state by the schedule.
                         Assert.True(WaitFor(() => cells() == "1,Door,127.0.0.1," + Lobby + ",,SIM,1.2.3,Rec|2,Yard,127.0.0.1," + Other + ",,SIM,Not to get data.,Not Rec", 30), cells());
 
-                        Get<Button>(page, "button_Search").PerformClick();
+                        Field<Button>(page, "button_Search").PerformClick();
                         Assert.True(WaitFor(() => found.Rows.Count == 2, 30));
                         // The first found camera clicked, then the arrow key down to the next.
                         Call(page, "dataGridViewSearch_CellMouseDown", found, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
                         found.Rows[0].Selected = true;
                         Call(page, "dataGridViewSearch_KeyDown", found, new KeyEventArgs(Keys.Down));
                         name.Text = "Door";
-                        Get<Button>(page, "button_Add").PerformClick();
+                        Field<Button>(page, "button_Add").PerformClick();
                         name.Text = "";
-                        Get<Button>(page, "button_Add").PerformClick();
+                        Field<Button>(page, "button_Add").PerformClick();
                         Assert.Equal(new[] { "This name already exists.", "Enter the name." }, dialogs.Messages);
                         name.Text = "Garage";
-                        Get<Button>(page, "button_Add").PerformClick();
+                        Field<Button>(page, "button_Add").PerformClick();
                         Assert.True(WaitFor(() => grid.Rows.Count == 3 && main.SelectedServer.cameras.Count == 3, 30));
                         XElement added = Load("device.xml").Elements("device").Last();
                         Assert.Equal("3,Garage,127.0.0.1,00:11:22:33:44:01," + Garage + ",Sim,IPC-1,root,admin",
@@ -214,12 +204,12 @@ namespace NVR.Tests
                         Call(page, "dataGridView1_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(0, 2, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
                         grid.Rows[2].Selected = true;
                         name.Text = "Gate";
-                        Get<Button>(page, "button_Edit").PerformClick();
+                        Field<Button>(page, "button_Edit").PerformClick();
                         Assert.True(WaitFor(() => (string)Load("schedule.xml").Elements("schedule").Last().Element("CamName") == "Gate" && (string)grid.Rows[2].Cells[1].Value == "Gate", 30));
 
                         grid.ClearSelection();
                         grid.Rows[0].Selected = true;
-                        Get<Button>(page, "button_Remove").PerformClick();
+                        Field<Button>(page, "button_Remove").PerformClick();
                         Assert.True(WaitFor(() => grid.Rows.Count == 2 && main.SelectedServer.cameras.Count == 2, 30));
                         Assert.Equal("2,3", string.Join(",", Load("device.xml").Elements("device").Select(d => (string)d.Element("ChNo"))));
                         Assert.Equal(5, dialogs.Messages.Count);    // the two checks and the three questions
@@ -237,45 +227,45 @@ namespace NVR.Tests
                 using (Nvr nvr = new Nvr())
                     Use("Schedule", main =>
                     {
-                        SetupSchedules page = Get<SetupSchedules>(main, "setupSchedules");
-                        Assert.True(WaitFor(() => Get<ComboBox>(page, "comboBoxChannel").Items.Count == 2 && Get<Panel>(page, "panelScheduleSelect").Enabled, 30));
-                        Assert.EndsWith("," + DateTime.Now.Month + "/" + DateTime.Now.Day, Get<TextBox>(page, "textBoxDate").Text);    // today is in the calendar's range
+                        SetupSchedules page = Field<SetupSchedules>(main, "setupSchedules");
+                        Assert.True(WaitFor(() => Field<ComboBox>(page, "comboBoxChannel").Items.Count == 2 && Field<Panel>(page, "panelScheduleSelect").Enabled, 30));
+                        Assert.EndsWith("," + DateTime.Now.Month + "/" + DateTime.Now.Day, Field<TextBox>(page, "textBoxDate").Text);    // today is in the calendar's range
                         Func<int, string, string> row = (ch, day) => (string)Load("schedule.xml").Elements("schedule").ElementAt(ch - 1).Element(day);
                         Assert.Equal(None, row(1, "Sun"));
 
                         // Continuous for all of Sunday, event at 9 on Monday; Tuesday's first hour left
                         // uncoloured (as a row holding another mark leaves it) still counts as an hour.
-                        Get<RadioButton>(page, "radioButtonRecording").Checked = true;
+                        Field<RadioButton>(page, "radioButtonRecording").Checked = true;
                         Call(page, "dataGridViewSchedule_CellMouseDown", null, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-                        Get<RadioButton>(page, "radioButtonEvent").Checked = true;
+                        Field<RadioButton>(page, "radioButtonEvent").Checked = true;
                         Call(page, "dataGridViewSchedule_CellMouseDown", null, new DataGridViewCellMouseEventArgs(10, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-                        Get<DataGridView>(page, "dataGridViewSchedule").Rows[2].Cells[1].Style.BackColor = System.Drawing.Color.Empty;
-                        Get<ComboBox>(page, "comboBoxPost").SelectedItem = "5";
-                        Get<Button>(page, "buttonApply").PerformClick();
+                        Field<DataGridView>(page, "dataGridViewSchedule").Rows[2].Cells[1].Style.BackColor = System.Drawing.Color.Empty;
+                        Field<ComboBox>(page, "comboBoxPost").SelectedItem = "5";
+                        Field<Button>(page, "buttonApply").PerformClick();
                         Assert.True(WaitFor(() => row(1, "Sun") == Rec, 30));
                         Assert.Equal(new[] { "333333333233333333333333", "0" + None.Substring(1), "6", None },
                             new[] { row(1, "Mon"), row(1, "Tue"), row(1, "PostValue"), row(2, "Sun") });
-                        Assert.True(WaitFor(() => Get<Panel>(page, "panelScheduleSetting").Enabled, 30));
-                        Get<Button>(page, "buttonApplyAll").PerformClick();
+                        Assert.True(WaitFor(() => Field<Panel>(page, "panelScheduleSetting").Enabled, 30));
+                        Field<Button>(page, "buttonApplyAll").PerformClick();
                         Assert.True(WaitFor(() => row(2, "Sun") == Rec && nvr.Lines("every camera") == 1, 30));
 
                         // A holiday: its key is the picked day's weekday, MMDD and the repeat (1 yearly .. 3 weekly).
                         DateTime day = new DateTime(DateTime.Now.Year, 3, 5);
                         string key = day.DayOfWeek.ToString().Substring(0, 3) + "_0305_";
                         Func<string> holidays = () => string.Join(",", Load("schedule.xml").Element("hoilday").Elements().Select(h => h.Name + "=" + h.Value));
-                        Get<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(day);
-                        Get<TextBox>(page, "textBoxName").Text = "Spring";
-                        Get<ComboBox>(page, "comboBoxSelect").SelectedIndex = 0;
-                        Get<Button>(page, "buttonHolidayAdd").PerformClick();
-                        Assert.True(WaitFor(() => holidays() == key + "1=Spring" && Get<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 1, 30));
-                        Get<Button>(page, "buttonHolidayAdd").PerformClick();
+                        Field<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(day);
+                        Field<TextBox>(page, "textBoxName").Text = "Spring";
+                        Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 0;
+                        Field<Button>(page, "buttonHolidayAdd").PerformClick();
+                        Assert.True(WaitFor(() => holidays() == key + "1=Spring" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 1, 30));
+                        Field<Button>(page, "buttonHolidayAdd").PerformClick();
                         Assert.Equal("A holiday with this name already exists.", dialogs.Messages.Single());
                         Call(page, "dataGridViewHoilday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
-                        Get<ComboBox>(page, "comboBoxSelect").SelectedIndex = 2;
-                        Get<Button>(page, "buttonHolidayEdit").PerformClick();
+                        Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 2;
+                        Field<Button>(page, "buttonHolidayEdit").PerformClick();
                         Assert.True(WaitFor(() => holidays() == key + "3=Spring", 30));
-                        Get<Button>(page, "buttonHolidayRemove").PerformClick();
-                        Assert.True(WaitFor(() => holidays() == "" && Get<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 0, 30));
+                        Field<Button>(page, "buttonHolidayRemove").PerformClick();
+                        Assert.True(WaitFor(() => holidays() == "" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 0, 30));
                     });
             }
         }
@@ -290,20 +280,20 @@ namespace NVR.Tests
                 using (new Nvr())
                     Use("User", main =>
                     {
-                        SetupUser page = Get<SetupUser>(main, "setupUser");
-                        DataGridView users = Get<DataGridView>(page, "dataGridViewUser");
-                        TreeView rights = Get<TreeView>(page, "treeViewUser");
-                        Assert.True(WaitFor(() => users.Rows.Count == 1 && Get<TextBox>(page, "textBoxUserID").Text == "root" && Get<Panel>(page, "panelUserList").Enabled, 30));
+                        SetupUser page = Field<SetupUser>(main, "setupUser");
+                        DataGridView users = Field<DataGridView>(page, "dataGridViewUser");
+                        TreeView rights = Field<TreeView>(page, "treeViewUser");
+                        Assert.True(WaitFor(() => users.Rows.Count == 1 && Field<TextBox>(page, "textBoxUserID").Text == "root" && Field<Panel>(page, "panelUserList").Enabled, 30));
                         Assert.Equal("root", main.SelectedServer.UserData.m_strUserID);
                         Func<string> guest = () => string.Join(",", Load("user.xml").Elements("UserData").Where(u => (string)u.Element("ID") == "guest").Elements().Select(e => e.Value));
 
                         // A user without camera 5 and without setup.
-                        Get<TextBox>(page, "textBoxUserID").Text = "guest";
-                        Get<TextBox>(page, "textBoxUserPW").Text = "1234";
-                        Get<TextBox>(page, "textBoxUserPWConfirm").Text = "1234";
+                        Field<TextBox>(page, "textBoxUserID").Text = "guest";
+                        Field<TextBox>(page, "textBoxUserPW").Text = "1234";
+                        Field<TextBox>(page, "textBoxUserPWConfirm").Text = "1234";
                         rights.Nodes[1].Nodes[0].Nodes[1].Checked = false;
                         rights.Nodes[4].Checked = false;
-                        Get<Button>(page, "button_Add").PerformClick();
+                        Field<Button>(page, "button_Add").PerformClick();
                         string cameras = "1111" + "0" + new string('1', 27);
                         Assert.True(WaitFor(() => guest() == "guest,1234,1,1110," + cameras + ",0000000" && users.Rows.Count == 2, 30));
 
@@ -311,18 +301,18 @@ namespace NVR.Tests
                         Call(page, "dataGridViewUser_CellClick", null, new DataGridViewCellEventArgs(1, 1));
                         Assert.False(rights.Nodes[1].Nodes[0].Checked);
                         rights.Nodes[4].Nodes[0].Checked = true;
-                        Get<TextBox>(page, "textBoxUserPWConfirm").Text = "1234";
-                        Get<Button>(page, "button_Edit").PerformClick();
+                        Field<TextBox>(page, "textBoxUserPWConfirm").Text = "1234";
+                        Field<Button>(page, "button_Edit").PerformClick();
                         // The page stays locked until the reply; the list it then reloads holds the change.
                         Assert.True(WaitFor(() => guest() == "guest,1234,1,1110," + cameras + ",1000000" && main.SelectedServer.userData.Single(u => u.m_strUserID == "guest").setupCheck.m_bDevice, 30));
 
                         Call(page, "dataGridViewUser_CellClick", null, new DataGridViewCellEventArgs(1, 0));
-                        Assert.False(Get<Button>(page, "button_Delete").Enabled);
+                        Assert.False(Field<Button>(page, "button_Delete").Enabled);
                         Call(page, "button_Delete_Click", null, EventArgs.Empty);
                         Assert.Equal("The root user cannot be deleted.", dialogs.Messages.Single());
 
                         Call(page, "dataGridViewUser_CellClick", null, new DataGridViewCellEventArgs(1, 1));
-                        Get<Button>(page, "button_Delete").PerformClick();
+                        Field<Button>(page, "button_Delete").PerformClick();
                         Assert.True(WaitFor(() => guest() == "" && users.Rows.Count == 1, 30));
                         Assert.Single(main.SelectedServer.userData);
                     });
@@ -343,10 +333,10 @@ namespace NVR.Tests
                         main.netCmd.SetServerList(main.serverList);
                         main.netCmd.Connect(second);
                         Assert.True(WaitFor(() => second.bConnected, 30));
-                        ClientGeneral page = Get<ClientGeneral>(main, "clientGeneral");
-                        Get<ComboBox>(page, "cbSavedDays").SelectedItem = "7";
+                        ClientGeneral page = Field<ClientGeneral>(main, "clientGeneral");
+                        Field<ComboBox>(page, "cbSavedDays").SelectedItem = "7";
                         Assert.True(WaitFor(() => nvr.Lines("logs kept 7 days") == 2, 30));
-                        Get<CheckBox>(page, "ckLogDelete").Checked = false;
+                        Field<CheckBox>(page, "ckLogDelete").Checked = false;
                         Assert.True(WaitFor(() => nvr.Lines("logs kept always") == 2 && (string)Load("system.xml").Element("LogSavedDays") == "0", 30));
                     });
             }
@@ -362,9 +352,9 @@ namespace NVR.Tests
                 using (NVRClientMain main = new NVRClientMain())
                 {
                     main.Login();
-                    SetupDevice device = Get<SetupDevice>(main, "setupDevice");
-                    SetupSchedules schedules = Get<SetupSchedules>(main, "setupSchedules");
-                    SetupUser user = Get<SetupUser>(main, "setupUser");
+                    SetupDevice device = Field<SetupDevice>(main, "setupDevice");
+                    SetupSchedules schedules = Field<SetupSchedules>(main, "setupSchedules");
+                    SetupUser user = Field<SetupUser>(main, "setupUser");
                     Action<object, string, int, string> reply = (page, method, cmd, code) =>
                     {
                         page.GetType().GetField("BControlUsed", Any).SetValue(page, false);

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using NVRClient;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -47,30 +48,6 @@ namespace NVR.Tests
                     new XElement("ChNo", i + 1), new XElement("CamName", name), new XElement("CamAddr", "127.0.0.1"), new XElement("CamMacAddress", ""),
                     new XElement("CamPort", 8081 + i), new XElement("CamDesc", ""), new XElement("CamManufacture", ""), new XElement("CamModel", "SIM"),
                     new XElement("CamVideoType", ""), new XElement("CamProtocol", ""), new XElement("UserID", ""), new XElement("UserPW", "")))).Save(Xml + "device.xml");
-        }
-
-        static Process StartNvr()
-        {
-            return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(NvrServer.RelayServer).Assembly.Location + "\"")
-            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Environment.CurrentDirectory });
-        }
-
-        static void Stop(Process nvr)
-        {
-            if (!nvr.HasExited)
-                nvr.Kill();
-            nvr.WaitForExit();
-        }
-
-        static bool WaitFor(Func<bool> done, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return done();
         }
 
         [Fact]

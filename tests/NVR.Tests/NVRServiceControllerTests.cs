@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using NVRServiceController;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -28,9 +29,7 @@ namespace NVR.Tests
                 File.Copy(from, to);
         }
 
-        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
         static void SetField(object o, string name, object value) { o.GetType().GetField(name, Any).SetValue(o, value); }
-        static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }
         static string Lang(string key) { return new System.Resources.ResourceManager("NVRServiceController.LangRes.Lang", typeof(NSCForm).Assembly).GetString(key); }
 
         /// <summary>
@@ -95,16 +94,6 @@ namespace NVR.Tests
             using (new Dialogs("root", "1234"))
                 Call(form, "btnExit_Click", form, EventArgs.Empty);
             Assert.True(form.IsDisposed || !form.Visible);
-        }
-
-        static void Pump(Func<bool> until, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!until() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
         }
 
         [Fact]

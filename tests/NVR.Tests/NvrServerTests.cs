@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using NVRServiceController;
 using Xunit;
+using static NVR.Tests.TestKit;
 
 namespace NVR.Tests
 {
@@ -23,21 +24,8 @@ namespace NVR.Tests
         const string Xml = @"C:\ProgramData\NVR\Web\xml\";
         const string AllHours = "111111111111111111111111", NoHours = "333333333333333333333333";
 
-        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
-        static void Call(object o, string name, params object[] args) { o.GetType().GetMethod(name, Any).Invoke(o, args); }
         static void Click(NSCForm form, string handler, string button) { Call(form, handler, Field<Button>(form, button), EventArgs.Empty); }
         static string Lang(string key) { return new System.Resources.ResourceManager("NVRServiceController.LangRes.Lang", typeof(NSCForm).Assembly).GetString(key); }
-
-        static bool Pump(Func<bool> until, int seconds)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!until() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return until();
-        }
 
         /// <summary>Ports free now, all different.</summary>
         static int[] FreePorts(int count)

@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace NVR.Tests
+{
+    /// <summary>
+    /// Helpers the tests share (used with "using static NVR.Tests.TestKit;"): message-pumping waits,
+    /// the NVR stand-in process in the run folder, reflection on private members, free ports.
+    /// </summary>
+    static class TestKit
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        /// <summary>Pumps the UI thread (every 50 ms) until the condition holds or the time is up.</summary>
+        public static bool WaitFor(Func<bool> done, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        /// <summary>Pumps the UI thread (every 20 ms) until the condition holds or the time is up.</summary>
+        public static bool Pump(Func<bool> until, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!until() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return until();
+        }
+
+        /// <summary>Starts the NVR stand-in (NvrServer.exe under mono) in the current (run) folder.</summary>
+        public static Process StartNvr()
+        {
+            return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(NvrServer.RelayServer).Assembly.Location + "\"")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Environment.CurrentDirectory });
+        }
+
+        public static void Stop(Process nvr)
+        {
+            if (!nvr.HasExited)
+                nvr.Kill();
+            nvr.WaitForExit();
+        }
+
+        public static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
+        public static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }
+
+        public static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+}
