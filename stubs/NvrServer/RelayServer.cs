@@ -102,6 +102,13 @@ namespace NvrServer
         public static void Start()
         {
             int port = NvrFiles.Port("NVRServer", 7500);
+            // Mono's ReuseAddress (below) lets a second server bind a port that one serves already;
+            // a second server ends here instead, as a refused bind would end it.
+            using (TcpClient probe = new TcpClient())
+            {
+                try { probe.Connect(IPAddress.Loopback, port); Program.Log("relay port " + port + " is in use"); Environment.Exit(1); }
+                catch (SocketException) { }
+            }
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             // A restarted server binds again at once, though links of the last one wait in TIME_WAIT.
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
