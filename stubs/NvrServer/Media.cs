@@ -118,7 +118,7 @@ namespace NvrServer
                 NetworkStream stream = client.GetStream();
                 int cmd;
                 byte[] payload;
-                while (ReadFrame(stream, out cmd, out payload))
+                while (RelayServer.ReadFrame(stream, out cmd, out payload))
                 {
                     if (cmd == CMD_LOGIN && session == null)
                     {
@@ -154,37 +154,6 @@ namespace NvrServer
                 }
                 client.Close();
             }
-        }
-
-        /// <summary>
-        /// Reads one frame of the media port (the same framing as the relay port).
-        /// </summary>
-        static bool ReadFrame(Stream stream, out int cmd, out byte[] payload)
-        {
-            cmd = 0;
-            payload = null;
-            byte[] head = new byte[14];
-            if (!ReadAll(stream, head, 8) || Encoding.ASCII.GetString(head, 0, 4) != "|V4|")
-                return false;
-            int len = BitConverter.ToInt32(head, 4);
-            if (len < 6 || !ReadAll(stream, head, 6))
-                return false;
-            cmd = BitConverter.ToInt32(head, 0);
-            payload = new byte[len - 6];
-            return ReadAll(stream, payload, payload.Length);
-        }
-
-        static bool ReadAll(Stream stream, byte[] buffer, int count)
-        {
-            int done = 0;
-            while (done < count)
-            {
-                int n = stream.Read(buffer, done, count - done);
-                if (n <= 0)
-                    return false;
-                done += n;
-            }
-            return true;
         }
 
         /// <summary>

@@ -229,7 +229,7 @@ namespace NvrServer
             stream.Write(frame, 0, frame.Length);
         }
 
-        static bool ReadFrame(Stream stream, out int cmd, out byte[] payload)
+        public static bool ReadFrame(Stream stream, out int cmd, out byte[] payload)
         {
             cmd = 0;
             payload = null;
