@@ -111,6 +111,7 @@ static int read_frame(int fd, int *cmd, char **payload, int *len)
         return -1;
     if (*len > 0 && read_all(fd, *payload, (size_t)*len) < 0) {
         free(*payload);
+        *payload = NULL;   /* the caller frees what it holds */
         return -1;
     }
     (*payload)[*len] = 0;

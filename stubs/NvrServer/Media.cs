@@ -66,8 +66,7 @@ namespace NvrServer
         {
             int port = NvrFiles.Port("MediaServer", 7502);
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-            // A restarted server binds again at once, though links of the last one wait in TIME_WAIT.
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            // Binds again at once after a restart without ReuseAddress (see RelayServer.Start).
             listener.Start();
             Program.Log("media port 127.0.0.1:" + port);
             Program.Commands["event"] = words => AddEvent(int.Parse(words[1]), words[2], DateTime.Now);

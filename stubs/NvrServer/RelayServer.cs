@@ -102,16 +102,10 @@ namespace NvrServer
         public static void Start()
         {
             int port = NvrFiles.Port("NVRServer", 7500);
-            // Mono's ReuseAddress (below) lets a second server bind a port that one serves already;
-            // a second server ends here instead, as a refused bind would end it.
-            using (TcpClient probe = new TcpClient())
-            {
-                try { probe.Connect(IPAddress.Loopback, port); Program.Log("relay port " + port + " is in use"); Environment.Exit(1); }
-                catch (SocketException) { }
-            }
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-            // A restarted server binds again at once, though links of the last one wait in TIME_WAIT.
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            // Mono sets SO_REUSEADDR on its own: a restarted server binds again at once, though links
+            // of the last one wait in TIME_WAIT, and a second server on a served port ends here.
+            // Setting ReuseAddress would set SO_REUSEPORT as well and let both serve the port.
             listener.Start();
             Program.Log("relay port 127.0.0.1:" + port);
             Thread thread = new Thread(() =>

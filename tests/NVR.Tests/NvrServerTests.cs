@@ -67,13 +67,16 @@ namespace NVR.Tests
             return new[] { ports[0], ports[4] };
         }
 
-        /// <summary>The window, logged in as root before it loads (no login dialog).</summary>
-        static NSCForm Open(bool watchDog)
+        /// <summary>
+        /// The window, logged in as root before it loads (no login dialog), with the watchdog off: on
+        /// at load, it starts the server itself when the seconds are a multiple of 10.
+        /// </summary>
+        static NSCForm Open()
         {
             NSCForm form = new NSCForm { LoginUser = "root", LoginPW = "admin" };
             // The window's folder, as when it runs as a program (here the test host is the executable).
             typeof(NSCForm).GetField("path", Any).SetValue(form, Path.GetDirectoryName(typeof(NSCForm).Assembly.Location) + "/");
-            Field<CheckBox>(form, "chkWatchDog").Checked = watchDog;
+            Field<CheckBox>(form, "chkWatchDog").Checked = false;
             form.Show();
             return form;
         }
@@ -103,7 +106,7 @@ namespace NVR.Tests
             using (new RunFolder())
             {
                 int[] ports = WriteNvrFiles(); int port = ports[0];
-                NSCForm form = Open(false);
+                NSCForm form = Open();
                 Label status = Field<Label>(form, "lbStatus");
                 int launcher = Start(form, port);
                 Assert.True(Pump(() => status.Text == Lang("STATUS_START"), 5));
@@ -132,8 +135,9 @@ namespace NVR.Tests
             using (new RunFolder())
             {
                 int port = WriteNvrFiles()[0];
-                NSCForm form = Open(true);
+                NSCForm form = Open();
                 int launcher = Start(form, port);
+                Field<CheckBox>(form, "chkWatchDog").Checked = true;
                 Process.GetProcessById(launcher).Kill();
                 Assert.True(Pump(() => !Listening(port), 5));
                 Assert.True(Pump(() => Listening(port), 25), "the watchdog does not restart the server");
@@ -152,7 +156,7 @@ namespace NVR.Tests
             using (new RunFolder())
             {
                 int port = WriteNvrFiles(Camera(1, "Lobby1102") + Camera(2, "Gate"), Schedule(1, AllHours) + Schedule(2, NoHours))[0];
-                NSCForm form = Open(false);
+                NSCForm form = Open();
                 TabControl tabs = Field<TabControl>(form, "tabControl1");
                 Label status = Field<Label>(form, "lbStatus");
                 Start(form, port);
@@ -197,7 +201,7 @@ namespace NVR.Tests
                 int[] ports = WriteNvrFiles(); int port = ports[0];
                 // The saved port is another one: the window can't reach the server until the port is typed.
                 File.WriteAllText(@"C:\ProgramData\NVR\NVRServiceController\Setup.xml", $"<Setup><LogoutValue>0</LogoutValue><NVRPort>{ports[1]}</NVRPort></Setup>");
-                NSCForm form = Open(false);
+                NSCForm form = Open();
                 Label version = Field<Label>(form, "lbVersion");
                 Start(form, port);
                 form.DoConnectProc();
