@@ -64,24 +64,8 @@ namespace NvrServer
 
         public static void Start()
         {
-            int port = NvrFiles.Port("MediaServer", 7502);
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-            // Binds again at once after a restart without ReuseAddress (see RelayServer.Start).
-            listener.Start();
-            Program.Log("media port 127.0.0.1:" + port);
+            RelayServer.Listen("media", NvrFiles.Port("MediaServer", 7502), Serve);
             Program.Commands["event"] = words => AddEvent(int.Parse(words[1]), words[2], DateTime.Now);
-            Thread thread = new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client = listener.AcceptTcpClient();
-                    Thread session = new Thread(() => Serve(client));
-                    session.IsBackground = true;
-                    session.Start();
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
             Thread watch = new Thread(WatchXml);
             watch.IsBackground = true;
             watch.Start();

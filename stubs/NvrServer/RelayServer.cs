@@ -101,19 +101,26 @@ namespace NvrServer
 
         public static void Start()
         {
-            int port = NvrFiles.Port("NVRServer", 7500);
+            Listen("relay", NvrFiles.Port("NVRServer", 7500), Serve);
+        }
+
+        /// <summary>
+        /// Serves the port on 127.0.0.1, each link on its own background thread.
+        /// </summary>
+        public static void Listen(string name, int port, Action<TcpClient> serve)
+        {
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             // Mono sets SO_REUSEADDR on its own: a restarted server binds again at once, though links
             // of the last one wait in TIME_WAIT, and a second server on a served port ends here.
             // Setting ReuseAddress would set SO_REUSEPORT as well and let both serve the port.
             listener.Start();
-            Program.Log("relay port 127.0.0.1:" + port);
+            Program.Log(name + " port 127.0.0.1:" + port);
             Thread thread = new Thread(() =>
             {
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    Thread session = new Thread(() => Serve(client));
+                    Thread session = new Thread(() => serve(client));
                     session.IsBackground = true;
                     session.Start();
                 }

@@ -93,39 +93,6 @@ namespace NVR.Tests
             }
         }
 
-        static bool Listening(int port)
-        {
-            try { using (new TcpClient("127.0.0.1", port)) return true; }
-            catch (SocketException) { return false; }
-        }
-
-
-        /// <summary>
-        /// Answers the player's message boxes: the overlap question with No (the later recording),
-        /// any other with OK; their texts are kept.
-        /// </summary>
-        sealed class Dialogs : IDisposable
-        {
-            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            public readonly List<string> Messages = new List<string>();
-
-            public Dialogs()
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
-                    {
-                        Messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
-                        f.DialogResult = DialogResult.No;
-                        f.Close();
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose() { timer.Dispose(); }
-        }
-
         /// <summary>
         /// The player for camera 1 of the stand-in, connected at its first tick: the camera open,
         /// today's map loaded and its first frame shown.
@@ -152,7 +119,7 @@ namespace NVR.Tests
         {
             using (new RunFolder())
             using (Nvr nvr = new Nvr())
-            using (new Dialogs())
+            using (new MessageBoxes(DialogResult.No))
             {
                 MainForm form = Start(nvr);
                 try
@@ -178,7 +145,7 @@ namespace NVR.Tests
         {
             using (new RunFolder())
             using (Nvr nvr = new Nvr())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.No))   // No: the later recording
             {
                 MainForm form = Start(nvr);
                 try
@@ -215,7 +182,7 @@ namespace NVR.Tests
         {
             using (new RunFolder())
             using (Nvr nvr = new Nvr())
-            using (new Dialogs())
+            using (new MessageBoxes(DialogResult.No))
             {
                 MainForm form = Start(nvr);
                 try
@@ -246,7 +213,7 @@ namespace NVR.Tests
         {
             using (new RunFolder())
             using (Nvr nvr = new Nvr())
-            using (new Dialogs())
+            using (new MessageBoxes(DialogResult.No))
             {
                 MainForm form = Start(nvr);
                 try
@@ -282,7 +249,7 @@ namespace NVR.Tests
         {
             using (new RunFolder())
             using (Nvr nvr = new Nvr())
-            using (new Dialogs())
+            using (new MessageBoxes(DialogResult.No))
             {
                 MainForm form = Start(nvr);
                 try

@@ -87,29 +87,6 @@ namespace NVR.Tests
             }
         }
 
-        /// <summary>Answers the message boxes, a question with Yes; their texts are kept.</summary>
-        sealed class Dialogs : IDisposable
-        {
-            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            public readonly List<string> Messages = new List<string>();
-
-            public Dialogs()
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
-                    {
-                        Messages.Add(Field<string>(f, "msgbox_text"));
-                        f.DialogResult = DialogResult.Yes;
-                        f.Close();
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose() { timer.Dispose(); }
-        }
-
         static bool WaitFor(Func<bool> done, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
@@ -149,7 +126,7 @@ namespace NVR.Tests
         public void SystemPageShowsTheRecorderVersionAndTheCpuWithoutAMessage()
         {
             using (new RunFolder())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.Yes))
             {
                 NvrFiles();
                 using (new Nvr())
@@ -167,7 +144,7 @@ namespace NVR.Tests
         public void DevicePageShowsStatesAndAddsAFoundCameraEditsAndRemoves()
         {
             using (new RunFolder())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.Yes))
             {
                 NvrFiles("1:Door:" + Lobby, "2:Yard:" + Other);
                 new XElement("schedules", new[] { Rec, None }.Select((row, i) => new XElement("schedule", new XElement("ChNo", i + 1), new XElement("CamName", ""),
@@ -221,7 +198,7 @@ namespace NVR.Tests
         public void SchedulePageAppliesTheWeekForOneCameraAndAllAndKeepsHolidays()
         {
             using (new RunFolder())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.Yes))
             {
                 NvrFiles("1:Door:" + Lobby, "2:Yard:" + Other);
                 using (Nvr nvr = new Nvr())
@@ -274,7 +251,7 @@ namespace NVR.Tests
         public void UserPageAddsEditsAndDeletesRecorderUsersAndKeepsRoot()
         {
             using (new RunFolder())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.Yes))
             {
                 NvrFiles("2:Door:" + Lobby, "5:Yard:" + Other);
                 using (new Nvr())
@@ -346,7 +323,7 @@ namespace NVR.Tests
         public void ReplyCodesOfTheRecorderShowTheirMessagesWhileAPageWaits()
         {
             using (new RunFolder())
-            using (Dialogs dialogs = new Dialogs())
+            using (MessageBoxes dialogs = new MessageBoxes(DialogResult.Yes))
             {
                 NvrFiles();
                 using (NVRClientMain main = new NVRClientMain())

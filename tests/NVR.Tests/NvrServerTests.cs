@@ -39,12 +39,6 @@ namespace NVR.Tests
             return ports;
         }
 
-        static bool Listening(int port)
-        {
-            try { using (new TcpClient("127.0.0.1", port)) return true; }
-            catch (SocketException) { return false; }
-        }
-
         static int[] Launchers() { return Process.GetProcessesByName("NVRServerApp").Select(p => p.Id).ToArray(); }
 
         static string Camera(int no, string name) =>

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -54,8 +56,41 @@ namespace NVR.Tests
             nvr.WaitForExit();
         }
 
+        /// <summary>
+        /// Answers every message box with the given result (a question's Yes or No, OK for the
+        /// others) within 100 ms; their texts are kept.
+        /// </summary>
+        public sealed class MessageBoxes : IDisposable
+        {
+            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            public readonly List<string> Messages = new List<string>();
+
+            public MessageBoxes(DialogResult answer)
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
+                    {
+                        Messages.Add(Field<string>(f, "msgbox_text"));
+                        f.DialogResult = answer;
+                        f.Close();
+                    }
+                };
+                timer.Start();
+            }
+
+            public void Dispose() { timer.Dispose(); }
+        }
+
         public static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
         public static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }
+
+        /// <summary>True while something accepts links on the port of 127.0.0.1.</summary>
+        public static bool Listening(int port)
+        {
+            try { using (new TcpClient("127.0.0.1", port)) return true; }
+            catch (SocketException) { return false; }
+        }
 
         public static int FreePort()
         {
