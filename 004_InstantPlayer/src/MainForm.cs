@@ -1558,6 +1558,7 @@ namespace InstantPlayer
         {
             if (selYear == e.Year && selMonth == e.Month)
                 return;
+            selDay = Math.Min(selDay, DateTime.DaysInMonth(e.Year, e.Month)); // 31일 → 30일까지인 달
             GetMonthInfo(e.Year, e.Month);
         }
 
@@ -1966,11 +1967,9 @@ namespace InstantPlayer
                 BookMark bm = new BookMark(++BookMarkIndex, SelectedCamera.No, SelectedCamera.Name, this.ReadTime);
                 tabControl1.SelectedTab = tabPage2;
                 AddBookMarkListView(bm);
-                int endLine = lvBookMark.Items.Count - 1;
-                if(endLine < 0) endLine = 0;
-                ListViewItem item = lvBookMark.Items[endLine];
+                ListViewItem item = m_curListViewItem; // 정렬된 목록에서는 마지막 줄이 아님
 
-                Cursor.Position = lvBookMark.PointToScreen(lvBookMark.Items[endLine].Position);
+                Cursor.Position = lvBookMark.PointToScreen(item.Position);
                 
 
                 item.BeginEdit();

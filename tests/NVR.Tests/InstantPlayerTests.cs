@@ -129,6 +129,13 @@ namespace NVR.Tests
                     Assert.Equal(0, bar.getCameraEvent(0, 600));
                     Assert.Equal(1, bar.getCameraEvent(0, 660));
                     Assert.Equal(Today.AddHours(11), one.SeekDT);
+
+                    // The 31st, "<" to a month of 30 days, then the other camera: it loads (the 30th).
+                    calendar.SelectDate(new DateTime(2025, 12, 31));
+                    Call(calendar, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                    Get<ComboBox>(form, "cbCameraList").SelectedIndex = 0;
+                    Call(form, "timer_1sec_Tick", null, EventArgs.Empty);
+                    Assert.Equal("Front", one.CameaName);
                 }
                 finally
                 {
@@ -151,18 +158,22 @@ namespace NVR.Tests
                 {
                     Get<Pabo.Calendar.MonthCalendar>(form, "monthCalendar1").SelectDate(Today);
                     Call(form, "btnBookmark_Click", null, EventArgs.Empty);
+
+                    // The first click on the time column sorts the latest first; the bookmark
+                    // added then (10:05) is the first row, and the comment typed goes to it.
+                    Call(form, "lvBookMark_ColumnClick", list, new ColumnClickEventArgs(2));
                     ClickTimeBar(form, 605);
                     Call(form, "btnBookmark_Click", null, EventArgs.Empty);
-                    Assert.Equal(2, list.Items.Count);
-
-                    // The edit lands on the edited row, not on the last one added.
-                    Call(form, "lvBookMark_AfterLabelEdit", list, new LabelEditEventArgs(0, "door"));
-                    Assert.Equal("door", ((BookMark)list.Items[0].Tag).Comment);
+                    Field<TextBox>(Field<object>(list, "item_control"), "edit_text_box").Text = "gate";   // Mono's edit box
+                    list.Focus();
+                    Application.DoEvents();
+                    Assert.Equal(Today.AddHours(10).AddMinutes(5), ((BookMark)list.Items[0].Tag).tmBookMark);
+                    Assert.Equal("gate", ((BookMark)list.Items[0].Tag).Comment);
                     Assert.Equal("", ((BookMark)list.Items[1].Tag).Comment);
 
-                    // The first click on the time column sorts the latest first.
-                    Call(form, "lvBookMark_ColumnClick", list, new ColumnClickEventArgs(2));
-                    Assert.Equal(Today.AddHours(10).AddMinutes(5), ((BookMark)list.Items[0].Tag).tmBookMark);
+                    // A rename lands on the edited row.
+                    Call(form, "lvBookMark_AfterLabelEdit", list, new LabelEditEventArgs(1, "door"));
+                    Assert.Equal("door", ((BookMark)list.Items[1].Tag).Comment);
 
                     // Go to the 10:05 bookmark from 10:00; the reload at the next tick keeps it.
                     ClickTimeBar(form, 600);
@@ -171,6 +182,8 @@ namespace NVR.Tests
                     Call(form, "timer_1sec_Tick", null, EventArgs.Empty);
                     Assert.Equal(Today.AddHours(10).AddMinutes(5), one.SeekDT);
 
+                    list.Items[0].Selected = false;
+                    list.Items[1].Selected = true;
                     Call(form, "btnBookmarkDel_Click", null, EventArgs.Empty);
                     Assert.Single(list.Items);
                 }
@@ -185,8 +198,8 @@ namespace NVR.Tests
                 try
                 {
                     Assert.Single(list.Items);
-                    Assert.Equal("door", list.Items[0].Text);
-                    Assert.Equal(Today.AddHours(10), ((BookMark)list.Items[0].Tag).tmBookMark);
+                    Assert.Equal("gate", list.Items[0].Text);
+                    Assert.Equal(Today.AddHours(10).AddMinutes(5), ((BookMark)list.Items[0].Tag).tmBookMark);
                     Call(form, "tsmDeleteAll_Click", null, EventArgs.Empty);
                     Assert.Empty(list.Items);
                 }
