@@ -15,6 +15,7 @@ namespace InstantPlayer
         [STAThread]
         static void Main(string[] args)
         {
+            DebugView.Init(0);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             mainWnd = new MainForm(args);

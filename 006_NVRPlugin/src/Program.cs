@@ -32,7 +32,8 @@ namespace NVRPlugin
             // executable is not detected.
             foreach (Process p in processList)
             {
-                String strProcessName = p.ProcessName.ToString();
+                String strProcessName;
+                try { strProcessName = p.ProcessName.ToString(); } catch (InvalidOperationException) { continue; } // 목록을 얻은 뒤 종료된 프로세스
                 if (strProcessName.Equals(_ProjectName))
                 {
                     // This copy has not created its window yet, so a window with this title

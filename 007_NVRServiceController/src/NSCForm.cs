@@ -867,6 +867,7 @@ namespace NVRServiceController
                 e.Cancel = true;
                 return;
             }
+            notifyIcon1.Visible = false;
             Close_RelayServer();
             if (timer_1sec.Enabled == true) timer_1sec.Stop();
             saveSetup();

@@ -18,6 +18,7 @@ namespace NVRServiceController
                 return;
             }
 
+            DebugView.Init(0);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new NSCForm());

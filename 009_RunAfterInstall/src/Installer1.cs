@@ -36,6 +36,7 @@ namespace RunAfterInstall
 
             foreach (Process theprocess in processlist)
             {
+                try { theprocess.ProcessName.ToString(); } catch (InvalidOperationException) { continue; } // 목록을 얻은 뒤 종료된 프로세스
                 if (theprocess.ProcessName.StartsWith("NVRServiceController"))
                 {
                     theprocess.Kill();

@@ -64,7 +64,7 @@ public static class AUTHUSER
 
     /// <summary>
     /// Shows the dialog. Returns 1 (OK) or 2 (cancelled); GetResult tells whether the ID and
-    /// password were right.
+    /// password were right. A wrong ID or password is told to the user in a message box.
     /// </summary>
     public static int ShowAuthChecker()
     {
@@ -81,6 +81,8 @@ public static class AUTHUSER
             data["ID"] = form.ID;
             data["PW"] = form.PW;
             result = users.Contains(new KeyValuePair<string, string>(form.ID, form.PW)) ? RESULT_OK : RESULT_REFUSED;
+            if (result == RESULT_REFUSED)
+                MessageBox.Show("The ID or password is wrong.", form.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return 1;
         }
     }

@@ -164,6 +164,26 @@ namespace NVR.Tests
             }
         }
 
+        /// <summary>Starts the program as its Main does, three times; each window is closed once shown.</summary>
+        [Fact]
+        public void StartsWhileOtherProcessesComeAndGo()
+        {
+            using (new RunFolder())
+            using (new TestKit.Churn())
+            {
+                Network();
+                for (int i = 0; i < 3; i++)
+                {
+                    using (System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 100, Enabled = true })
+                    {
+                        close.Tick += (s, e) => { foreach (Form f in Application.OpenForms.OfType<MainForm>().ToArray()) f.Close(); };
+                        typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                    }
+                    Assert.Empty(Application.OpenForms.OfType<MainForm>());
+                }
+            }
+        }
+
         [Fact]
         public void LoadCamerasFromUrlTakesAddressAndPortFromPresentationUrl()
         {

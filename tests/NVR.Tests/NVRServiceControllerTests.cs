@@ -111,14 +111,17 @@ namespace NVR.Tests
                 Call(form, "btnLogin_Click", form, EventArgs.Empty);   // logout
                 Assert.Null(form.LoginUser);
 
-                using (var dialogs = new Dialogs("guest", "guest", "root", "wrong"))
+                using (var dialogs = new Dialogs("guest", "guest", "root", "wrong", "root", "1234"))
                 {
-                    // A known user other than root is refused with MSG3, a wrong password silently.
+                    // A known user other than root is refused with MSG3, a wrong password by the
+                    // login dialog; the next try with the right one gets in.
                     Assert.False((bool)Call(form, "CheckAuth", (int)NSCForm.AuthType.LOGIN));
                     Assert.Equal(new[] { Lang("MSG3") }, dialogs.Messages);
                     Assert.False((bool)Call(form, "CheckAuth", (int)NSCForm.AuthType.LOGIN));
-                    Assert.Single(dialogs.Messages);
+                    Assert.Equal(new[] { Lang("MSG3"), "The ID or password is wrong." }, dialogs.Messages);
                     Assert.Null(form.LoginUser);
+                    Assert.True((bool)Call(form, "CheckAuth", (int)NSCForm.AuthType.LOGIN));
+                    Assert.Equal("root", form.LoginUser);
                 }
                 Exit(form);
             }

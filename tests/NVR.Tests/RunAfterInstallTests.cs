@@ -81,5 +81,24 @@ namespace NVR.Tests
                 Assert.False(CommitStartsWizard(run));
             }
         }
+
+        [Fact]
+        public void UninstallKillsTheNvrProgramsWhileOtherProcessesComeAndGo()
+        {
+            using (RunFolder run = new RunFolder())
+            {
+                string media = Path.Combine(run.Path, "NVRMedia");   // a native program found by its name
+                File.Copy("/bin/sleep", media);
+                Process.Start("chmod", "+x \"" + media + "\"").WaitForExit();
+                Process nvr = Process.Start(media, "60");
+                using (new TestKit.Churn())
+                {
+                    Installer1 installer = new Installer1 { Context = new InstallContext() };
+                    for (int i = 0; i < 3; i++)
+                        installer.Uninstall(new Hashtable());
+                }
+                Assert.True(nvr.WaitForExit(5000));
+            }
+        }
     }
 }

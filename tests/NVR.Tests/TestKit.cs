@@ -92,6 +92,24 @@ namespace NVR.Tests
             catch (SocketException) { return false; }
         }
 
+        /// <summary>
+        /// Starts and ends short processes one after another on a second thread until disposed,
+        /// so that a process list is out of date by the time its names are read.
+        /// </summary>
+        public sealed class Churn : IDisposable
+        {
+            volatile bool done;
+            readonly Thread thread;
+
+            public Churn()
+            {
+                thread = new Thread(() => { while (!done) Process.Start(new ProcessStartInfo("true") { UseShellExecute = false }).WaitForExit(); });
+                thread.Start();
+            }
+
+            public void Dispose() { done = true; thread.Join(); }
+        }
+
         public static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
