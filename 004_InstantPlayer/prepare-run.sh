@@ -17,8 +17,8 @@ schedule='C:\ProgramData\NVR\Web\xml\schedule.xml'
 if ! grep -q '<device>' "$devices" 2>/dev/null; then
   cat > "$devices" <<'XML'
 <devices>
-  <device><ChNo>1</ChNo><CamName>Front</CamName><CamAddr>127.0.0.1</CamAddr><CamMacAddress>00:00:00:00:00:01</CamMacAddress><CamPort>80</CamPort><CamDesc /><CamManufacture /><CamModel /><CamVideoType /><CamProtocol /><UserID /><UserPW /></device>
-  <device><ChNo>2</ChNo><CamName>Back</CamName><CamAddr>127.0.0.1</CamAddr><CamMacAddress>00:00:00:00:00:02</CamMacAddress><CamPort>80</CamPort><CamDesc /><CamManufacture /><CamModel /><CamVideoType /><CamProtocol /><UserID /><UserPW /></device>
+  <device><ChNo>1</ChNo><CamName>Front</CamName><CamAddr>127.0.0.1</CamAddr><CamMacAddress>00:00:00:00:00:01</CamMacAddress><CamPort>8101</CamPort><CamDesc /><CamManufacture>CamMaker</CamManufacture><CamModel>IPC-100</CamModel><CamVideoType /><CamProtocol /><UserID /><UserPW /></device>
+  <device><ChNo>2</ChNo><CamName>Back</CamName><CamAddr>127.0.0.1</CamAddr><CamMacAddress>00:00:00:00:00:02</CamMacAddress><CamPort>8102</CamPort><CamDesc /><CamManufacture>CamMaker</CamManufacture><CamModel>IPC-100</CamModel><CamVideoType /><CamProtocol /><UserID /><UserPW /></device>
 </devices>
 XML
   all=111111111111111111111111
