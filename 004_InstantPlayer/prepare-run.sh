@@ -1,12 +1,12 @@
 #!/bin/sh
 # InstantPlayer's run preparation: run it from the run folder (see README, "InstantPlayer").
-# - blank placeholder skins for the play buttons (C:\ProgramData\NVR\InstantPlayer\Skins\*.png);
+# - plain grey placeholder skins for the play buttons (C:\ProgramData\NVR\InstantPlayer\Skins\*.png);
 # - when the NVR has no cameras yet, a device list of two cameras that its schedule records all
 #   day (the NVR stand-in records them into the store while it runs);
 # - the NVR's device list copied to where InstantPlayer reads it in local mode
 #   (Remote\127.0.0.1_7500\device.xml, the local server's copy).
 # The file names are the Windows paths as InstantPlayer writes them (plain names under Mono).
-png='iVBORw0KGgoAAAANSUhEUgAAABgAAAAYCAYAAADgdz34AAAAGElEQVR42u3BAQ0AAADCoPdP7ewBFAAANwkYAAEY02pdAAAAAElFTkSuQmCC'
+png='iVBORw0KGgoAAAANSUhEUgAAABgAAAAYCAIAAABvFaqvAAAAHUlEQVR42mOYQCXAMGrQqEGjBo0aNGrQqEEDbxAA2brMLgruGx0AAAAASUVORK5CYII='
 for name in btnBack btnBackPlay btnFast btnNext btnPlay btnSlow btnStop btnAVI; do
   echo "$png" | base64 -d > "C:\\ProgramData\\\\NVR\\InstantPlayer\\Skins\\$name.Image.png"
 done

@@ -1,10 +1,10 @@
 #!/bin/sh
 # NVRClient's run preparation: run it from the run folder (see README, "NVRClient").
-# - blank placeholder skins for the PTZ page (C:\ProgramData\NVR\NVRClient\Skins\*.png);
+# - plain grey placeholder skins for the PTZ page (its buttons are drawn only by their skins) (C:\ProgramData\NVR\NVRClient\Skins\*.png);
 # - when the NVR has no user list yet, one with the recorder's root/admin account, the account
 #   the client logs in with to the local server on its first start.
 # The file names are the Windows paths as NVRClient reads them (plain names under Mono).
-png='iVBORw0KGgoAAAANSUhEUgAAABgAAAAYCAYAAADgdz34AAAAGElEQVR42u3BAQ0AAADCoPdP7ewBFAAANwkYAAEY02pdAAAAAElFTkSuQmCC'
+png='iVBORw0KGgoAAAANSUhEUgAAABgAAAAYCAIAAABvFaqvAAAAHUlEQVR42mOYQCXAMGrQqEGjBo0aNGrQqEEDbxAA2brMLgruGx0AAAAASUVORK5CYII='
 for name in PTZCameraControlBg PTZSettingBg PTZMenuBg2 Plus Plus_2 Minus Minus_2 \
     OSD_Up OSD_Down OSD_Left OSD_Right OSD_Up2 OSD_Down2 OSD_Left2 OSD_Right2; do
   echo "$png" | base64 -d > "C:\\ProgramData\\NVR\\NVRClient\\Skins\\$name.png"

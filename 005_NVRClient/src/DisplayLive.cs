@@ -1167,6 +1167,7 @@ namespace NVRClient
                     if (l.camera != null)
                         Program.mainWnd.netCmd.SendTranscodingType(l.camera.server, l.camera.No, l.nTranscodingType);
                 }
+                this.NoDrawCount = 1; // 해상도 변경: 다음 틱에 그리기 재개
             }
             catch (Exception ex)
             {

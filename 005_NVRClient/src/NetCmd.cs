@@ -357,13 +357,17 @@ namespace NVRClient
         }
 
         /// <summary>
-        /// Sends the cameras shown on either panel (FirstMask | SecondMask) as the channels to stream.
+        /// Sends the cameras shown on either panel (FirstMask | SecondMask) and the pop-up's camera
+        /// as the channels to stream.
         /// </summary>
         public void SendSelectChannel(NVRClient.Server.Server s)
         {
             if (s == null)
                 return;
             uint mask = s.FirstMask | s.SecondMask;
+            LiveOneForm popup = Program.mainWnd == null ? null : Program.mainWnd.liveOneForm;
+            if (popup != null && popup.Ready && popup.ServerName == s.Name)
+                mask |= (uint)1 << popup.CamNo - 1;
             Send_RelayCommand(s, ((int)NVRClient_RelayCmd.NVRCLIENT_RELAYCMD_SELECTCHANNEL).ToString() + mask.ToString());
         }
 

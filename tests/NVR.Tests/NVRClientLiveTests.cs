@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -105,6 +106,15 @@ namespace NVR.Tests
             }
         }
 
+        static int PictureWidth(LiveOne tile)
+        {
+            lock (Field<object>(tile, "pictureLock"))
+            {
+                Bitmap picture = Field<Bitmap>(tile, "picture");
+                return picture == null ? 0 : picture.Width;
+            }
+        }
+
         static bool Near(Color? c, int r, int g, int b)
         {
             return c.HasValue && Math.Abs(c.Value.R - r) < 24 && Math.Abs(c.Value.G - g) < 24 && Math.Abs(c.Value.B - b) < 24;
@@ -133,6 +143,61 @@ namespace NVR.Tests
                     Assert.True(WaitFor(() => File.Exists(jpg), 5));
                     using (Bitmap snapshot = new Bitmap(jpg))
                         Assert.True(Near(snapshot.GetPixel(2, 2), 30, 100, 50));
+                });
+            }
+        }
+
+        [Fact]
+        public void AStreamSizeChosenInATileKeepsThePicturesComing()
+        {
+            using (new RunFolder())
+            {
+                NvrFiles();
+                WithClient(true, (main, nvr) =>
+                {
+                    LiveOne front = TileOf(main, 1);
+                    Assert.True(WaitFor(() => PictureWidth(front) > 0, 15));
+
+                    // Auto Video Size off, then another size: 640x480 halved once or twice.
+                    Field<ToolStripMenuItem>(front, "miAutoSize").PerformClick();
+                    int size = front.nTranscodingType == 2 ? 1 : 2;
+                    Field<ToolStripMenuItem[]>(front, "miTranscoding")[size].PerformClick();
+                    Assert.True(WaitFor(() => PictureWidth(front) == 640 >> size && PictureWidth(TileOf(main, 2)) == 640 >> size, 10));
+                    Assert.False(front.NoDraw);
+                });
+            }
+        }
+
+        [Fact]
+        public void APopUpOfACameraOnNoPanelShowsItUntilClosed()
+        {
+            using (new RunFolder())
+            {
+                NvrFiles();
+                WithClient(true, (main, nvr) =>
+                {
+                    // One tile, Front's; Back shows only in the pop-up.
+                    main.Controls.OfType<ToolStrip>().First().Items.Cast<ToolStripItem>().First(i => i.Text == "Layout").PerformClick();
+                    using (Form layouts = Application.OpenForms.OfType<ViewModeForm>().Last())
+                        ((Button)layouts.Controls["btnView1"]).PerformClick();
+                    List<int> frames = new List<int>();
+                    main.netCmd.Event_RecvVideoData += (s, e) => { lock (frames) frames.Add(((NetVidEventArgs)e).CameraNo); };
+
+                    main.ShowLiveOneForm(main.GetCameraByServerByNo("LocalServer", 2));
+                    LiveOne popup = Field<LiveOne>(main.liveOneForm, "liveOne1");
+                    Assert.True(WaitFor(() => TileColor(popup) != null, 10));
+                    Assert.True(Near(TileColor(popup), 30, 100, 50));
+
+                    // Closed, Back is no longer streamed; Front still is (frames number cameras from 0).
+                    main.liveOneForm.Close();
+                    WaitFor(() => false, 2);
+                    lock (frames) frames.Clear();
+                    WaitFor(() => false, 2);
+                    lock (frames)
+                    {
+                        Assert.Contains(0, frames);
+                        Assert.DoesNotContain(1, frames);
+                    }
                 });
             }
         }

@@ -218,8 +218,9 @@ namespace NVRClient
             {
                 liveOneForm = new LiveOneForm();
                 liveOneForm.Location = new Point(Left + 80, Top + 80);
-                liveOneForm.FormClosing += delegate { liveOneForm.Ready = false; liveOneForm = null; };
+                liveOneForm.FormClosing += delegate { liveOneForm.Ready = false; netCmd.SendSelectChannel(serverList.Find(s => s.Name == liveOneForm.ServerName)); liveOneForm = null; };
             }
+            Camera before = liveOneForm.GetCamera();
             liveOneForm.Ready = false;
             liveOneForm.ServerName = c.server.Name;
             liveOneForm.CamName = c.Name;
@@ -227,6 +228,10 @@ namespace NVRClient
             liveOneForm.SetInfo(c);
             liveOneForm.Ready = true;
             liveOneForm.Show();
+            // The pop-up's camera is selected at its server while shown (NetCmd.SendSelectChannel).
+            netCmd.SendSelectChannel(c.server);
+            if (before != null && before.server != c.server)
+                netCmd.SendSelectChannel(before.server);
         }
     }
 }
