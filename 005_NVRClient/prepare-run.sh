@@ -1,6 +1,7 @@
 #!/bin/sh
 # NVRClient's run preparation: run it from the run folder (see README, "NVRClient").
-# - plain grey placeholder skins for the PTZ page (its buttons are drawn only by their skins) (C:\ProgramData\NVR\NVRClient\Skins\*.png);
+# - plain grey placeholder skins for the PTZ page (C:\ProgramData\NVR\NVRClient\Skins\*.png), whose
+#   buttons are drawn only by their skins;
 # - when the NVR has no user list yet, one with the recorder's root/admin account, the account
 #   the client logs in with to the local server on its first start.
 # The file names are the Windows paths as NVRClient reads them (plain names under Mono).
