@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -25,12 +24,12 @@ namespace NVR.Tests
     public class NVRClientPtzTests
     {
         const string Xml = @"C:\ProgramData\NVR\Web\xml\";
-        const string Skins = @"C:\ProgramData\NVR\NVRClient\Skins\";
         const int Port = 37661;
 
         /// <summary>
         /// Two cameras on 127.0.0.1: Front (1, web port Port+6, account admin/1234), Back (2, web
-        /// port Port+7, no account); the local server's copy of the device list; the PTZ skins.
+        /// port Port+7, no account); the local server's copy of the device list; the PTZ skins of the
+        /// client's run preparation (prepare-run.sh).
         /// </summary>
         static void NvrFiles()
         {
@@ -45,12 +44,7 @@ namespace NVR.Tests
             devices.Save(Xml + "device.xml");
             Directory.CreateDirectory(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\");
             devices.Save(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml");
-            using (Bitmap blank = new Bitmap(1, 1))
-            {
-                foreach (string name in new[] { "btnRight.BackgroundImage", "btnRight.BackgroundImage_2", "Minus", "Minus_2", "Plus", "Plus_2",
-                    "OSD_Down", "OSD_Down2", "OSD_Left", "OSD_Right" })
-                    blank.Save(Skins + name + ".png", ImageFormat.Png);
-            }
+            Process.Start(new ProcessStartInfo("sh", Path.Combine(AppContext.BaseDirectory, "../../../../../005_NVRClient/prepare-run.sh")) { UseShellExecute = false, WorkingDirectory = Environment.CurrentDirectory }).WaitForExit();
         }
 
         /// <summary>
@@ -126,12 +120,23 @@ namespace NVR.Tests
                     List<string> sent = new List<string>();
                     ptz.Event_SendPtzCommand += (s, e) => sent.Add(Field<string>(e, "Command"));
                     ptz.SetSelectedCamera(main.GetCameraByServerByNo("LocalServer", 1));
+                    // The page loads its pad's backgrounds when first shown; Down, inside the pad's
+                    // picture, stands out from it by its designer image.
+                    TabPage page = (TabPage)ptz.Parent;
+                    ((TabControl)page.Parent).SelectedTab = page;
+                    Pump(() => Field<Control>(ptz, "pictureBox1").BackgroundImage != null, 5);
+                    Color pad = ((Bitmap)Field<Control>(ptz, "pictureBox1").BackgroundImage).GetPixel(0, 0);
+                    Func<string, Color> skin = name => ((Bitmap)Field<Control>(ptz, name).BackgroundImage).GetPixel(0, 0);
+                    Assert.NotEqual(pad, skin("btnDown"));
 
                     foreach (string button in new[] { "btnRight", "btnMenuOn", "btnMenuDown", "btnMenuSet", "btnMenuBack", "btnFocusNear", "btnPresetGo" })
                     {
                         Mouse(Field<Control>(ptz, button), true);
                         Mouse(Field<Control>(ptz, button), false);
                     }
+                    // A pressed and released button keeps standing out from the pad.
+                    foreach (string button in new[] { "btnRight", "btnMenuDown", "btnFocusNear" })
+                        Assert.NotEqual(pad, skin(button));
                     Assert.Equal(new[]
                     {
                         Cmd(QUADANO_CommandType.QUADANO_CMD_MOVE_RIGHT, true), Cmd(QUADANO_CommandType.QUADANO_CMD_MOVE_RIGHT_STOP, false),
