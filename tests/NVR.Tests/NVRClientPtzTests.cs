@@ -125,8 +125,8 @@ namespace NVR.Tests
                     TabPage page = (TabPage)ptz.Parent;
                     ((TabControl)page.Parent).SelectedTab = page;
                     Pump(() => Field<Control>(ptz, "pictureBox1").BackgroundImage != null, 5);
-                    Color pad = ((Bitmap)Field<Control>(ptz, "pictureBox1").BackgroundImage).GetPixel(0, 0);
                     Func<string, Color> skin = name => ((Bitmap)Field<Control>(ptz, name).BackgroundImage).GetPixel(0, 0);
+                    Color pad = skin("pictureBox1");
                     Assert.NotEqual(pad, skin("btnDown"));
 
                     foreach (string button in new[] { "btnRight", "btnMenuOn", "btnMenuDown", "btnMenuSet", "btnMenuBack", "btnFocusNear", "btnPresetGo" })
