@@ -10,11 +10,10 @@ namespace InstantPlayer
     public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int widht, int height, int dwReserved);
 
     /// <summary>
-    /// The array is marshalled by the runtime, so its length comes from marshalling rather than
-    /// from size.
+    /// The array is marshalled by the runtime with size (parameter 3) as its length.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate void RelayAudioData(int iSockidx, int channel, byte[] data, int size, int codec, int dwReserved);
+    public delegate void RelayAudioData(int iSockidx, int channel, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] byte[] data, int size, int codec, int dwReserved);
 
     /// <summary>
     /// The pointer is valid only during the callback; copy the bytes before returning.

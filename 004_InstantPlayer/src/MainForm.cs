@@ -101,8 +101,8 @@ namespace InstantPlayer
 
         /// <summary>
         /// Used when more than three arguments are given. [0] contains "Remote" for relay mode, [1]
-        /// is the camera number, [2] the server IP, [3] the live port, and [4] and [5] the window
-        /// position. The media port is always the live port plus 2, so 7500 gives 7502.
+        /// is the camera number, [2] the server IP, [3] the live port, and [4] and [5], if given,
+        /// the window position. The media port is always the live port plus 2, so 7500 gives 7502.
         /// </summary>
         public MainForm(string[] args)
         {
@@ -135,9 +135,12 @@ namespace InstantPlayer
                 Server_IP = args[2];
                 Server_LivePort = uint.Parse(args[3]);
                 Server_MediaPort = Server_LivePort + 2;
-                posx = int.Parse(args[4]);
-                posy = int.Parse(args[5]);
-                this.Location = new System.Drawing.Point(posx, posy);
+                if (args.Length > 5)
+                {
+                    posx = int.Parse(args[4]);
+                    posy = int.Parse(args[5]);
+                    this.Location = new System.Drawing.Point(posx, posy);
+                }
                 lbServerIP.Text = Server_IP + ":" + Server_MediaPort.ToString();
             }
             else
@@ -546,7 +549,7 @@ namespace InstantPlayer
 
                 string[] strRecv = args.strPacket.Split(',');
 
-                if (strRecv[1] != "0" || strRecv.Length < 8)
+                if (strRecv.Length < 8 || strRecv[1] != "0")
                     return;
                 
                 CS_EVENT_RECORD recordEvt = new CS_EVENT_RECORD();

@@ -252,6 +252,7 @@ namespace NVR.Tests
             using (new MessageBoxes(DialogResult.No))
             {
                 MainForm form = Start(nvr);
+                SearchOne one = Field<SearchOne>(form, "one");
                 try
                 {
                     File.WriteAllText(@"C:\ProgramData\NVR\Web\xml\device.xml", "<devices>" + Device(1, "Front") + Device(2, "Back") + Device(3, "Side") + "</devices>");
@@ -260,6 +261,10 @@ namespace NVR.Tests
                     Assert.Equal(new object[] { "Front", "Back", "Side" }, cameras.Items.Cast<object>().ToArray());
                     Assert.Contains("Side", File.ReadAllText($@"C:\ProgramData\\NVR\Remote\127.0.0.1_{nvr.LivePort}\device.xml"));
                     Assert.Equal("Front", cameras.SelectedItem);
+
+                    // The list alone is reloaded: the display set up at the start stays the only one.
+                    Pump(() => false, 1);
+                    Assert.Same(one, Field<SearchOne>(form, "one"));
                 }
                 finally
                 {
