@@ -119,6 +119,8 @@ namespace GraphicControls
    
 		private void CreateClickRegion()
 		{
+			// A region set before is released first; its path and Graphics are replaced below.
+			if (clickRegionEnabled) DestroyClickRegion();
 			this.pathData = new System.Drawing.Drawing2D.GraphicsPath();
 			// Winding counts overlapping parts of a self-intersecting polygon as inside.
 			this.pathData.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
@@ -433,7 +435,9 @@ namespace GraphicControls
 					}
 				}
 
-				e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(ForeColor), allRectangle, stringFormat); 
+				using (SolidBrush brush = new SolidBrush(ForeColor))
+					e.Graphics.DrawString(this.Text, this.Font, brush, allRectangle, stringFormat); 
+				stringFormat.Dispose();
 			}	
 		}
 
