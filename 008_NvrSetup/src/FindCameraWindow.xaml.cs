@@ -21,8 +21,9 @@ namespace NvrSetup
         public List<searchdevice> searchdeviceLst;
         public System.Threading.Timer timer;
         /// <summary>
-        /// Stays true from the moment a search request is sent until its CGI reply is handled.
-        /// While it is set, OK, Cancel and Refresh do nothing.
+        /// Stays true from the moment a search request is sent until its CGI reply is handled
+        /// (on 1001, until the result fetch is started). While it is set, OK, Cancel and Refresh
+        /// do nothing.
         /// </summary>
         public bool m_bFindNow;
         public int m_nCount;
@@ -95,7 +96,7 @@ namespace NvrSetup
 
         /// <summary>
         /// Locks the dialog buttons before sending the request. They are unlocked again in
-        /// RequestFindCameraComplete, on every path.
+        /// RequestFindCameraComplete, on every path (on 1001, when its wait ends).
         /// </summary>
         private void Requet_FindCamera()
         {
@@ -131,11 +132,24 @@ namespace NvrSetup
             // Only 1001 leads to reading the result list. Any other code shows "not found (2)".
             if (nRetValue == 1001)
             {
-                // This blocks the UI thread for 10 seconds, giving the recorder time to finish the
-                // search before searchdevice.xml is fetched. The buttons are re-enabled right
-                // after the fetch is started, not after it completes.
-                System.Threading.Thread.Sleep(10000);
-                GetHttpXml("searchdevice.xml", SearchDeviceResponseHandeler);
+                // The recorder gets 10 seconds to finish the search before searchdevice.xml is
+                // fetched. A one-shot timer waits, not the UI thread. The buttons are re-enabled
+                // right after the fetch is started, not after it completes.
+                timer = new System.Threading.Timer(o =>
+                {
+                    timer.Dispose();
+                    this.Dispatcher.BeginInvoke(() =>
+                        {
+                            GetHttpXml("searchdevice.xml", SearchDeviceResponseHandeler);
+
+                            m_bFindNow = false;
+                            btnRefresh.IsEnabled = true;
+                            OKButton.IsEnabled = true;
+                            CancelButton.IsEnabled = true;
+                        }
+                    );
+                }, null, 10000, -1);
+                return;
             }
             else
             {
@@ -200,7 +214,9 @@ namespace NvrSetup
 
                 XmlSerializer oXmlSerializer = new XmlSerializer(typeof(List<searchdevice>), xRoot);
 
-                searchdeviceLst = (List<searchdevice>)oXmlSerializer.Deserialize(streamResponse);
+                // Closing the stream also closes the response.
+                using (streamResponse)
+                    searchdeviceLst = (List<searchdevice>)oXmlSerializer.Deserialize(streamResponse);
 
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -212,9 +228,10 @@ namespace NvrSetup
             }
             catch (Exception)
             {
-                // On any network or parse error, the busy cursor set earlier is left as it is.
+                // On any network or parse error, the busy cursor set earlier is taken down too.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    this.Cursor = Cursors.Arrow;
                     MessageBox.Show(App.GetString("MSG_REQUEST_CAMERA"), "Error", MessageBoxButton.OK);
                 }));
             }

@@ -966,8 +966,9 @@ namespace NvrSetup
             // The reply is expected to contain "RetValue = n". Any reply without that text is
             // ignored silently, and the Add/Edit/Remove buttons stay disabled. "RetValue = 5"
             // becomes " 5" after the replace, then "5" after Trim. A non-numeric remainder makes
-            // ToInt32 throw.
-            string strResult = e.Result.ToString();
+            // ToInt32 throw. A request that failed (recorder unreachable, HTTP error) has no
+            // Result and counts as failure code -1, here and in the other CGI handlers.
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1107,7 +1108,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
             
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1216,7 +1217,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1308,7 +1309,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1376,7 +1377,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1454,7 +1455,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1516,7 +1517,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1756,7 +1757,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1793,7 +1794,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1818,7 +1819,8 @@ namespace NvrSetup
             }
             else
             {
-                MessageBox.Show(App.GetString("MSG_SUCCESS") + "(" + m_strScheduleComplete + "," + nResult + ")");
+                // A failed first request is reported as a failure even when this one succeeds.
+                MessageBox.Show(App.GetString(m_strScheduleComplete.StartsWith("-") ? "MSG_FAILED" : "MSG_SUCCESS") + "(" + m_strScheduleComplete + "," + nResult + ")");
                 m_strScheduleComplete = "";
             }
         }
@@ -1839,7 +1841,8 @@ namespace NvrSetup
                 cbEventDevice.Focus();
                 return;
             }
-            cbEventDevice.Items.Clear();
+            // Clears the grid so the last search's rows are not shown while this one runs.
+            GridEventLog.ItemsSource = null;
 
             if (deviceLst == null || deviceLst[nSelectedIndex] == null)
                 return;
@@ -1914,7 +1917,7 @@ namespace NvrSetup
         /// </summary>
         private void EventQueryComplete(Object sender, DownloadStringCompletedEventArgs e)
         {
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 
@@ -1958,8 +1961,8 @@ namespace NvrSetup
         }
         /// <summary>
         /// The ports must be in 1..65535. The host name is required only when DDNS is on. Host,
-        /// account and password are each limited to 32 by GetStringLength. The result of the Trim
-        /// calls above is discarded, so the raw text is what gets validated and sent.
+        /// account and password are each limited to 32 by GetStringLength. Each value is trimmed
+        /// before it is validated and sent.
         /// </summary>
         private void OnBtnSystemApply(object sender, RoutedEventArgs e)
         {
@@ -1968,20 +1971,22 @@ namespace NvrSetup
             string strDDNSHost = edtSystemDDNSHost.Text;
             string strDDNSAccount = edtSystemDDNAccount.Text;
             string strDDNSPass = edtSystemDDNSPassword.Password;
-            strWebPort.Trim();
-            strRemotePort.Trim();
-            strDDNSHost.Trim();
-            strDDNSAccount.Trim();
-            strDDNSPass.Trim();
+            strWebPort = strWebPort.Trim();
+            strRemotePort = strRemotePort.Trim();
+            strDDNSHost = strDDNSHost.Trim();
+            strDDNSAccount = strDDNSAccount.Trim();
+            strDDNSPass = strDDNSPass.Trim();
 
-            int nPort = Convert.ToInt32(strWebPort);
+            // An empty or non-numeric box gives 0, which is out of range.
+            int nPort;
+            int.TryParse(strWebPort, out nPort);
             if (nPort < 1 || nPort > 65535)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_PORT_RANGE"));
                 edtWebPort.Focus();
                 return;
             }
-            nPort = Convert.ToInt32(strRemotePort);
+            int.TryParse(strRemotePort, out nPort);
             if (nPort < 1 || nPort > 65535)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_PORT_RANGE"));
@@ -2054,7 +2059,7 @@ namespace NvrSetup
         {
             Cursor = Cursors.Arrow;
 
-            string strResult = e.Result.ToString();
+            string strResult = (e.Error == null) ? e.Result.ToString() : "RetValue = -1";
             if (strResult.IndexOf("RetValue = ") < 0)
                 return;
 

@@ -35,7 +35,7 @@ namespace NvrSetup
             {
                 edtUserID.Text = UserID;
                 edtUserPW.Text = UserPW;
-                edtUserPW.Text = UserPW;
+                edtUserPW_Check.Text = UserPW;
                 edtDesc.Text = Description;
                 edtUserID.IsReadOnly = true;
             }
@@ -65,11 +65,12 @@ namespace NvrSetup
             string strUserPW = edtUserPW.Text;
             string strUserPW_Check = edtUserPW_Check.Text;
             string strDescription = edtDesc.Text;
-            // The results of Trim are thrown away, so the strings checked below still keep their
-            // leading and trailing spaces.
-            strUserID.Trim();
-            strUserPW.Trim();
-            strDescription.Trim();
+            // Leading and trailing spaces are trimmed before the checks below, the confirmation's
+            // too, so it is compared with the trimmed password.
+            strUserID = strUserID.Trim();
+            strUserPW = strUserPW.Trim();
+            strUserPW_Check = strUserPW_Check.Trim();
+            strDescription = strDescription.Trim();
 
             if (strUserID.Length < 1)
             {
@@ -136,7 +137,7 @@ namespace NvrSetup
                 edtUserPW_Check.Focus();
                 return;
             }
-            if (GetStringLength(strUserPW) > 32)
+            if (GetStringLength(strUserPW_Check) > 32)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_LENGTH"));
                 edtUserPW_Check.Focus();
