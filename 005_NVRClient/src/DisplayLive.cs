@@ -221,10 +221,15 @@ namespace NVRClient
             // fill at offset 0.
             if (AudioOffset + nSize > 6400)
             {
-                AudioPlayBufferOffset = AudioOffset;
-                Array.Copy(AudioBuffer, 0, AudioPlayBuffer, 0, AudioOffset);
-                AudioOffset = 0;
-                _audioEvents.InputEvent.Set();
+                // The audio thread plays and resets under the same lock, so the play buffer is
+                // not overwritten mid-play and a fresh signal is not cleared.
+                lock (AudioPlayBuffer)
+                {
+                    AudioPlayBufferOffset = AudioOffset;
+                    Array.Copy(AudioBuffer, 0, AudioPlayBuffer, 0, AudioOffset);
+                    AudioOffset = 0;
+                    _audioEvents.InputEvent.Set();
+                }
             }
 
             Array.Copy(Buffer, 0, AudioBuffer, AudioOffset, nSize);
@@ -1722,12 +1727,15 @@ namespace NVRClient
                 {
                     if (_audioEvents.InputEvent.WaitOne(0))
                     {
-                        fixed (byte* pSrcBytes = &AudioPlayBuffer[0])
+                        lock (AudioPlayBuffer)
                         {
-                            AUDIO.Play(pSrcBytes, AudioPlayBufferOffset);
-                            AudioPlayBufferOffset = 0;
+                            fixed (byte* pSrcBytes = &AudioPlayBuffer[0])
+                            {
+                                AUDIO.Play(pSrcBytes, AudioPlayBufferOffset);
+                                AudioPlayBufferOffset = 0;
+                            }
+                            _audioEvents.InputEvent.Reset();
                         }
-                        _audioEvents.InputEvent.Reset();
                     }
                 }
             }

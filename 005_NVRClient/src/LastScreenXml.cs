@@ -91,12 +91,13 @@ namespace NVRClient
                 new XElement("MainPosition", last.MainPosition),
                 new XElement("MultiPosition", last.MultiPosition)
                 );
+            FileStream fileStream = null;
             try
             {
                 // File.Create truncates any existing file, so a failure partway through leaves a
                 // partial file. WriteThrough pushes each write to disk without waiting in the
                 // cache.
-                FileStream fileStream = File.Create(xmlFile, 1024, FileOptions.WriteThrough);
+                fileStream = File.Create(xmlFile, 1024, FileOptions.WriteThrough);
 
                 string header = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
 
@@ -115,13 +116,18 @@ namespace NVRClient
                 //write the xml
                 fileStream.Write(encodedBytes, 0, encodedBytes.Length);
 
-                // Close is skipped if a Write throws, and the stream is then left open until it is
-                // collected.
+                // If a Write throws, the stream is closed in the catch below.
                 fileStream.Close();
             }
             catch (Exception e)
             {
                 DebugView.Out(e.Message + Environment.NewLine + e.StackTrace);
+                // Close releases the file even when the data left in its buffer cannot be
+                // written; that second failure is the one already logged.
+                if (fileStream != null)
+                {
+                    try { fileStream.Close(); } catch { }
+                }
             }
         }
 

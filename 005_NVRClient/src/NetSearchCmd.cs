@@ -334,6 +334,7 @@ namespace NVRClient
             if (data == null || size < 52)
                 return;
 
+            System.Threading.Monitor.Enter(this);
             if (DataBuffLength < size)
             {
                 DataBuff = null;
@@ -342,7 +343,6 @@ namespace NVRClient
                 DataHeader = new byte[52];
                 DataBuffLength = (uint)size;
             }
-            System.Threading.Monitor.Enter(this);
 
             int idx;
             int cnt;

@@ -1925,7 +1925,7 @@ namespace NVRClient
                     }
                     else
                     {
-                        nResult = 1;
+                        nResult = 0;
                     }
                 }
                 else

@@ -66,9 +66,10 @@ namespace NVRClient
         {
 
             ManagementObjectSearcher Moc = new ManagementObjectSearcher("select * from " + Key);
+            ManagementObjectCollection Col = null;
             try
             {
-                foreach (var Mo in Moc.Get())
+                foreach (var Mo in (Col = Moc.Get()))
                 {
                     try
                     {
@@ -98,6 +99,12 @@ namespace NVRClient
             {
                 // WMI is missing under Mono: the processor's name comes from the system instead.
                 labelCPU.Text = GetCpuName();
+            }
+            finally
+            {
+                if (Col != null)
+                    Col.Dispose();
+                Moc.Dispose();
             }
         }
 

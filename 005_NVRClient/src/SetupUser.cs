@@ -898,6 +898,8 @@ namespace NVRClient
                 TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG2"));
                 return;
             }
+            if (selectedRow.Count == 0)
+                return;
             string strSelectServerName = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
             int by = checkUserPermission(main.SelectedServer, strSelectServerName);
             if (by < 0)
@@ -938,7 +940,7 @@ namespace NVRClient
 
             }
 
-            if (m_nSelectedList > 0)
+            if (m_nSelectedList > 0 && selectedRow.Count > 0)
             {
                 string strSelectServerName = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
                 int result = checkUserPermission(main.SelectedServer, strSelectServerName);
@@ -1104,7 +1106,7 @@ namespace NVRClient
                     }
                     else
                     {
-                        CompareResult = 1;
+                        CompareResult = 0;
                     }
                 }
                 else

@@ -410,16 +410,16 @@ namespace NVRClient.Live
                 Camera Cam = GetCameraBySelectedItem(selected.ToString());
                 if (Cam != null)
                     SelectedCameras.Add(Cam);
-                // OK is set for every listed item, even one that does not resolve to a camera. So
-                // the dialog closes whenever the list has any item and stays open only when the
-                // list is empty.
-                this.DialogResult = DialogResult.OK;
             }
 
+            // OK is set only when at least one listed item resolves to a camera, so the dialog
+            // stays open after the warning.
             if (SelectedCameras.Count == 0)
             {
                 TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG31"));
             }
+            else
+                this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

@@ -413,8 +413,8 @@ namespace NVRClient.Server
             #endregion
 
             uint number = 0;
-            // Any value that fits in a uint is accepted. MaxLength 6 caps typed input at 999999.
-            if (uint.TryParse(tbPort.Text, out number) == false)
+            // Only a value that fits in a port number (up to 65535) is accepted.
+            if (uint.TryParse(tbPort.Text, out number) == false || number > 65535)
             {
                 TopMostMessageBox.Show("Please, input Port Number!");
                 return;
@@ -442,8 +442,8 @@ namespace NVRClient.Server
                 bReconnect = true;
             }
 
-            // This stores the raw text, while the checks above used the trimmed copy.
-            s.Name = tbName.Text;
+            // This stores the trimmed copy that the checks above used.
+            s.Name = name;
             s.IP = tbIP.Text;
             s.Port = number;
             s.ServerID = tbServerID.Text;
