@@ -80,5 +80,72 @@ namespace NVR.Tests
             // 24 hours over 740 px: pixel 370 is 12:00 and pixel 185 is 06:00.
             Assert.Equal(new uint[] { 720, 360 }, minutes);
         }
+
+        private static object Field(TimeBar bar, string name)
+        {
+            return typeof(TimeBar).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bar);
+        }
+
+        [Fact]
+        public void WindowFollowsTheScrollBarAsItScrolls()
+        {
+            TimeBar bar = OneChannel();
+            Control bottom = (Control)Field(bar, "panelBottom");
+            using (Bitmap b = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                // Painting gives the scroll bar its size and range (12 hours: 0..720, steps of 20).
+                typeof(TimeBar).GetMethod("panelBottom_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { bottom, new PaintEventArgs(g, Rectangle.Empty) });
+            }
+            HScrollBar scroller = (HScrollBar)Field(bar, "hScroller");
+            List<string> seen = new List<string>();
+            scroller.Scroll += (s, e) => seen.Add(e.Type + " " + e.NewValue + " " + Field(bar, "timeDataDispIndex"));
+
+            Input.Raise(scroller, "OnMouseDown", Input.At(600, 10));   // on the track right of the thumb
+            Input.Raise(scroller, "OnMouseUp", Input.At(600, 10));
+
+            // The window's first minute is the event's value already while Scroll is raised (the
+            // scroll bar takes it as Value only afterwards).
+            Assert.Equal(new[] { "LargeIncrement 20 20", "EndScroll 20 20" }, seen);
+        }
+
+        // Multi-channel: paints the name panel into a bitmap.
+        private static Bitmap Names(TimeBar bar)
+        {
+            Bitmap b = new Bitmap(100, 180);
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                g.Clear(Color.White);
+                typeof(TimeBar).GetMethod("panelName_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { Field(bar, "panelName"), new PaintEventArgs(g, new Rectangle(0, 0, 100, 180)) });
+            }
+            return b;
+        }
+
+        [Fact]
+        public void NameRowsShowAndTipTheirOwnChannelWhenAnEarlierOneIsOff()
+        {
+            // Channel 0, off, has a name too long for the row; channel 1 takes the first row.
+            TimeBar bar = new TimeBar { Size = new Size(760, 200) };
+            bar.setCameraName(0, "A camera name far too long for the name column");
+            bar.setChannelOnOff(0, false);
+            bar.setCameraName(1, "Lobby");
+            // The same rows, with "Lobby" as channel 0.
+            TimeBar same = new TimeBar { Size = new Size(760, 200) };
+            same.setCameraName(0, "Lobby");
+            same.setChannelOnOff(1, false);
+
+            Bitmap drawn = Names(bar), expected = Names(same);
+            for (int x = 0; x < drawn.Width; x++)
+            {
+                for (int y = 0; y < drawn.Height; y++)
+                {
+                    Assert.True(drawn.GetPixel(x, y) == expected.GetPixel(x, y), "name panel differs at " + x + "," + y);
+                }
+            }
+
+            Control names = (Control)Field(bar, "panelName");
+            Input.Raise(names, "OnMouseMove", Input.At(10, 25));
+            Assert.Equal("Lobby", ((ToolTip)Field(bar, "toolTip2")).GetToolTip(names));
+        }
     }
 }

@@ -220,7 +220,7 @@ namespace TimeBarUserControl
         /// </summary>
         private void hScroller_Scroll(object sender, ScrollEventArgs e)
         {
-            int value = this.hScroller.Value;
+            int value = e.NewValue;
             this.timeDataDispIndex = (uint)value;
             int nPixPosition = 0;
             Point p;
@@ -802,12 +802,12 @@ namespace TimeBarUserControl
                             // of width available, then padded with one dot per dropped character.
                             // For example, with marginName 100, a 160-pixel name of 20 characters
                             // keeps 10 characters followed by 10 dots.
-                            SizeF textSize = e.Graphics.MeasureString(this.data[j + this.timeBarCurIndex].m_strCamName, this.Font);
+                            SizeF textSize = e.Graphics.MeasureString(this.data[i].m_strCamName, this.Font);
                             if (this.marginName - 10 < textSize.Width)
                             {
-                                int n = this.data[j + this.timeBarCurIndex].m_strCamName.Length;
+                                int n = this.data[i].m_strCamName.Length;
                                 int nt = (int)((this.marginName - 20) / textSize.Width * n);
-                                string tt = this.data[j + this.timeBarCurIndex].m_strCamName.Remove(nt, n - nt);
+                                string tt = this.data[i].m_strCamName.Remove(nt, n - nt);
                                 for (int k = nt; k < n; k++)
                                 {
                                     tt += ".";
@@ -1273,7 +1273,7 @@ namespace TimeBarUserControl
                     if (nTempTimeBarCurInex <= 0)
                     {
                         Graphics g = this.panelName.CreateGraphics();
-                        SizeF textSize = g.MeasureString(this.data[j].m_strCamName, this.Font);
+                        SizeF textSize = g.MeasureString(this.data[i].m_strCamName, this.Font);
                         Rectangle textRect;
                         Point ptTestPos = this.panelName.Location;
                         textRect = new Rectangle(ptTestPos.X, this.panelName.Location.Y + j * this.marginTimebar, this.panelName.Location.X + this.panelName.Width, (int)textSize.Height);
@@ -1287,7 +1287,7 @@ namespace TimeBarUserControl
                                     if ((int)e.Y < textRect.Location.Y + textRect.Height)
                                     {
                                        //이름을 전체 다 보여주기 
-                                        k = j + this.timeBarCurIndex;
+                                        k = i;
                                         bName = true;
                                         break;
                                     }
