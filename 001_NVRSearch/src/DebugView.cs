@@ -122,11 +122,12 @@ namespace NVRSearch
                     }
                 }
 
-                // The folder is removed only if every matched file was deleted and it has no
-                // subfolders left. Any failure goes to the catch below.
+                // A subfolder is removed only if every matched file was deleted and it has no
+                // subfolders left; the log folders themselves stay. Any failure goes to the catch
+                // below.
                 if (fileInfo.Length <= deleteFiles.Count)
                 {
-                    if (dirInfo.GetDirectories().Length <= 0)
+                    if (dirInfo.GetDirectories().Length <= 0 && strPath != NVR_LOGPATH && strPath != NVR_DEBUGLOGPATH)
                         dirInfo.Delete();
                 }
             }
@@ -161,6 +162,8 @@ namespace NVRSearch
 
             try
             {
+                // One writer at a time: a second open of the same file would fail.
+                lock (m_WriteLock)
                 using (TextWriter tw = new StreamWriter(strPath, true))
                 {
                     tw.Write(curTime.ToLongTimeString() + "." + curTime.Millisecond + " -> " + caller + ":" + msg + Environment.NewLine);
@@ -183,5 +186,6 @@ namespace NVRSearch
         }
 
         private static string StringID;
+        private static readonly object m_WriteLock = new object();
     }
 }

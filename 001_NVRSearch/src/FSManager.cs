@@ -173,9 +173,8 @@ namespace NVRSearch
                 m_stSyncBlock[i].nChAudioSize = new int[MAX_SEARCH_CH];
                 m_stSyncBlock[i].nAudioCodec = new int[MAX_SEARCH_CH];
 
-                // The list array has a fixed 32 entries, while only MAX_SEARCH_CH of them are
-                // created, so a MaxCamera above 32 fails in Init.
-                m_stSyncBlock[i].listDataRef = new List<CS_DATA_REF>[32];
+                // One list per channel, as for the other per-channel arrays.
+                m_stSyncBlock[i].listDataRef = new List<CS_DATA_REF>[MAX_SEARCH_CH];
 
                 for (j = 0; j < MAX_SEARCH_CH; j++)
                 {
@@ -279,8 +278,8 @@ namespace NVRSearch
             byte[] byHourBuffer = new byte[24];
             byte[] byMinuteBuffer = new byte[60];
             // 1440 entries, one per minute of the day (24*60). The same buffer is passed for each
-            // camera without being cleared, so a later camera's event also carries minutes from
-            // earlier cameras where its own reads failed.
+            // camera and cleared before its hours are read, so its event carries only its own
+            // minutes.
             byte[] byBuffer = new byte[1440];
             int hh;
             int nCamera = 0;
@@ -298,6 +297,7 @@ namespace NVRSearch
                     DebugView.Out("checked Camera " + c.Name);
                     if (NvrFS.Read_Hour(c.No.ToString("00").ToCharArray(), dt.Year, dt.Month, dt.Day, byHourBuffer) == 0)
                     {
+                        Array.Clear(byBuffer, 0, byBuffer.Length);
                         for (hh = 0; hh < byHourBuffer.Length; hh++)
                         {
                             Array.Clear(byMinuteBuffer, 0, 60);
@@ -484,9 +484,7 @@ namespace NVRSearch
         {
             this.m_tmSeek = tmSeek;
             this.m_bDST = bDST;
-            // m_bForward is passed as the I-frame flag here, unlike the other callers, which pass
-            // m_bIFrame.
-            Fill(nWritePos, m_bForward, false);
+            Fill(nWritePos, m_bIFrame, false);
         }
 
         /// <summary>
@@ -1116,16 +1114,15 @@ namespace NVRSearch
         {
             try
             {
-                // Polls about every 5 ms. The fill event is reset only after Fill returns, so a
-                // signal set during a fill is lost.
+                // Polls about every 5 ms. The fill event is reset before Fill, so a signal set
+                // during a fill starts the next one.
                 while (!this.exitThreadEvent.WaitOne(0)) //* Time Out
                 {
                     if (this.fillEvent.WaitOne((int)(5)))	//* 5ms
                     {
+                        this.fillEvent.Reset();
                         Fill(nWritePos, m_bIFrame, false);
                         if (m_bExit) break;
-
-                        this.fillEvent.Reset();
                     }
                 }
             }
