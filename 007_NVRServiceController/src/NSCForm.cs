@@ -1698,11 +1698,12 @@ namespace NVRServiceController
 
         private void KillServerbyTcp()
         {
+            TcpClient client = null;
             try
             {
                 // Connects to ServerIP on setup.NVRPort. A null setup or a refused connection
                 // lands in the catch.
-                TcpClient client = new TcpClient(ServerIP, setup.NVRPort);
+                client = new TcpClient(ServerIP, setup.NVRPort);
                 NetworkStream stream = client.GetStream();
 
                 // Frame layout is 4 sign bytes, then a 4-byte length and a 4-byte command code,
@@ -1741,6 +1742,9 @@ namespace NVRServiceController
             }
             catch (Exception ex)
             {
+                // A failed write skips the Close calls above; closing the client closes its stream.
+                if (client != null)
+                    client.Close();
                 nSendCommandKillServer = 10;
                 DebugView.Out(ex.Message + Environment.NewLine + ex.StackTrace);
             }
