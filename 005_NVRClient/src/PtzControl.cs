@@ -174,6 +174,7 @@ namespace NVRClient
             }
 
             int nCmd = 0;
+            Image old = ((Control)sender).BackgroundImage;
             try
             {
                 // Each branch swaps in the pressed-look skin image before the command is sent. If
@@ -352,6 +353,12 @@ namespace NVRClient
             {
                 DebugView.Out(ex.Message + "\r\n" + ex.StackTrace);
             }
+            finally
+            {
+                // The replaced skin image is released, with its file.
+                if (old != null && old != ((Control)sender).BackgroundImage)
+                    old.Dispose();
+            }
         }
 
         private void PanTiltCmdStop(object sender, MouseEventArgs e)
@@ -366,6 +373,7 @@ namespace NVRClient
             }
             int nCmd = 0;
             string cmd = "/cnb-cgi/ptzCtl?";
+            Image old = ((Control)sender).BackgroundImage;
             try
             {
                 string skinspath = Program.mainWnd.NVRCLIENT_SKINSPATH;
@@ -459,12 +467,10 @@ namespace NVRClient
                 else if (btnMenuSet.Equals(sender))
                 {
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_NEAR_MENU_STOP;
-                    btnMenuLeft.BackgroundImage = Image.FromFile(skinspath + "OSD_Left.png");
                 }
                 else if (btnMenuBack.Equals(sender))
                 {
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_MOVE_FOCUS_FAR_MENU_STOP;
-                    btnMenuRight.BackgroundImage = Image.FromFile(skinspath + "OSD_Right.png");
                 }
                 else if (this.btnHome.Equals(sender))
                 {
@@ -481,6 +487,12 @@ namespace NVRClient
             catch (Exception ex)
             {
                 DebugView.Out(ex.Message + "\r\n" + ex.StackTrace);
+            }
+            finally
+            {
+                // The replaced skin image is released, with its file.
+                if (old != null && old != ((Control)sender).BackgroundImage)
+                    old.Dispose();
             }
         }
 

@@ -671,7 +671,8 @@ namespace NVRClient
                     int.TryParse(strArray[0], out month);
                     int.TryParse(strArray[1], out day);
                     Pabo.Calendar.DateItem item = new Pabo.Calendar.DateItem {
-                        Date = new DateTime(DateTime.Now.Year, month, day)
+                        // February 29 falls on the 28th in a year without it.
+                        Date = new DateTime(DateTime.Now.Year, month, Math.Min(day, DateTime.DaysInMonth(DateTime.Now.Year, month)))
                     };
                     string str3 = "";
                     if (this.m_strHoilday[index, 1] == "Sun")
@@ -987,7 +988,8 @@ namespace NVRClient
                         // the colour. The two places must change together.
                         if (this.m_strHoilday[i, 2] == "1")
                         {
-                            if (nInputMonth == month)
+                            // February 29 is not marked in a year without it.
+                            if (nInputMonth == month && day <= DateTime.DaysInMonth(nInputYear, nInputMonth))
                             {
                                 Pabo.Calendar.DateItem item = new Pabo.Calendar.DateItem();
                                 item.Date = new DateTime(nInputYear, nInputMonth, day);
@@ -2055,8 +2057,11 @@ namespace NVRClient
                 if (bDisplay)
                 {
                     // Clearing the selection first means the reload's SelectedIndex assignment
-                    // raises a change and repaints the grid.
+                    // raises a change and repaints the grid. The change handlers overwrite the
+                    // applied channel, which the reload selects again, so it is kept.
+                    int nSelectChannel = this.m_nSelectChannel;
                     this.comboName.SelectedIndex = -1;
+                    this.m_nSelectChannel = nSelectChannel;
                 }
                 if (bDisplay)
                 {

@@ -1172,7 +1172,8 @@ namespace NVRClient
         // userpw textbox keypress confirm
         private void textBoxUserPWConfirm_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if ((e.KeyChar < '!' || e.KeyChar > '~')
+            // '&' separates the command's fields, so it is refused as in the ID.
+            if ((e.KeyChar < '!' || e.KeyChar > '~' || e.KeyChar == '&')
                 && e.KeyChar != 0x08)
             {
                 e.Handled = true;
@@ -1193,7 +1194,8 @@ namespace NVRClient
         // userpw textbox keypress
         private void textBoxUserPW_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if ((e.KeyChar < '!' || e.KeyChar > '~')
+            // '&' separates the command's fields, so it is refused as in the ID.
+            if ((e.KeyChar < '!' || e.KeyChar > '~' || e.KeyChar == '&')
                 && e.KeyChar != 0x08)
             {
                 e.Handled = true;

@@ -136,6 +136,9 @@ namespace NVRClient
                 else
                 {
                     tbStatus.Text = string.Format(_ResourceManager.GetString("TW_MSG2"), camera.Name);  //"Could not open two-way audio for : " + camera.Name;
+                    // 오픈에러면 다시 연결할 때 오픈 명령을 다시 보낸다 (2: 이미 열려 있으면 그대로).
+                    if (status == 1)
+                        bOpenTwoway = false;
                     btnConnect.Enabled = true;
                 }
             }
@@ -177,7 +180,7 @@ namespace NVRClient
                 return;
 
             // Set before the recorder answers, so repeated calls send only one 1217 until
-            // CloseTwowayAudio clears it.
+            // CloseTwowayAudio or a refused open clears it.
             bOpenTwoway = true;
 
             // "1217" plus the two-digit camera number, e.g. No 3 gives "121703".
@@ -434,14 +437,17 @@ namespace NVRClient
             // copy to the waiting player's buffer
             if(this.InvokeRequired)
             {
-                // Runs the copy on the UI thread, so writeOffset is only ever changed there.
-                this.BeginInvoke(new EventHandler<WaveInEventArgs>(waveIn_DataAvailable), new object[] {sender, e});
+                // Runs the copy on the UI thread, so writeOffset is only ever changed there. The
+                // capture buffer is reused once this returns, so its data goes as a copy.
+                byte[] data = new byte[e.BytesRecorded];
+                Array.Copy(e.Buffer, data, e.BytesRecorded);
+                this.BeginInvoke(new EventHandler<WaveInEventArgs>(waveIn_DataAvailable), new object[] {sender, new WaveInEventArgs(data, e.BytesRecorded)});
                 return;
             }
 
-            // The writer wraps before a chunk would reach MAX_AUDIO_BUFFER, so every write ends
-            // below it; bytes left past the old writeOffset are not rewritten.
-            if (writeOffset + e.BytesRecorded >= MAX_AUDIO_BUFFER)
+            // The writer wraps before a chunk would pass MAX_AUDIO_BUFFER, so every write ends
+            // at or below it; 1600-byte chunks fill the buffer up to 32000, where the reader wraps.
+            if (writeOffset + e.BytesRecorded > MAX_AUDIO_BUFFER)
             {
                 writeOffset = 0;
             }

@@ -57,8 +57,8 @@ namespace NVRClient
                 lst = from s in xmlLoad.Elements("ClientUser")
                       select new UserAuthority
                       {
-                          // Every element except LOGDELETE must be present. A user without
-                          // LOGDELETE loads with it enabled.
+                          // Every element except LOGDELETE and LOGSAVEDDAYS must be present. A
+                          // user without LOGDELETE loads with it enabled, without LOGSAVEDDAYS with 0.
                           ID = s.Element("ID").Value,
                           PW = s.Element("PW").Value,
                           Emap = Convert.ToBoolean(s.Element("EMAP").Value),
@@ -73,6 +73,7 @@ namespace NVRClient
                           AutoLogin = Convert.ToBoolean(s.Element("AUTOLOGIN").Value),
                           ServInfo = s.Element("SERVERINFO").Value,
                           LogDelete = Convert.ToBoolean(s.Element("LOGDELETE") == null ? "true" : s.Element("LOGDELETE").Value),
+                          LogSavedDays = Convert.ToInt32(s.Element("LOGSAVEDDAYS") == null ? "0" : s.Element("LOGSAVEDDAYS").Value),
                       };
             }
             catch (Exception ex)
@@ -119,6 +120,7 @@ namespace NVRClient
                        new XElement("EVENTLIST", uAuth.EventList.ToString()),
                        new XElement("AUTOLOGIN", uAuth.AutoLogin.ToString()),
                        new XElement("LOGDELETE", uAuth.LogDelete.ToString()),
+                       new XElement("LOGSAVEDDAYS", uAuth.LogSavedDays.ToString()),
                        new XElement("SERVERINFO", uAuth.ServInfo)
                        );
                     root.Add(node);

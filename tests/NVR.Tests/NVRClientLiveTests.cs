@@ -293,5 +293,26 @@ namespace NVR.Tests
                 });
             }
         }
+
+        [Fact]
+        public void AViewWithoutCamerasIsSavedAlsoWhereItsFolderIsMissing()
+        {
+            using (new RunFolder())
+            {
+                NVRClient.Live.ViewXml views = new NVRClient.Live.ViewXml();
+                views.Init(Path.Combine("views", "views.xml"));
+                views.SaveViewList(new List<NVRClient.Live.View> { new NVRClient.Live.View { Name = "Empty", Mode = "4" } });
+                NVRClient.Live.View view = views.LoadViewList().Single();
+                Assert.Equal(new[] { "Empty", "4", "" }, new[] { view.Name, view.Mode, view.Cameras });
+            }
+        }
+
+        [Fact]
+        public void AStillImageIsBuiltOpaqueFromTheGivenPixels()
+        {
+            NVRClient.Live.StillImage still = new NVRClient.Live.StillImage(new byte[0], 0, 1, 1, null, 0);
+            using (Bitmap bitmap = still.GetBitmapImage(new byte[] { 10, 20, 30, 40, 50, 60 }, 2, 1))
+                Assert.Equal(new[] { Color.FromArgb(255, 10, 20, 30), Color.FromArgb(255, 40, 50, 60) }, new[] { bitmap.GetPixel(0, 0), bitmap.GetPixel(1, 0) });
+        }
     }
 }

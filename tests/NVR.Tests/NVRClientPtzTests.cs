@@ -134,9 +134,12 @@ namespace NVR.Tests
                         Mouse(Field<Control>(ptz, button), true);
                         Mouse(Field<Control>(ptz, button), false);
                     }
-                    // A pressed and released button keeps standing out from the pad.
+                    // A pressed and released button keeps standing out from the pad; Set and Back leave
+                    // the menu's Left and Right as they were.
                     foreach (string button in new[] { "btnRight", "btnMenuDown", "btnFocusNear" })
                         Assert.NotEqual(pad, skin(button));
+                    Assert.Null(Field<Control>(ptz, "btnMenuLeft").BackgroundImage);
+                    Assert.Null(Field<Control>(ptz, "btnMenuRight").BackgroundImage);
                     Assert.Equal(new[]
                     {
                         Cmd(QUADANO_CommandType.QUADANO_CMD_MOVE_RIGHT, true), Cmd(QUADANO_CommandType.QUADANO_CMD_MOVE_RIGHT_STOP, false),
@@ -226,10 +229,30 @@ namespace NVR.Tests
                     Assert.Equal("two-way audio camera 1: closed, 9 packets, 11520 bytes received",
                         Line(lines, "two-way audio camera 1: closed").Substring(11));
 
-                    // A refused open lets the user try again.
+                    // Capture's 1600-byte chunks, handed over from its own thread, which refills its
+                    // buffer at once, fill the audio buffer up to its end, where the reader wraps.
+                    tw.InitBuffer();
+                    MethodInfo dataAvailable = typeof(TwowayForm).GetMethod("waveIn_DataAvailable", BindingFlags.Instance | BindingFlags.NonPublic);
+                    for (int i = 1; i <= 20; i++)
+                    {
+                        byte[] chunk = Enumerable.Repeat((byte)i, 1600).ToArray();
+                        Thread capture = new Thread(() => dataAvailable.Invoke(tw, new object[] { null, new WaveInEventArgs(chunk, 1600) }));
+                        capture.Start();
+                        capture.Join();
+                        Array.Clear(chunk, 0, chunk.Length);
+                    }
+                    Assert.True(WaitFor(() => tw.byAudioBuffer[tw.MAX_AUDIO_BUFFER - 1] == 20, 5));
+
+                    // A refused open lets the user try again: Connect sends the open once more (the
+                    // NVR, which has it open, answers so).
+                    connect.PerformClick();
+                    Assert.True(WaitFor(() => status.Text == "Two-way audio opened for Front", 10));
                     tw.SetStatus(1217, 1);
                     Assert.Equal("Could not open two-way audio for : Front", status.Text);
                     Assert.True(connect.Enabled);
+                    status.Text = "";
+                    connect.PerformClick();
+                    Assert.True(WaitFor(() => status.Text == "Could not open two-way audio for : Front", 10));
                     tw.Close();
                 });
             }

@@ -226,6 +226,19 @@ namespace NVR.Tests
                         Field<Button>(page, "buttonApplyAll").PerformClick();
                         Assert.True(WaitFor(() => row(2, "Sun") == Rec && nvr.Lines("every camera") == 1, 30));
 
+                        // Applied on the second camera, the recorder's file reloads with it still chosen.
+                        string copy = @"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\schedule.xml";
+                        Func<string> copySun2 = () => (string)XElement.Load(copy).Elements("schedule").ElementAt(1).Element("Sun");
+                        Assert.True(WaitFor(() => copySun2() == Rec, 30));
+                        WaitFor(() => false, 1);    // the reload that follows
+                        Field<ComboBox>(page, "comboBoxChannel").SelectedIndex = 1;
+                        Field<RadioButton>(page, "radioButtonEvent").Checked = true;
+                        Call(page, "dataGridViewSchedule_CellMouseDown", null, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                        Field<Button>(page, "buttonApply").PerformClick();
+                        Assert.True(WaitFor(() => copySun2() == new string('2', 24), 30));
+                        page.UpdateScheduleFile(main.SelectedServer, true);
+                        Assert.Equal("2", Field<ComboBox>(page, "comboBoxChannel").Text);
+
                         // A holiday: its key is the picked day's weekday, MMDD and the repeat (1 yearly .. 3 weekly).
                         DateTime day = new DateTime(DateTime.Now.Year, 3, 5);
                         string key = day.DayOfWeek.ToString().Substring(0, 3) + "_0305_";
@@ -243,6 +256,16 @@ namespace NVR.Tests
                         Assert.True(WaitFor(() => holidays() == key + "3=Spring", 30));
                         Field<Button>(page, "buttonHolidayRemove").PerformClick();
                         Assert.True(WaitFor(() => holidays() == "" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 0, 30));
+
+                        // A yearly holiday on February 29, listed and clicked in a year without it, and its month shown.
+                        Field<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(new DateTime(2028, 2, 29));
+                        Field<TextBox>(page, "textBoxName").Text = "Leap";
+                        Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 0;
+                        Field<Button>(page, "buttonHolidayAdd").PerformClick();
+                        Assert.True(WaitFor(() => holidays() == "Tue_0229_1=Leap" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 1, 30));
+                        Call(page, "dataGridViewHoilday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
+                        Field<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(new DateTime(2027, 2, 1));
+                        Assert.Equal(1, Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count);
                     });
             }
         }
@@ -263,6 +286,14 @@ namespace NVR.Tests
                         Assert.True(WaitFor(() => users.Rows.Count == 1 && Field<TextBox>(page, "textBoxUserID").Text == "root" && Field<Panel>(page, "panelUserList").Enabled, 30));
                         Assert.Equal("root", main.SelectedServer.UserData.m_strUserID);
                         Func<string> guest = () => string.Join(",", Load("user.xml").Elements("UserData").Where(u => (string)u.Element("ID") == "guest").Elements().Select(e => e.Value));
+
+                        // The password takes no '&', which would split the command's fields.
+                        foreach (string box in new[] { "textBoxUserPW", "textBoxUserPWConfirm" })
+                        {
+                            KeyPressEventArgs key = new KeyPressEventArgs('&');
+                            Call(page, box + "_KeyPress", null, key);
+                            Assert.True(key.Handled);
+                        }
 
                         // A user without camera 5 and without setup.
                         Field<TextBox>(page, "textBoxUserID").Text = "guest";

@@ -96,11 +96,13 @@ namespace NVR.Tests
                     UserAuthority root = main.userList.Single();
                     root.PTZ = false;
                     root.AutoLogin = false;
+                    root.LogSavedDays = 7;
                     main.userList.Add(new UserAuthority { ID = "guest", PW = "1234", Search = true, ServInfo = "Second,true,op,pw,127.0.0.1,7600;Short,true,x;" });
                     main.SaveClientUserList();
                 }
                 Assert.DoesNotContain("<ClientUsers>", File.ReadAllText(Remote + "ClientUsers.dat"));
                 Assert.DoesNotContain("<Servers>", File.ReadAllText(Remote + "ServerList_root.dat"));
+                Assert.False(File.Exists(Remote + "ServerList_root.xml"));   // no plain copy beside it
 
                 using (NVRClientMain main = new NVRClientMain())
                 {
@@ -108,6 +110,7 @@ namespace NVR.Tests
                     UserAuthority guest = main.FindUser("guest", "1234");
                     Assert.False(root.PTZ || root.AutoLogin);
                     Assert.True(root.ServerMgr);
+                    Assert.Equal(7, root.LogSavedDays);
                     // Each account keeps name, use, ID, PW, IP and port; one of fewer fields is dropped.
                     Assert.Equal("LocalServer,True,root,admin,127.0.0.1,7500;", root.ServInfo);
                     Assert.Equal("Second,True,op,pw,127.0.0.1,7600;", guest.ServInfo);
@@ -117,6 +120,7 @@ namespace NVR.Tests
                     Assert.Equal("LocalServer,127.0.0.1,37621,root|Second,127.0.0.1,7600,op", string.Join("|", main.serverList));
                     Assert.Equal("pw", main.serverList[1].ServerPW);
                     Assert.False(main.serverList[1].bAutoConnect);
+                    Assert.False(File.Exists(Remote + "ServerList_root.xml"));
                 }
             }
         }

@@ -41,7 +41,7 @@ namespace NVRClient.Live {
             // least width*height*3.
             for (int h = 0; h < bitmap.Height; h++) {
                 for (int w = 0; w < bitmap.Width; w++) {
-                    bitmap.SetPixel(w, h, Color.FromArgb(0, this.rgbBuff[idx], this.rgbBuff[idx+1], this.rgbBuff[idx+2]));
+                    bitmap.SetPixel(w, h, Color.FromArgb(rgb[idx], rgb[idx+1], rgb[idx+2]));
                     idx += 3;
                 }
             }

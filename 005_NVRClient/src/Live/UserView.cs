@@ -563,16 +563,20 @@ namespace NVRClient.Live
                                 "Port : " + c.Port;
             }
 
+            Image old = pictureBox1.Image;
             if (System.IO.File.Exists(fileName))
             {
-                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                pictureBox1.Image = Image.FromStream(fs);
-                fs.Close();
+                // A copy is shown: an image read from a stream needs the stream open to be drawn.
+                using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                using (Image img = Image.FromStream(fs))
+                    pictureBox1.Image = new Bitmap(img);
             }
             else
             {
                 pictureBox1.Image = null;
             }
+            if (old != null)
+                old.Dispose();
         }
 
         private void lbAllCameras_DragDrop(object sender, DragEventArgs e)

@@ -72,11 +72,13 @@ namespace NVRClient.Live
                         v = new XElement("View",
                                        new XElement("Name", item.Name),
                                        new XElement("Mode", item.Mode),
-                                       new XElement("Cameras", item.Cameras.ToString())
+                                       new XElement("Cameras", item.Cameras)
                                         );
                         xml.Add(v);
                     }
                 }
+                // A missing folder (such as the default one under APPDATA) is made first.
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(xmlFile)));
                 xml.Save(xmlFile);
             }
             catch (Exception e)

@@ -40,6 +40,7 @@ namespace NVRClient.Server
                 Crypto.MakeCrypto("D", datFile, xmlFile);
 
                 XElement doc = XElement.Load(xmlFile);
+                File.Delete(xmlFile);   // 복호화한 평문 파일은 남기지 않는다
                 if (null == doc)
                 {
                     return null;
@@ -65,8 +66,8 @@ namespace NVRClient.Server
         }
 
         /// <summary>
-        /// The order is fixed. The plain XML is written first, then encrypted into the .dat, and
-        /// only then is the .dat backed up. Errors are logged, not thrown.
+        /// The order is fixed. The plain XML is written first, then encrypted into the .dat and
+        /// deleted, and only then is the .dat backed up. Errors are logged, not thrown.
         /// </summary>
         public void SaveServerList(List<Server> sList)
         {
@@ -89,6 +90,7 @@ namespace NVRClient.Server
                 xServers.Save(xmlFile);    //xml파일 생성 및 저장
 
                 Crypto.MakeCrypto("E", xmlFile, datFile);//서버 리스트 암호화
+                File.Delete(xmlFile);   // 암호화 후 평문 파일 삭제
 
                 //설정 백업
                 if (Program.mainWnd != null)
