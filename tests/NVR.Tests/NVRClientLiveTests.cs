@@ -57,8 +57,11 @@ namespace NVR.Tests
             NVRClientMain main = null;
             try
             {
+                // The cached list is marked old, so the NVR's copy is seen when it lands.
+                string cache = @"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml";
                 if (withNvr)
                 {
+                    File.SetLastWriteTimeUtc(cache, new DateTime(2000, 1, 1));
                     nvr = StartNvr();
                     Thread.Sleep(1500);
                 }
@@ -67,7 +70,11 @@ namespace NVR.Tests
                 main.Show();
                 NVRClient.Server.Server local = main.serverList.Single();
                 if (withNvr)
-                    Assert.True(WaitFor(() => local.cameras != null && local.cameras.Count == 2, 10));
+                {
+                    // The NVR's list reloads the cameras and their places; a layout picked before that is lost.
+                    Assert.True(WaitFor(() => local.cameras != null && local.cameras.Count == 2 && File.GetLastWriteTimeUtc(cache).Year > 2000, 10));
+                    WaitFor(() => false, 1);
+                }
                 else
                 {
                     WaitFor(() => false, 1);
