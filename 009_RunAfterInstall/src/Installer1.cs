@@ -37,7 +37,6 @@ namespace RunAfterInstall
             foreach (Process theprocess in processlist)
             try
             {
-                try { theprocess.ProcessName.ToString(); } catch (InvalidOperationException) { continue; } // 목록을 얻은 뒤 종료된 프로세스
                 if (theprocess.ProcessName.StartsWith("NVRServiceController"))
                 {
                     theprocess.Kill();
@@ -103,7 +102,7 @@ namespace RunAfterInstall
                     theprocess.Kill();
                 }
             }
-            catch (InvalidOperationException) { } // 이름을 읽은 뒤 종료된 프로세스
+            catch (InvalidOperationException) { } // 목록을 얻은 뒤 종료된 프로세스
             catch (Win32Exception) { } // 접근이 거부된 프로세스
         }
         #endregion

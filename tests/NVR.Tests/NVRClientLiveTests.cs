@@ -22,6 +22,7 @@ namespace NVR.Tests
     {
         const string Xml = @"C:\ProgramData\NVR\Web\xml\";
         const int Port = 37641;
+        static readonly string CachedDevices = @"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml";
 
         /// <summary>
         /// Two cameras: Front (1) recorded all day, Back (2) on events. Also the local server's copy
@@ -39,7 +40,7 @@ namespace NVR.Tests
                     new XElement("CamVideoType", ""), new XElement("CamProtocol", ""), new XElement("UserID", ""), new XElement("UserPW", ""))));
             devices.Save(Xml + "device.xml");
             Directory.CreateDirectory(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\");
-            devices.Save(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml");
+            devices.Save(CachedDevices);
             new XElement("schedules", new[] { '1', '2' }.Select((mark, i) => new XElement("schedule",
                 new XElement("ChNo", i + 1), new XElement("CamName", ""),
                 new[] { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Hol" }.Select(d => new XElement(d, new string(mark, 24))),
@@ -57,11 +58,10 @@ namespace NVR.Tests
             NVRClientMain main = null;
             try
             {
-                // The cached list is marked old, so the NVR's copy is seen when it lands.
-                string cache = @"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml";
                 if (withNvr)
                 {
-                    File.SetLastWriteTimeUtc(cache, new DateTime(2000, 1, 1));
+                    // The cached list is marked old, so the NVR's copy is seen when it lands.
+                    File.SetLastWriteTimeUtc(CachedDevices, new DateTime(2000, 1, 1));
                     nvr = StartNvr();
                     Thread.Sleep(1500);
                 }
@@ -72,7 +72,7 @@ namespace NVR.Tests
                 if (withNvr)
                 {
                     // The NVR's list reloads the cameras and their places; a layout picked before that is lost.
-                    Assert.True(WaitFor(() => local.cameras != null && local.cameras.Count == 2 && File.GetLastWriteTimeUtc(cache).Year > 2000, 10));
+                    Assert.True(WaitFor(() => local.cameras != null && local.cameras.Count == 2 && File.GetLastWriteTimeUtc(CachedDevices).Year > 2000, 10));
                     WaitFor(() => false, 1);
                 }
                 else

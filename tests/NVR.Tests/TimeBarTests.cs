@@ -81,25 +81,20 @@ namespace NVR.Tests
             Assert.Equal(new uint[] { 720, 360 }, minutes);
         }
 
-        private static object Field(TimeBar bar, string name)
-        {
-            return typeof(TimeBar).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bar);
-        }
-
         [Fact]
         public void WindowFollowsTheScrollBarAsItScrolls()
         {
             TimeBar bar = OneChannel();
-            Control bottom = (Control)Field(bar, "panelBottom");
+            Control bottom = TestKit.Field<Control>(bar, "panelBottom");
             using (Bitmap b = new Bitmap(10, 10))
             using (Graphics g = Graphics.FromImage(b))
             {
                 // Painting gives the scroll bar its size and range (12 hours: 0..720, steps of 20).
-                typeof(TimeBar).GetMethod("panelBottom_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { bottom, new PaintEventArgs(g, Rectangle.Empty) });
+                TestKit.Call(bar, "panelBottom_Paint", bottom, new PaintEventArgs(g, Rectangle.Empty));
             }
-            HScrollBar scroller = (HScrollBar)Field(bar, "hScroller");
+            HScrollBar scroller = TestKit.Field<HScrollBar>(bar, "hScroller");
             List<string> seen = new List<string>();
-            scroller.Scroll += (s, e) => seen.Add(e.Type + " " + e.NewValue + " " + Field(bar, "timeDataDispIndex"));
+            scroller.Scroll += (s, e) => seen.Add(e.Type + " " + e.NewValue + " " + TestKit.Field<uint>(bar, "timeDataDispIndex"));
 
             Input.Raise(scroller, "OnMouseDown", Input.At(600, 10));   // on the track right of the thumb
             Input.Raise(scroller, "OnMouseUp", Input.At(600, 10));
@@ -116,7 +111,7 @@ namespace NVR.Tests
             using (Graphics g = Graphics.FromImage(b))
             {
                 g.Clear(Color.White);
-                typeof(TimeBar).GetMethod("panelName_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { Field(bar, "panelName"), new PaintEventArgs(g, new Rectangle(0, 0, 100, 180)) });
+                TestKit.Call(bar, "panelName_Paint", TestKit.Field<Control>(bar, "panelName"), new PaintEventArgs(g, new Rectangle(0, 0, 100, 180)));
             }
             return b;
         }
@@ -143,9 +138,9 @@ namespace NVR.Tests
                 }
             }
 
-            Control names = (Control)Field(bar, "panelName");
+            Control names = TestKit.Field<Control>(bar, "panelName");
             Input.Raise(names, "OnMouseMove", Input.At(10, 25));
-            Assert.Equal("Lobby", ((ToolTip)Field(bar, "toolTip2")).GetToolTip(names));
+            Assert.Equal("Lobby", TestKit.Field<ToolTip>(bar, "toolTip2").GetToolTip(names));
         }
     }
 }
