@@ -7,7 +7,7 @@ namespace NVRSearch
     /// </summary>
     internal class FSEventArgs : EventArgs
     {
-        public Camera c;
+        public Camera Camera;
         /// <summary>
         /// Count of valid bytes in Buffer; defaults to zero.
         /// </summary>

@@ -75,7 +75,7 @@ namespace NVRSearch
         private System.Collections.Generic.List<Camera> cameras;
         private System.Collections.Generic.List<Camera> checkedcameras;
         public event EventHandler Event_ReadDays;
-        public event EventHandler Event_ReadMinustes;
+        public event EventHandler Event_ReadMinutes;
 
         /// <summary>
         /// 다음 또는 이전으로 갱신할 m_stSyncBlock 의 인덱스.
@@ -227,7 +227,7 @@ namespace NVRSearch
                 if (!c.bOpenCamera)
                 {
                     Value = NvrFS.CameraOpen(c.No.ToString("00").ToCharArray());
-                    c.bOpenCamera = (Value == 1 ? true : false);
+                    c.bOpenCamera = (Value == 1);
                 }
             }
         }
@@ -313,12 +313,12 @@ namespace NVRSearch
                             }
                         }
 
-                        if (this.Event_ReadMinustes != null)
+                        if (this.Event_ReadMinutes != null)
                         {
-                            args.c = c;
+                            args.Camera = c;
                             args.Size = 1440;
                             args.Buffer = byBuffer;
-                            this.Event_ReadMinustes(this, args); //* Call Search Window.....InitSearch
+                            this.Event_ReadMinutes(this, args); //* Call Search Window.....InitSearch
                         }
 
                         nCamera++;
@@ -1118,7 +1118,7 @@ namespace NVRSearch
                 // during a fill starts the next one.
                 while (!this.exitThreadEvent.WaitOne(0)) //* Time Out
                 {
-                    if (this.fillEvent.WaitOne((int)(5)))	//* 5ms
+                    if (this.fillEvent.WaitOne(5))	//* 5ms
                     {
                         this.fillEvent.Reset();
                         Fill(nWritePos, m_bIFrame, false);
