@@ -200,9 +200,9 @@ namespace AxXtremeSkinFramework
             // The control returns an OLE color as an unsigned value, and AxHost converts it to a
             // Color. A system-color OLE value maps to the matching system Color rather than a
             // fixed RGB.
-            uint argb = this.ocx.GetColor(index);
+            uint oleColor = this.ocx.GetColor(index);
             // For a plain RGB OLE color the low byte is red, so 0x000000FF becomes pure red.
-            return AxHost.GetColorFromOleColor(argb);
+            return AxHost.GetColorFromOleColor(oleColor);
         }
 
         public virtual void ExcludeModule(string moduleName)
