@@ -140,7 +140,7 @@ namespace NvrSetup
                     timer.Dispose();
                     this.Dispatcher.BeginInvoke(() =>
                         {
-                            GetHttpXml("searchdevice.xml", SearchDeviceResponseHandeler);
+                            GetHttpXml("searchdevice.xml", SearchDeviceResponseHandler);
 
                             m_bFindNow = false;
                             btnRefresh.IsEnabled = true;
@@ -196,7 +196,7 @@ namespace NvrSetup
         /// Runs on a background thread. Parsing happens here, but the grid and cursor are only
         /// updated through the dispatcher.
         /// </summary>
-        private void SearchDeviceResponseHandeler(IAsyncResult asyncResult)
+        private void SearchDeviceResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest req = (HttpWebRequest)asyncResult.AsyncState;
             try

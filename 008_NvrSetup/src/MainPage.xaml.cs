@@ -215,7 +215,7 @@ namespace NvrSetup
         }
         /// <summary>
         /// Pre-alarm choices are 0, 10, 20 and 30 seconds, and post-alarm choices are 10, 15 and
-        /// 30. Both combos start disabled. SystemResponseHandeler sets their real state.
+        /// 30. Both combos start disabled. SystemResponseHandler sets their real state.
         /// </summary>
         private void InitSchedule()
         {
@@ -303,13 +303,13 @@ namespace NvrSetup
 
         
         /// <summary>
-        /// The wait cursor set here is cleared by SystemResponseHandeler, on success or on the
+        /// The wait cursor set here is cleared by SystemResponseHandler, on success or on the
         /// final failure.
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             Cursor = Cursors.Wait;
-            GetHttpXml("system.xml", SystemResponseHandeler);
+            GetHttpXml("system.xml", SystemResponseHandler);
         }
         /// <summary>
         /// Returns false without sending anything when no base address is known. Returns true once
@@ -342,7 +342,7 @@ namespace NvrSetup
 
             return true;
         }    
-        private void SystemResponseHandeler(IAsyncResult asyncResult)
+        private void SystemResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -427,7 +427,7 @@ namespace NvrSetup
                     App.g_bRouter = true;
                     this.Dispatcher.BeginInvoke(delegate
                     {
-                        GetHttpXml("system.xml", SystemResponseHandeler);
+                        GetHttpXml("system.xml", SystemResponseHandler);
                     
                     });
                 }                
@@ -472,11 +472,11 @@ namespace NvrSetup
             btnSystem.IsEnabled = true;
 
             // The request returns at once. The cursor goes back to Arrow before the reply arrives.
-            GetHttpXml("device.xml", DeviceResponseHandeler);
+            GetHttpXml("device.xml", DeviceResponseHandler);
             
             Cursor = Cursors.Arrow;
         }
-        private void DeviceResponseHandeler(IAsyncResult asyncResult)
+        private void DeviceResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -565,11 +565,11 @@ namespace NvrSetup
             btnLog.IsEnabled = true;
             btnSystem.IsEnabled = true;
             
-            GetHttpXml("storage.xml", StorageResponseHandeler);
+            GetHttpXml("storage.xml", StorageResponseHandler);
 
             Cursor = Cursors.Arrow;
         }
-        private void StorageResponseHandeler(IAsyncResult asyncResult)
+        private void StorageResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -651,11 +651,11 @@ namespace NvrSetup
             btnSystem.IsEnabled = true;
             btnSecurityApply.Visibility = System.Windows.Visibility.Collapsed;
 
-            GetHttpXml("security.xml", SecurityResponseHandeler);
+            GetHttpXml("security.xml", SecurityResponseHandler);
 
             Cursor = Cursors.Arrow;
         }
-        private void SecurityResponseHandeler(IAsyncResult asyncResult)
+        private void SecurityResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -747,11 +747,11 @@ namespace NvrSetup
                 scheduleLst.Clear();
             cbScheduleFrom.Items.Clear();
             cbScheduleTo.Items.Clear();
-            GetHttpXml("schedule.xml", ScheduleResponseHandeler);
+            GetHttpXml("schedule.xml", ScheduleResponseHandler);
 
             Cursor = Cursors.Arrow;
         }
-        private void ScheduleResponseHandeler(IAsyncResult asyncResult)
+        private void ScheduleResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -829,7 +829,7 @@ namespace NvrSetup
             
             Cursor = Cursors.Arrow;
         }
-        private void EventLogResponseHandeler(IAsyncResult asyncResult)
+        private void EventLogResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -888,11 +888,11 @@ namespace NvrSetup
             btnLog.IsEnabled = true;
             btnSystem.IsEnabled = false;
 
-            GetHttpXml("systemlog.xml", SystemLogResponseHandeler);            
+            GetHttpXml("systemlog.xml", SystemLogResponseHandler);            
 
             Cursor = Cursors.Arrow;
         }
-        private void SystemLogResponseHandeler(IAsyncResult asyncResult)
+        private void SystemLogResponseHandler(IAsyncResult asyncResult)
         {
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
             try
@@ -1542,7 +1542,7 @@ namespace NvrSetup
         #region Schedule 
 
         /// <summary>
-        /// The board is created when the schedule canvas loads. ScheduleResponseHandeler and the
+        /// The board is created when the schedule canvas loads. ScheduleResponseHandler and the
         /// draw-type handlers use DrawSchedule, and it is null until this runs.
         /// </summary>
         private void OnLoadedSchedule(object sender, RoutedEventArgs e)
@@ -1830,7 +1830,7 @@ namespace NvrSetup
 
         /// <summary>
         /// The device combo index is used directly as an index into deviceLst. Both are filled in
-        /// the same order by DeviceResponseHandeler.
+        /// the same order by DeviceResponseHandler.
         /// </summary>
         private void OnBtnEventSearch(object sender, RoutedEventArgs e)
         {
@@ -1913,7 +1913,7 @@ namespace NvrSetup
         }
         /// <summary>
         /// The recorder writes eventlog.xml, and a success reply then triggers a fetch of it. The
-        /// wait cursor is reset by EventLogResponseHandeler in that case, and here only on failure.
+        /// wait cursor is reset by EventLogResponseHandler in that case, and here only on failure.
         /// </summary>
         private void EventQueryComplete(Object sender, DownloadStringCompletedEventArgs e)
         {
@@ -1936,7 +1936,7 @@ namespace NvrSetup
                 return;
             }
 
-            GetHttpXml("eventlog.xml", EventLogResponseHandeler);
+            GetHttpXml("eventlog.xml", EventLogResponseHandler);
             MessageBox.Show(App.GetString("MSG_SUCCESS") + "(" + nResult + ")");
         }
         #endregion
