@@ -60,7 +60,7 @@ namespace NvrSetup
 
             // Only the device canvas starts visible. The event-log button is hidden from the
             // start.
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
             cnvLog.Visibility = System.Windows.Visibility.Collapsed;
@@ -131,7 +131,7 @@ namespace NvrSetup
             chkEnableDDNS.Content = App.GetString("STR_SYSTEM_CHK_ENABLE_DDNS");
             labSystemHostname.Content = App.GetString("STR_SYSTEM_LAB_DDNS_HOSTNAME");
             labSystemAccount.Content = App.GetString("STR_SYSTEM_LAB_ACCOUNT");
-            labSystemPassoword.Content = App.GetString("STR_SYSTEM_LAB_PASSWORD");
+            labSystemPassword.Content = App.GetString("STR_SYSTEM_LAB_PASSWORD");
             btnSystemGoSite.Content = App.GetString("STR_SYSTEM_BTN_GOSITE");
             btnSystemApply.Content = App.GetString("STR_SYSTEM_BTN_APPLY");
         }
@@ -387,7 +387,7 @@ namespace NvrSetup
                     edtWebPort.Text = m_systemInfo.WebPort;
                     edtRemotePort.Text = m_systemInfo.RemotePort;
                     edtSystemDDNSHost.Text = m_systemInfo.DDNSName;
-                    edtSystemDDNAccount.Text = m_systemInfo.DDNSID;
+                    edtSystemDDNSAccount.Text = m_systemInfo.DDNSID;
                     edtSystemDDNSPassword.Password = m_systemInfo.DDNSPW;
                     m_strTmpAccount = m_systemInfo.DDNSID;
                     m_strTmpDDNS = m_systemInfo.DDNSPW;
@@ -397,14 +397,14 @@ namespace NvrSetup
                     {
                         chkEnableDDNS.IsChecked = true;
                         edtSystemDDNSHost.IsEnabled = true;
-                        edtSystemDDNAccount.IsEnabled = true;
+                        edtSystemDDNSAccount.IsEnabled = true;
                         edtSystemDDNSPassword.IsEnabled = true;
                     }
                     else
                     {
                         chkEnableDDNS.IsChecked = false;
                         edtSystemDDNSHost.IsEnabled = false;
-                        edtSystemDDNAccount.IsEnabled = false;
+                        edtSystemDDNSAccount.IsEnabled = false;
                         edtSystemDDNSPassword.IsEnabled = false;
                     }
                     
@@ -451,7 +451,7 @@ namespace NvrSetup
             Cursor = Cursors.Wait;
 
             cnvDevice.Visibility = System.Windows.Visibility.Visible;
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
             cnvLog.Visibility = System.Windows.Visibility.Collapsed;
@@ -543,8 +543,8 @@ namespace NvrSetup
         {
             Cursor = Cursors.Wait;
 
-            cnvStoage.Margin = new Thickness(146, 8, 8, 8);
-            cnvStoage.Visibility = System.Windows.Visibility.Visible;
+            cnvStorage.Margin = new Thickness(146, 8, 8, 8);
+            cnvStorage.Visibility = System.Windows.Visibility.Visible;
             cnvDevice.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
@@ -631,7 +631,7 @@ namespace NvrSetup
             cnvSecurity.Margin = new Thickness(146, 8, 8, 8);
             cnvSecurity.Visibility = System.Windows.Visibility.Visible;
             cnvDevice.Visibility = System.Windows.Visibility.Collapsed;
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
             cnvLog.Visibility = System.Windows.Visibility.Collapsed;
             cnvSystem.Visibility = System.Windows.Visibility.Collapsed;
@@ -719,7 +719,7 @@ namespace NvrSetup
             cnvSchedule.Margin = new Thickness(146, 8, 8, 8);
             cnvSchedule.Visibility = System.Windows.Visibility.Visible;
             cnvDevice.Visibility = System.Windows.Visibility.Collapsed;
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvLog.Visibility = System.Windows.Visibility.Collapsed;
             cnvSystem.Visibility = System.Windows.Visibility.Collapsed;
@@ -808,7 +808,7 @@ namespace NvrSetup
             cnvLog.Margin = new Thickness(146, 8, 8, 8);
             cnvLog.Visibility = System.Windows.Visibility.Visible;
             cnvDevice.Visibility = System.Windows.Visibility.Collapsed;
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
             cnvSystem.Visibility = System.Windows.Visibility.Collapsed;
@@ -869,7 +869,7 @@ namespace NvrSetup
             cnvSystem.Margin = new Thickness(146, 8, 8, 8);
             cnvSystem.Visibility = System.Windows.Visibility.Visible;
             cnvDevice.Visibility = System.Windows.Visibility.Collapsed;
-            cnvStoage.Visibility = System.Windows.Visibility.Collapsed;
+            cnvStorage.Visibility = System.Windows.Visibility.Collapsed;
             cnvSecurity.Visibility = System.Windows.Visibility.Collapsed;
             cnvSchedule.Visibility = System.Windows.Visibility.Collapsed;
             cnvLog.Visibility = System.Windows.Visibility.Collapsed;
@@ -1949,13 +1949,13 @@ namespace NvrSetup
             if (bState == true)
             {
                 edtSystemDDNSHost.IsEnabled = true;
-                edtSystemDDNAccount.IsEnabled = true;
+                edtSystemDDNSAccount.IsEnabled = true;
                 edtSystemDDNSPassword.IsEnabled = true;
             }
             else
             {
                 edtSystemDDNSHost.IsEnabled = false;
-                edtSystemDDNAccount.IsEnabled = false;
+                edtSystemDDNSAccount.IsEnabled = false;
                 edtSystemDDNSPassword.IsEnabled = false;
             }
         }
@@ -1969,7 +1969,7 @@ namespace NvrSetup
             string strWebPort = edtWebPort.Text;
             string strRemotePort = edtRemotePort.Text;
             string strDDNSHost = edtSystemDDNSHost.Text;
-            string strDDNSAccount = edtSystemDDNAccount.Text;
+            string strDDNSAccount = edtSystemDDNSAccount.Text;
             string strDDNSPass = edtSystemDDNSPassword.Password;
             strWebPort = strWebPort.Trim();
             strRemotePort = strRemotePort.Trim();
@@ -2013,7 +2013,7 @@ namespace NvrSetup
             if (GetStringLength(strDDNSAccount) > 32)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_LENGTH"));
-                edtSystemDDNAccount.Focus();
+                edtSystemDDNSAccount.Focus();
                 return;
             }
             if (GetStringLength(strDDNSPass) > 32)
@@ -2147,11 +2147,11 @@ namespace NvrSetup
         /// </summary>
         private void OnTextChangeAccount(object sender, TextChangedEventArgs e)
         {
-            string strTmp = edtSystemDDNAccount.Text;
+            string strTmp = edtSystemDDNSAccount.Text;
             if (GetStringLength(strTmp) > 32)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_LENGTH"));
-                edtSystemDDNAccount.Text = m_strTmpAccount;
+                edtSystemDDNSAccount.Text = m_strTmpAccount;
                 return;
             }
             m_strTmpAccount = strTmp;
