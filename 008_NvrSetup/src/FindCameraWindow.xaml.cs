@@ -88,7 +88,7 @@ namespace NvrSetup
                     // busy indicator 올리기
                     this.Cursor = System.Windows.Input.Cursors.Wait;
 
-                    Requet_FindCamera();
+                    Request_FindCamera();
                 }
             );
 
@@ -98,7 +98,7 @@ namespace NvrSetup
         /// Locks the dialog buttons before sending the request. They are unlocked again in
         /// RequestFindCameraComplete, on every path (on 1001, when its wait ends).
         /// </summary>
-        private void Requet_FindCamera()
+        private void Request_FindCamera()
         {
             m_bFindNow = true;
             btnRefresh.IsEnabled = false;
@@ -290,7 +290,7 @@ namespace NvrSetup
             // Clears the grid so old results are not shown while the new search is running.
             gridFind.ItemsSource = null;
 
-            Requet_FindCamera();
+            Request_FindCamera();
         }
 
         private void GetCGI(string strUrl, DownloadStringCompletedEventHandler eventHandler)
