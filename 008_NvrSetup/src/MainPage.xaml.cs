@@ -1594,7 +1594,7 @@ namespace NvrSetup
         /// Draw type 1 paints continuous recording, 2 paints event recording, and 3 erases. Only
         /// the event type enables the alarm controls.
         /// </summary>
-        private void OnClickContinus(object sender, RoutedEventArgs e)
+        private void OnClickContinuous(object sender, RoutedEventArgs e)
         {
             DrawSchedule.m_nDrawType = 1;
             AlarmState(false);
@@ -1635,13 +1635,13 @@ namespace NvrSetup
             }
             string strUrl = "";
             string strChNo = "";
-            string strContinus = "";
+            string strContinuous = "";
             string strMotion = "";
             schedule srcSchedule = scheduleLst[nIndex];
 
             strChNo = "ChNo=" + QueryValue(srcSchedule.ChNo) + "&";
 
-            DrawSchedule.GetScheduleData(ref strContinus, ref strMotion);
+            DrawSchedule.GetScheduleData(ref strContinuous, ref strMotion);
             
             scheduleLst[nIndex].Sun = new string(DrawSchedule.m_szSun);
             scheduleLst[nIndex].Mon = new string(DrawSchedule.m_szMon);
@@ -1653,7 +1653,7 @@ namespace NvrSetup
             
             Cursor = Cursors.Wait;
 
-            strUrl = "act=Schedule&" + strChNo + strContinus; 
+            strUrl = "act=Schedule&" + strChNo + strContinuous; 
             GetCGI(strUrl, ScheduleComplete_1);
 
             string strPreEn = "&PreEn=";
@@ -1702,13 +1702,13 @@ namespace NvrSetup
             
             string strUrl = "";
             string strChNo = "";
-            string strContinus = "";
+            string strContinuous = "";
             string strMotion = "";
             schedule srcSchedule = scheduleLst[nIndex];
 
             strChNo = "ChNo=0&";
 
-            DrawSchedule.GetScheduleData(ref strContinus, ref strMotion);
+            DrawSchedule.GetScheduleData(ref strContinuous, ref strMotion);
             int nCount = cbScheduleFrom.Items.Count();
             for (int i = 0; i < nCount; i++)
             {
@@ -1723,7 +1723,7 @@ namespace NvrSetup
 
             Cursor = Cursors.Wait;
 
-            strUrl = "act=Schedule&" + strChNo + strContinus;
+            strUrl = "act=Schedule&" + strChNo + strContinuous;
             GetCGI(strUrl, ScheduleComplete_1);
 
             string strPreEn = "&PreEn=";

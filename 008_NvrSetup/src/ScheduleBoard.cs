@@ -116,23 +116,23 @@ namespace MakeUserControl
         /// The continuous fragment has '1' at the continuous hours and the motion fragment '2' at
         /// the event hours; every other hour is '0'.
         /// </summary>
-        public void GetScheduleData(ref string strContinus, ref string strMotion)
+        public void GetScheduleData(ref string strContinuous, ref string strMotion)
         {
-            strContinus = "";
+            strContinuous = "";
             strMotion = "";
             for (int nDay = 0; nDay < 7; nDay++)
             {
                 char[] szDay = GetDay(nDay);
                 if (nDay > 0)
                 {
-                    strContinus += "&";
+                    strContinuous += "&";
                     strMotion += "&";
                 }
-                strContinus += "W" + (nDay + 1) + "=";
+                strContinuous += "W" + (nDay + 1) + "=";
                 strMotion += "W" + (nDay + 1) + "=";
                 for (int nHour = 0; nHour < 24; nHour++)
                 {
-                    strContinus += (szDay[nHour] == '1') ? '1' : '0';
+                    strContinuous += (szDay[nHour] == '1') ? '1' : '0';
                     strMotion += (szDay[nHour] == '2') ? '2' : '0';
                 }
             }
