@@ -2188,7 +2188,7 @@ namespace NvrSetup
         /// Limits the port text to 5 characters, enough for 65535, and reverts to the last accepted
         /// value otherwise.
         /// </summary>
-        private void OnKeyChangeWebPort(object sender, TextChangedEventArgs e)
+        private void OnTextChangeWebPort(object sender, TextChangedEventArgs e)
         {
             string strTmp = edtWebPort.Text;
             if (GetStringLength(strTmp) > 5)
