@@ -120,8 +120,8 @@ namespace NvrSetup
             radScheduleEvent.Content = App.GetString("STR_SCHEDULE_RAD_EVENT");
             labSchedulePreSec.Content = App.GetString("STR_SCHEDULE_LAB_SEC");
             labSchedulePostSec.Content = App.GetString("STR_SCHEDULE_LAB_SEC");
-            btnScheduleApply.Content = App.GetString("STR_SCHEDULE_BTN_APPRY");
-            btnScheduleApplyAll.Content = App.GetString("STR_SCHEDULE_BTN_APPRY_ALL");
+            btnScheduleApply.Content = App.GetString("STR_SCHEDULE_BTN_APPLY");
+            btnScheduleApplyAll.Content = App.GetString("STR_SCHEDULE_BTN_APPLY_ALL");
             
             //[System]
             labSystemInfo.Content = App.GetString("STR_SYSTEM_LAB_INFORMATION");

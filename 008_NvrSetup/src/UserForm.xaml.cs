@@ -16,7 +16,7 @@ namespace NvrSetup
         {
             InitializeComponent();
 
-            this.Title = App.GetString("STR_USER_TITEL");
+            this.Title = App.GetString("STR_USER_TITLE");
             labName.Content = App.GetString("STR_USER_LAB_NAME");
             labPassword.Content = App.GetString("STR_USER_LAB_PASSWORD");
             labConfirm.Content = App.GetString("STR_USER_LAB_CONFIRM");
