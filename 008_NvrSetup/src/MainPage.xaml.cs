@@ -41,7 +41,7 @@ namespace NvrSetup
         /// when a new entry is too long.
         /// </summary>
         public string m_strTmpAccount="" ;
-        public string m_strTmpDDNS  = "";
+        public string m_strTmpPassword  = "";
         public string m_strTmpWebPort   = "";
         public string m_strTmpRemotePort  = "";
 
@@ -390,7 +390,7 @@ namespace NvrSetup
                     edtSystemDDNSAccount.Text = m_systemInfo.DDNSID;
                     edtSystemDDNSPassword.Password = m_systemInfo.DDNSPW;
                     m_strTmpAccount = m_systemInfo.DDNSID;
-                    m_strTmpDDNS = m_systemInfo.DDNSPW;
+                    m_strTmpPassword = m_systemInfo.DDNSPW;
                     m_strTmpWebPort = m_systemInfo.WebPort;
                     m_strTmpRemotePort = m_systemInfo.RemotePort;
                     if (m_systemInfo.DDNSEn == "1")
@@ -2165,10 +2165,10 @@ namespace NvrSetup
             if (GetStringLength(strTmp) > 32)
             {
                 MessageBox.Show(App.GetString("MSG_INPUT_LENGTH"));
-                edtSystemDDNSPassword.Password = m_strTmpDDNS;
+                edtSystemDDNSPassword.Password = m_strTmpPassword;
                 return;
             }
-            m_strTmpDDNS = strTmp;
+            m_strTmpPassword = strTmp;
         }
         /// <summary>
         /// Top-row digits count only without Shift, since Shift gives symbols. Keypad digits always
