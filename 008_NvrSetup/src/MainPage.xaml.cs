@@ -258,7 +258,7 @@ namespace NvrSetup
             // Both dates default to today. Hours run 0..23 and the default range covers the whole
             // day.
             int i = 0;
-            string strSmp = "yyyy-MM-dd";
+            string strDateFormat = "yyyy-MM-dd";
             DateTime sysTime = DateTime.Now;
             labEventStartTime.Content = App.GetString("STR_EVENT_LAB_START");
             labEventEndTime.Content = App.GetString("STR_EVENT_LAB_END");
@@ -266,7 +266,7 @@ namespace NvrSetup
             labEventEndHour.Content = App.GetString("STR_EVENT_LAB_HOUR");
             labEventType.Content = App.GetString("STR_EVENT_TYPE");
             btnEventSearch.Content = App.GetString("STR_EVENT_BTN_SEARCH");
-            dateEventEnd.Text = dateEventStart.Text = sysTime.ToString(strSmp);
+            dateEventEnd.Text = dateEventStart.Text = sysTime.ToString(strDateFormat);
             for (i = 0; i < 24; i++)
             {
                 cbEventStartHour.Items.Add(i.ToString());
