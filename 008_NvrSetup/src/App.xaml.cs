@@ -108,9 +108,7 @@ namespace NvrSetup
 
             char[] utf8Chars = new Char[utf8.GetCharCount(utf8Bytes, 0, utf8Bytes.Length)];
             utf8.GetChars(utf8Bytes, 0, utf8Bytes.Length, utf8Chars, 0);
-            string strReData = new String(utf8Chars);
-
-            return strReData;
+            return new String(utf8Chars);
         }
 
         private void Application_Exit(object sender, EventArgs e)
