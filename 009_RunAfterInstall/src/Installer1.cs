@@ -198,7 +198,6 @@ namespace RunAfterInstall
 
             Thread.Sleep(500);
 
-            string dir = sourcedir;
             string file4 = sourcedir + @"delete.bat";
             FileInfo finfo3 = new FileInfo(file4);
 
@@ -206,8 +205,8 @@ namespace RunAfterInstall
             {
                 Process proc = new Process();
                 proc.StartInfo.FileName = "delete.bat";
-                proc.StartInfo.Arguments = "\"" + dir + "\"";
-                proc.StartInfo.WorkingDirectory = dir;
+                proc.StartInfo.Arguments = "\"" + sourcedir + "\"";
+                proc.StartInfo.WorkingDirectory = sourcedir;
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                 proc.StartInfo.ErrorDialog = true;
                 proc.Start();
