@@ -170,16 +170,16 @@ namespace RunAfterInstall
 
             #region Install Wizard
             string sourcedir = this.Context.Parameters["sourcedir"];
-            string file2 = sourcedir + @"Include\";
-            string file3 = sourcedir + @"Include\include.bat";
-            FileInfo finfo2 = new FileInfo(file3);
+            string includeDir = sourcedir + @"Include\";
+            string includeBat = sourcedir + @"Include\include.bat";
+            FileInfo includeBatInfo = new FileInfo(includeBat);
 
-            if (finfo2.Exists == true)
+            if (includeBatInfo.Exists == true)
             {
                 Process proc = new Process();
                 proc.StartInfo.FileName = "include.bat";
-                proc.StartInfo.Arguments = "\"" + file2 + "\"";
-                proc.StartInfo.WorkingDirectory = file2;
+                proc.StartInfo.Arguments = "\"" + includeDir + "\"";
+                proc.StartInfo.WorkingDirectory = includeDir;
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                 proc.StartInfo.ErrorDialog = true;
                 proc.Start();
@@ -188,20 +188,20 @@ namespace RunAfterInstall
 
             #region VCRedist Delete
 
-            string sourcedir2 = sourcedir + @"vcredist_x86\vcredist_x86.exe";
-            FileInfo finfo1 = new FileInfo(sourcedir2);
+            string vcredistFile = sourcedir + @"vcredist_x86\vcredist_x86.exe";
+            FileInfo vcredistInfo = new FileInfo(vcredistFile);
 
-            if (finfo1.Exists == true)
+            if (vcredistInfo.Exists == true)
             {
-                finfo1.CopyTo(@"C:\ProgramData\NVR\Backup\vcredist_x86.exe", true);
+                vcredistInfo.CopyTo(@"C:\ProgramData\NVR\Backup\vcredist_x86.exe", true);
             }
 
             Thread.Sleep(500);
 
-            string file4 = sourcedir + @"delete.bat";
-            FileInfo finfo3 = new FileInfo(file4);
+            string deleteBat = sourcedir + @"delete.bat";
+            FileInfo deleteBatInfo = new FileInfo(deleteBat);
 
-            if (finfo3.Exists == true)
+            if (deleteBatInfo.Exists == true)
             {
                 Process proc = new Process();
                 proc.StartInfo.FileName = "delete.bat";
