@@ -34,7 +34,7 @@ namespace scrollbar
         /// Pixels per value unit along the line, set by setRange. It is 0 when maximum equals
         /// minimum.
         /// </summary>
-        float nRange = 0;
+        float fPixelsPerValue = 0;
 
         public event EventHandler Scroll;
 
@@ -108,13 +108,13 @@ namespace scrollbar
             {
                 // Equal limits would divide by zero, so the scale becomes 0 and the thumb stays at
                 // the line start.
-                if (nMaximum - nMinimum == 0) nRange = 0;
-                else nRange = (float)panelLine.Height / (nMaximum - nMinimum);
+                if (nMaximum - nMinimum == 0) fPixelsPerValue = 0;
+                else fPixelsPerValue = (float)panelLine.Height / (nMaximum - nMinimum);
             }
             else
             {
-                if (nMaximum - nMinimum == 0) nRange = 0;
-                else nRange = (float)panelLine.Width / (nMaximum - nMinimum);
+                if (nMaximum - nMinimum == 0) fPixelsPerValue = 0;
+                else fPixelsPerValue = (float)panelLine.Width / (nMaximum - nMinimum);
             }
         }
 
@@ -132,7 +132,7 @@ namespace scrollbar
 
             // Offset from the line start. Example: value 10 at 2 px per unit puts the thumb centre
             // 20 px along.
-            int v = (int)(f * nRange);
+            int v = (int)(f * fPixelsPerValue);
 
             if (bOriention)
             {
@@ -145,7 +145,7 @@ namespace scrollbar
         }
 
         /// <summary>
-        /// Moves the thumb back to the line start but leaves nValue and nRange unchanged.
+        /// Moves the thumb back to the line start but leaves nValue and fPixelsPerValue unchanged.
         /// </summary>
         private void display()
         {
@@ -318,13 +318,13 @@ namespace scrollbar
 
                         // Each move event changes the value by at most one step. The value steps
                         // once the centre passes the pixel position of the next or previous value.
-                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * nRange))
+                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * fPixelsPerValue))
                         {
                             setValue(++nValue);
 
                             if (Scroll != null) Scroll(this, new EventArgs());
                         }
-                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * nRange))
+                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * fPixelsPerValue))
                         {
                             setValue(--nValue);
 
@@ -344,13 +344,13 @@ namespace scrollbar
 
                         t = panelCurser.Left + panelCurser.Width / 2 - panelLine.Location.X;
 
-                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * nRange))
+                        if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * fPixelsPerValue))
                         {
                             setValue(++nValue);
 
                             if (Scroll != null) Scroll(this, new EventArgs());
                         }
-                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * nRange))
+                        else if (nValue > nMinimum && t <= (int)((nValue - 1 - nMinimum) * fPixelsPerValue))
                         {
                             setValue(--nValue);
 
