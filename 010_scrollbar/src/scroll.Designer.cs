@@ -15,21 +15,21 @@ namespace scrollbar
 
         private void InitializeComponent()
         {
-            this.panelCurser = new System.Windows.Forms.Panel();
+            this.panelCursor = new System.Windows.Forms.Panel();
             this.panelLine = new System.Windows.Forms.Panel();
             this.SuspendLayout();
             // 
-            // panelCurser
+            // panelCursor
             // 
-            this.panelCurser.BackColor = System.Drawing.Color.Transparent;
-            this.panelCurser.Location = new System.Drawing.Point(120, 58);
-            this.panelCurser.Name = "panelCurser";
-            this.panelCurser.Size = new System.Drawing.Size(15, 20);
-            this.panelCurser.TabIndex = 2;
-            this.panelCurser.Paint += new System.Windows.Forms.PaintEventHandler(this.panelCurser_Paint);
-            this.panelCurser.MouseMove += new System.Windows.Forms.MouseEventHandler(this.panelCurser_MouseMove);
-            this.panelCurser.MouseDown += new System.Windows.Forms.MouseEventHandler(this.panelCurser_MouseDown);
-            this.panelCurser.MouseUp += new System.Windows.Forms.MouseEventHandler(this.panelCurser_MouseUp);
+            this.panelCursor.BackColor = System.Drawing.Color.Transparent;
+            this.panelCursor.Location = new System.Drawing.Point(120, 58);
+            this.panelCursor.Name = "panelCursor";
+            this.panelCursor.Size = new System.Drawing.Size(15, 20);
+            this.panelCursor.TabIndex = 2;
+            this.panelCursor.Paint += new System.Windows.Forms.PaintEventHandler(this.panelCursor_Paint);
+            this.panelCursor.MouseMove += new System.Windows.Forms.MouseEventHandler(this.panelCursor_MouseMove);
+            this.panelCursor.MouseDown += new System.Windows.Forms.MouseEventHandler(this.panelCursor_MouseDown);
+            this.panelCursor.MouseUp += new System.Windows.Forms.MouseEventHandler(this.panelCursor_MouseUp);
             // 
             // panelLine
             // 
@@ -45,7 +45,7 @@ namespace scrollbar
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Transparent;
-            this.Controls.Add(this.panelCurser);
+            this.Controls.Add(this.panelCursor);
             this.Controls.Add(this.panelLine);
             this.DoubleBuffered = true;
             this.Name = "scroll";
@@ -56,6 +56,6 @@ namespace scrollbar
         }
 
         private System.Windows.Forms.Panel panelLine;
-        private System.Windows.Forms.Panel panelCurser;
+        private System.Windows.Forms.Panel panelCursor;
     }
 }

@@ -19,7 +19,7 @@ namespace scrollbar
         int nLineDepth = 2;
 
         //스크롤바 커서 크기
-        int nCurserSize = 20;
+        int nCursorSize = 20;
 
         //스크롤바 선 색
         Color colorLine = Color.ForestGreen;
@@ -42,7 +42,7 @@ namespace scrollbar
         Point mCurrentPosition = new Point(0, 0);
 
         Color colorBack = Color.White;
-        Color colorCurser = Color.Black;
+        Color colorCursor = Color.Black;
 
         public scroll()
         {
@@ -50,16 +50,16 @@ namespace scrollbar
             this.BackColor = colorBack;
             panelLine.BackColor = colorLine;
 
-            panelCurser.BackColor = colorCurser;
+            panelCursor.BackColor = colorCursor;
         }
 
-        public void setColor(Color backGround, Color curser)
+        public void setColor(Color backGround, Color cursor)
         {
             colorBack = backGround;
-            colorCurser = curser;
+            colorCursor = cursor;
 
             this.BackColor = colorBack;
-            panelCurser.BackColor = colorCurser;
+            panelCursor.BackColor = colorCursor;
         }
 
         public void setOriention(bool bOriention)
@@ -69,13 +69,13 @@ namespace scrollbar
             display();
         }
 
-        public void setInit(bool bOriention, int scrollLength, int scrollDepth, int lineDepth, int curserLength)
+        public void setInit(bool bOriention, int scrollLength, int scrollDepth, int lineDepth, int cursorLength)
         {
             this.bOriention = bOriention;
             nScrollLength = scrollLength;
             nScrollDepth = scrollDepth;
             nLineDepth = lineDepth;
-            nCurserSize = curserLength;
+            nCursorSize = cursorLength;
 
             display();
         }
@@ -136,11 +136,11 @@ namespace scrollbar
 
             if (bOriention)
             {
-                panelCurser.Location = new Point(panelCurser.Location.X, panelLine.Location.Y - panelCurser.Height / 2 + v);
+                panelCursor.Location = new Point(panelCursor.Location.X, panelLine.Location.Y - panelCursor.Height / 2 + v);
             }
             else
             {
-                panelCurser.Location = new Point(panelLine.Location.X - panelCurser.Width / 2 + v, panelCurser.Location.Y);
+                panelCursor.Location = new Point(panelLine.Location.X - panelCursor.Width / 2 + v, panelCursor.Location.Y);
             }
         }
 
@@ -157,28 +157,28 @@ namespace scrollbar
                 // The line is shorter than the control by one thumb size and starts half a thumb
                 // in. This keeps the thumb inside the control at both ends. Example: 100 and 20
                 // give a line from 10 to 90.
-                panelLine.Size = new Size(nLineDepth, nScrollLength - nCurserSize);
-                panelLine.Location = new Point((nScrollDepth - panelLine.Width) / 2, nCurserSize / 2);
+                panelLine.Size = new Size(nLineDepth, nScrollLength - nCursorSize);
+                panelLine.Location = new Point((nScrollDepth - panelLine.Width) / 2, nCursorSize / 2);
 
                 // Thumb depth minus line depth, placed at lineDepth / 2, centres the thumb across
                 // the control.
-                panelCurser.Size = new Size(nScrollDepth - nLineDepth, nCurserSize);
-                panelCurser.Location = new Point(nLineDepth / 2, panelLine.Location.Y - panelCurser.Height / 2);
+                panelCursor.Size = new Size(nScrollDepth - nLineDepth, nCursorSize);
+                panelCursor.Location = new Point(nLineDepth / 2, panelLine.Location.Y - panelCursor.Height / 2);
             }
             else
             {
                 this.Width = nScrollLength;
                 this.Height = nScrollDepth;
 
-                panelLine.Size = new Size(nScrollLength - nCurserSize, nLineDepth);
-                panelLine.Location = new Point(nCurserSize / 2, (nScrollDepth - panelLine.Height) / 2);
+                panelLine.Size = new Size(nScrollLength - nCursorSize, nLineDepth);
+                panelLine.Location = new Point(nCursorSize / 2, (nScrollDepth - panelLine.Height) / 2);
 
-                panelCurser.Size = new Size(nCurserSize, nScrollDepth - nLineDepth);
-                panelCurser.Location = new Point(panelLine.Location.X - panelCurser.Width / 2, nLineDepth / 2);
+                panelCursor.Size = new Size(nCursorSize, nScrollDepth - nLineDepth);
+                panelCursor.Location = new Point(panelLine.Location.X - panelCursor.Width / 2, nLineDepth / 2);
             }
         }
 
-        private void panelCurser_Paint(object sender, PaintEventArgs e)
+        private void panelCursor_Paint(object sender, PaintEventArgs e)
         {
 
         }
@@ -198,21 +198,21 @@ namespace scrollbar
             if (e.X > rect.Left && e.X < rect.Right && e.Y > rect.Top && e.Y < rect.Bottom)
             {
                 int nTick = 0;
-                int nCurserTick = 0;
+                int nCursorTick = 0;
                 if (bOriention)
                 {
                     nTick = e.Y - panelLine.Location.Y;
                     // This is the thumb's leading edge, not its centre, so a click on the thumb
                     // itself steps up.
-                    nCurserTick = panelCurser.Location.Y - panelLine.Location.Y;
+                    nCursorTick = panelCursor.Location.Y - panelLine.Location.Y;
                 }
                 else
                 {
                     nTick = e.X - panelLine.Location.X;
-                    nCurserTick = panelCurser.Location.X - panelLine.Location.X;
+                    nCursorTick = panelCursor.Location.X - panelLine.Location.X;
                 }
 
-                if (nTick >= nCurserTick)
+                if (nTick >= nCursorTick)
                 {
                     if (nValue >= nMaximum) return;
 
@@ -254,19 +254,19 @@ namespace scrollbar
             // Mouse coordinates here are already relative to panelLine, so the line offset is not
             // subtracted.
             int nTick = 0;
-            int nCurserTick = 0;
+            int nCursorTick = 0;
             if (bOriention)
             {
                 nTick = e.Y;
-                nCurserTick = panelCurser.Location.Y - panelLine.Location.Y;
+                nCursorTick = panelCursor.Location.Y - panelLine.Location.Y;
             }
             else
             {
                 nTick = e.X;
-                nCurserTick = panelCurser.Location.X - panelLine.Location.X;
+                nCursorTick = panelCursor.Location.X - panelLine.Location.X;
             }
 
-            if (nTick >= nCurserTick)
+            if (nTick >= nCursorTick)
             {
                 if (nValue >= nMaximum) return;
 
@@ -287,14 +287,14 @@ namespace scrollbar
             this.Cursor = Cursors.Arrow;
         }
 
-        private void panelCurser_MouseDown(object sender, MouseEventArgs e)
+        private void panelCursor_MouseDown(object sender, MouseEventArgs e)
         {
             bDrag = true;
             // Grab point inside the thumb, kept so the thumb does not jump to the cursor.
             mCurrentPosition = new Point(e.X, e.Y);
         }
 
-        private void panelCurser_MouseMove(object sender, MouseEventArgs e)
+        private void panelCursor_MouseMove(object sender, MouseEventArgs e)
         {
             int y;
             int x;
@@ -304,17 +304,17 @@ namespace scrollbar
             {
                 if(bOriention)
                 {
-                    y = e.Y + panelCurser.Top - mCurrentPosition.Y;
+                    y = e.Y + panelCursor.Top - mCurrentPosition.Y;
 
                     // The thumb moves only while its centre stays on the line.
-                    if (y + panelCurser.Height / 2 >= panelLine.Location.Y && y + panelCurser.Height / 2 <= panelLine.Location.Y + panelLine.Height)
+                    if (y + panelCursor.Height / 2 >= panelLine.Location.Y && y + panelCursor.Height / 2 <= panelLine.Location.Y + panelLine.Height)
                     {
-                        x = panelCurser.Top - mCurrentPosition.Y + e.Y;
+                        x = panelCursor.Top - mCurrentPosition.Y + e.Y;
 
-                        panelCurser.Top = x;
+                        panelCursor.Top = x;
 
                         // Thumb centre measured from the line start.
-                        t = panelCurser.Top + panelCurser.Height / 2 - panelLine.Location.Y;
+                        t = panelCursor.Top + panelCursor.Height / 2 - panelLine.Location.Y;
 
                         // Each move event changes the value by at most one step. The value steps
                         // once the centre passes the pixel position of the next or previous value.
@@ -334,15 +334,15 @@ namespace scrollbar
                 }
                 else
                 {
-                    x = e.X + panelCurser.Left - mCurrentPosition.X;
+                    x = e.X + panelCursor.Left - mCurrentPosition.X;
 
-                    if (x + panelCurser.Width / 2 >= panelLine.Location.X && x + panelCurser.Width / 2 <= panelLine.Location.X + panelLine.Width)
+                    if (x + panelCursor.Width / 2 >= panelLine.Location.X && x + panelCursor.Width / 2 <= panelLine.Location.X + panelLine.Width)
                     {
-                        y = panelCurser.Left - mCurrentPosition.X + e.X;
+                        y = panelCursor.Left - mCurrentPosition.X + e.X;
 
-                        panelCurser.Left = y;
+                        panelCursor.Left = y;
 
-                        t = panelCurser.Left + panelCurser.Width / 2 - panelLine.Location.X;
+                        t = panelCursor.Left + panelCursor.Width / 2 - panelLine.Location.X;
 
                         if (nValue < nMaximum && t >= (int)((nValue + 1 - nMinimum) * fPixelsPerValue))
                         {
@@ -361,7 +361,7 @@ namespace scrollbar
             }
         }
 
-        private void panelCurser_MouseUp(object sender, MouseEventArgs e)
+        private void panelCursor_MouseUp(object sender, MouseEventArgs e)
         {
             // The drag ends only on MouseUp from the thumb.
             bDrag = false;

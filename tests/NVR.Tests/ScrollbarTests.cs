@@ -19,7 +19,7 @@ namespace NVR.Tests
 
         private static Control Thumb(scrollbar.scroll s)
         {
-            return (Control)typeof(scrollbar.scroll).GetField("panelCurser", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
+            return (Control)typeof(scrollbar.scroll).GetField("panelCursor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
         }
 
         [Fact]
