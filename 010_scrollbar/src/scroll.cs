@@ -7,7 +7,7 @@ namespace scrollbar
     public partial class scroll : UserControl
     {
         //수직 일 때 true, 수평 일 때 false
-        bool bOriention = false;
+        bool bOrientation = false;
 
         //스크롤바 전체 길이
         int nScrollLength = 100;
@@ -62,16 +62,16 @@ namespace scrollbar
             panelCursor.BackColor = colorCursor;
         }
 
-        public void setOriention(bool bOriention)
+        public void setOrientation(bool bOrientation)
         {
-            this.bOriention = bOriention;
+            this.bOrientation = bOrientation;
 
             display();
         }
 
-        public void setInit(bool bOriention, int scrollLength, int scrollDepth, int lineDepth, int cursorLength)
+        public void setInit(bool bOrientation, int scrollLength, int scrollDepth, int lineDepth, int cursorLength)
         {
-            this.bOriention = bOriention;
+            this.bOrientation = bOrientation;
             nScrollLength = scrollLength;
             nScrollDepth = scrollDepth;
             nLineDepth = lineDepth;
@@ -96,7 +96,7 @@ namespace scrollbar
         }
 
         /// <summary>
-        /// Reads the current line size, so call it after setInit or setOriention. Example: length
+        /// Reads the current line size, so call it after setInit or setOrientation. Example: length
         /// 100 and thumb 20 give an 80 px line, and a range of 0 to 40 then gives 2 px per unit.
         /// </summary>
         public void setRange(int mini, int max)
@@ -104,7 +104,7 @@ namespace scrollbar
             nMinimum = mini;
             nMaximum = max;
 
-            if (bOriention)
+            if (bOrientation)
             {
                 // Equal limits would divide by zero, so the scale becomes 0 and the thumb stays at
                 // the line start.
@@ -134,7 +134,7 @@ namespace scrollbar
             // 20 px along.
             int v = (int)(f * fPixelsPerValue);
 
-            if (bOriention)
+            if (bOrientation)
             {
                 panelCursor.Location = new Point(panelCursor.Location.X, panelLine.Location.Y - panelCursor.Height / 2 + v);
             }
@@ -149,7 +149,7 @@ namespace scrollbar
         /// </summary>
         private void display()
         {
-            if (bOriention)
+            if (bOrientation)
             {
                 this.Width = nScrollDepth;
                 this.Height = nScrollLength;
@@ -192,14 +192,14 @@ namespace scrollbar
 
             Rectangle rect;
             //수직이면
-            if (bOriention) rect = new Rectangle(0, panelLine.Location.Y, this.Width, panelLine.Height);
+            if (bOrientation) rect = new Rectangle(0, panelLine.Location.Y, this.Width, panelLine.Height);
             else rect = new Rectangle(panelLine.Location.X, 0, panelLine.Width, this.Height);
 
             if (e.X > rect.Left && e.X < rect.Right && e.Y > rect.Top && e.Y < rect.Bottom)
             {
                 int nTick = 0;
                 int nCursorTick = 0;
-                if (bOriention)
+                if (bOrientation)
                 {
                     nTick = e.Y - panelLine.Location.Y;
                     // This is the thumb's leading edge, not its centre, so a click on the thumb
@@ -255,7 +255,7 @@ namespace scrollbar
             // subtracted.
             int nTick = 0;
             int nCursorTick = 0;
-            if (bOriention)
+            if (bOrientation)
             {
                 nTick = e.Y;
                 nCursorTick = panelCursor.Location.Y - panelLine.Location.Y;
@@ -302,7 +302,7 @@ namespace scrollbar
             int t;
             if(bDrag)
             {
-                if(bOriention)
+                if(bOrientation)
                 {
                     y = e.Y + panelCursor.Top - mCurrentPosition.Y;
 
