@@ -309,9 +309,7 @@ namespace scrollbar
                     // The thumb moves only while its centre stays on the line.
                     if (y + panelCursor.Height / 2 >= panelLine.Location.Y && y + panelCursor.Height / 2 <= panelLine.Location.Y + panelLine.Height)
                     {
-                        x = panelCursor.Top - mCurrentPosition.Y + e.Y;
-
-                        panelCursor.Top = x;
+                        panelCursor.Top = y;
 
                         // Thumb centre measured from the line start.
                         t = panelCursor.Top + panelCursor.Height / 2 - panelLine.Location.Y;
@@ -338,9 +336,7 @@ namespace scrollbar
 
                     if (x + panelCursor.Width / 2 >= panelLine.Location.X && x + panelCursor.Width / 2 <= panelLine.Location.X + panelLine.Width)
                     {
-                        y = panelCursor.Left - mCurrentPosition.X + e.X;
-
-                        panelCursor.Left = y;
+                        panelCursor.Left = x;
 
                         t = panelCursor.Left + panelCursor.Width / 2 - panelLine.Location.X;
 
