@@ -7,7 +7,7 @@ namespace InstantPlayer
     /// stack.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int widht, int height, int dwReserved);
+    public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int width, int height, int dwReserved);
 
     /// <summary>
     /// The array is marshalled by the runtime with size (parameter 3) as its length.

@@ -47,7 +47,7 @@ namespace InstantPlayer
         uint selCameraNo;
         NetCmd netCmd = new NetCmd();
         string requestXml = null;
-        bool bExpaned = true;
+        bool bExpanded = true;
         BookMark curBookMark = null;
         CS_EVENT_RECORD curEvent = null;
         /// <summary>
@@ -59,7 +59,7 @@ namespace InstantPlayer
         int[] arPlaySpeed = { 400, 200, 100, 66, 33, 15, 7, -66, -33, -15 };
         string[] arStrPlaySpeed = { "1/16", "1/8", "1/4", "1/2", "x1", "x2", "x4", "x8", "x16", "x32" };
         int idxPlaySpeed = 4;
-        bool bSeekFistPosition=true;
+        bool bSeekFirstPosition=true;
         bool bCheckSelectDay = false;
         int listBoxIndex = 0;
         int eventTotal = 0;
@@ -77,7 +77,7 @@ namespace InstantPlayer
         int ConnectionStatusCount = 5;
         bool bCancelEventRequest = false;
         /// <summary>
-        /// Upper bound in milliseconds for the connect wait in WaitForMilisecond.
+        /// Upper bound in milliseconds for the connect wait in WaitForMillisecond.
         /// </summary>
         public int MAX_DELAY_TIME = 10000;
         public ManualResetEvent m_WaitProcess;
@@ -109,10 +109,10 @@ namespace InstantPlayer
             DebugView.Out(args.Length.ToString());
             InitializeComponent();
             
-            splahDone = false;
+            splashDone = false;
             // The splash form runs its own message loop on a second thread. The loop below pumps
             // this thread until that form exists, so SetSplashMsg never sees null. MainForm_Load
-            // ends the splash by setting splahDone.
+            // ends the splash by setting splashDone.
             splashThread = new Thread(new ThreadStart(SplashFormProc));
             splashThread.Start();
             while (splashForm == null)
@@ -190,7 +190,7 @@ namespace InstantPlayer
             DebugView.Out(strMsg);
         }
         /// <summary>
-        /// Polls splahDone every 50 ms. The form is created, shown, closed and disposed all on this
+        /// Polls splashDone every 50 ms. The form is created, shown, closed and disposed all on this
         /// thread.
         /// </summary>
         void SplashFormProc()
@@ -201,7 +201,7 @@ namespace InstantPlayer
                 splashForm = new SplashForm(true);
                 splashForm.Show();
 
-                while (!splahDone)
+                while (!splashDone)
                 {
                     Application.DoEvents();
                     Thread.Sleep(50);
@@ -467,7 +467,7 @@ namespace InstantPlayer
 
                 DebugView.Out(string.Format("3................ BackPlay {0}", one.BackPlay));
                 // Find first Position
-                if (bSeekFistPosition && !one.BackPlay)
+                if (bSeekFirstPosition && !one.BackPlay)
                 {
                     SeekTimeBar(h, m, 0, false);
                 }
@@ -676,7 +676,7 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// Sets m_WaitProcess to end the WaitForMilisecond call in timer_1sec_Tick early.
+        /// Sets m_WaitProcess to end the WaitForMillisecond call in timer_1sec_Tick early.
         /// </summary>
         void netCmd_Event_Connected(object sender, EventArgs e)
         {
@@ -847,7 +847,7 @@ namespace InstantPlayer
             AUDIO.InitAudio(1, 8000, 16);
             try
             {
-                splahDone = true;
+                splashDone = true;
                 Thread.Sleep(100);
                 splashThread = null;
             }
@@ -1007,7 +1007,7 @@ namespace InstantPlayer
                         netFS.OpenCamera(SelectedCamera.No);
                     else
                         netFS.ReOpenCamera(SelectedCamera.No);
-                    WaitForMilisecond(MAX_DELAY_TIME);
+                    WaitForMillisecond(MAX_DELAY_TIME);
 
                     // The camera-open reply sets bOpenCamera and ends the wait. Without it the
                     // month and day are not requested here.
@@ -1040,7 +1040,7 @@ namespace InstantPlayer
                 {
                     if (nReadEventCount == 0)
                     {
-                        if (one.CameaName != null )
+                        if (one.CameraName != null )
                         {
                             if(one.IsPlay() && time.CompareTo(one.SeekDT) > 0)
                             {
@@ -1070,7 +1070,7 @@ namespace InstantPlayer
                 {
                     m_WaitProcess.Reset();
                     netCmd.Init_RelayMedia();
-                    WaitForMilisecond(MAX_DELAY_TIME);
+                    WaitForMillisecond(MAX_DELAY_TIME);
                 }
                 if (bConnected)
                 {
@@ -1089,7 +1089,7 @@ namespace InstantPlayer
             {
                 if (SearchDate.Day != selDay)
                 {
-                    bSeekFistPosition = true;
+                    bSeekFirstPosition = true;
                     SearchDate = new DateTime(SearchDate.Year, SearchDate.Month, selDay);
                     netFS.Request1DayMinutesInfo(SelectedCamera.No, SearchDate.Year, SearchDate.Month, selDay);
                 }
@@ -1147,14 +1147,14 @@ namespace InstantPlayer
         }
 
         /// <summary>
-        /// Waits up to nMilisecond in 10 ms slices and pumps messages between slices, so handlers
+        /// Waits up to nMillisecond in 10 ms slices and pumps messages between slices, so handlers
         /// marshalled to the UI thread can run and set m_WaitProcess. It returns early once the
         /// event is set. 10000 gives at most 1000 slices, 15 gives one slice, and values under 10
         /// do not wait at all.
         /// </summary>
-        public void WaitForMilisecond(int nMilisecond)
+        public void WaitForMillisecond(int nMillisecond)
         {
-            int nTick = nMilisecond/10;
+            int nTick = nMillisecond/10;
             int i = 0;
             while (i++ < nTick)
             {
@@ -1192,12 +1192,12 @@ namespace InstantPlayer
             int tm = nMinute % 60;
             SeekTimeBar(hour, tm, 0, true);
         }
-        public volatile bool m_bIngoreSeek = false;
+        public volatile bool m_bIgnoreSeek = false;
         int m_PrevPos = 0;
         /// <summary>
         /// Moves the cursor and the decoder to hour:minute:second on the day held in SearchDate. If
         /// that minute has no recording, the cursor snaps back to m_PrevPos, the last minute that
-        /// was accepted. m_bIngoreSeek drops a second seek that arrives while this one is still
+        /// was accepted. m_bIgnoreSeek drops a second seek that arrives while this one is still
         /// running. DoEvents, Refresh and the message box below all pump messages, and timebar drag
         /// events can re-enter here.
         /// </summary>
@@ -1216,13 +1216,13 @@ namespace InstantPlayer
                 timeBar1.setTimeIndex((uint)m_PrevPos);
                 return;
             }
-            if (m_bIngoreSeek)
+            if (m_bIgnoreSeek)
             {
                 DebugView.Out("IgoreSeekTimebar..............");
             }
             else
             {
-                m_bIngoreSeek = true;
+                m_bIgnoreSeek = true;
                 m_PrevPos = nMinute;
                 timeBar1.setTimeIndex((uint)nMinute);
                 DateTime dt = new DateTime(SearchDate.Year, SearchDate.Month, SearchDate.Day, hour, minute, second);
@@ -1264,7 +1264,7 @@ namespace InstantPlayer
                     System.Console.WriteLine("SeekTimeBar leave...................");
                 }
 
-                m_bIngoreSeek = false;
+                m_bIgnoreSeek = false;
             }
         }
 
@@ -1362,7 +1362,7 @@ namespace InstantPlayer
                         FS_ReadHourInfo(ReadTime);
                     else
                     {
-                        bSeekFistPosition = false;
+                        bSeekFirstPosition = false;
                         m_bNextDayProcess = true;
                     }
                     
@@ -1387,16 +1387,16 @@ namespace InstantPlayer
             foreach(Camera cam in cameras)
             {
                 byte[] unicodeBytes;
-                byte[] asciBytes;
+                byte[] asciiBytes;
                 char[] asciiChars;
                 unicodeBytes = Encoding.Unicode.GetBytes(cam.No.ToString("00"));
-                asciBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
+                asciiBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
 
-                asciiChars = new char[Encoding.ASCII.GetCharCount(asciBytes, 0, asciBytes.Length)];
-                Encoding.ASCII.GetChars(asciBytes, 0, asciBytes.Length, asciiChars, 0);
+                asciiChars = new char[Encoding.ASCII.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
+                Encoding.ASCII.GetChars(asciiBytes, 0, asciiBytes.Length, asciiChars, 0);
 
                 NvrFS.CameraOpen(asciiChars);
-                unicodeBytes = null; asciBytes = null; asciiChars = null;
+                unicodeBytes = null; asciiBytes = null; asciiChars = null;
             }
         }
 
@@ -1423,10 +1423,10 @@ namespace InstantPlayer
             char[] camNo = null;
             {
                 byte[] unicodeBytes = Encoding.Unicode.GetBytes(SelectedCamera.No.ToString("00"));
-                byte[] asciBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
+                byte[] asciiBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
 
-                camNo = new char[Encoding.ASCII.GetCharCount(asciBytes, 0, asciBytes.Length)];
-                Encoding.ASCII.GetChars(asciBytes, 0, asciBytes.Length, camNo, 0);
+                camNo = new char[Encoding.ASCII.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
+                Encoding.ASCII.GetChars(asciiBytes, 0, asciiBytes.Length, camNo, 0);
             }
 
             // A failed hour read leaves the timebar cleared and SearchDate unchanged.
@@ -1469,13 +1469,13 @@ namespace InstantPlayer
             btHourR = null; btTimeR = null; cFullR = null; camNo = null;
         }
         #region::Window Event Process
-        bool splahDone = false;
+        bool splashDone = false;
         Thread splashThread;
         SplashForm splashForm;
         private void btnExpand_Click(object sender, EventArgs e)
         {
-            bExpaned = !bExpaned;
-            if (bExpaned)
+            bExpanded = !bExpanded;
+            if (bExpanded)
             {
                 splitContainer1.Panel2Collapsed = false;
                 btnExpand.Text = "<";
@@ -1605,7 +1605,7 @@ namespace InstantPlayer
                     selMonth = SearchDate.Month;
                     selDay = SearchDate.Day;
 
-                    bSeekFistPosition = true;
+                    bSeekFirstPosition = true;
                     this.Cursor = Cursors.WaitCursor;
                     netFS.Request1DayMinutesInfo(SelectedCamera.No, SearchDate.Year, SearchDate.Month, SearchDate.Day);
                     // SeekTime is set to the chosen day, so one_Event_ReadDataTime compares later
@@ -1712,10 +1712,10 @@ namespace InstantPlayer
                         char[] camNo = null;
                         {
                             byte[] unicodeBytes = Encoding.Unicode.GetBytes(SelectedCamera.No.ToString("00"));
-                            byte[] asciBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
+                            byte[] asciiBytes = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, unicodeBytes);
 
-                            camNo = new char[Encoding.ASCII.GetCharCount(asciBytes, 0, asciBytes.Length)];
-                            Encoding.ASCII.GetChars(asciBytes, 0, asciBytes.Length, camNo, 0);
+                            camNo = new char[Encoding.ASCII.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
+                            Encoding.ASCII.GetChars(asciiBytes, 0, asciiBytes.Length, camNo, 0);
                         }
                         if (NvrFS.Read_Day(camNo, dt.Year, dt.Month, cdDays) != 0) return;
                     }
@@ -2060,7 +2060,7 @@ namespace InstantPlayer
                 }
                 else
                 {
-                    bSeekFistPosition = false;
+                    bSeekFirstPosition = false;
                 }
             }
             catch (Exception ex)
@@ -2202,7 +2202,7 @@ namespace InstantPlayer
         {
             // Toggles AVI export. Starting an export stops playback and forces forward direction
             // before the dialog opens; Cancel clears the flag again. During export, the controls
-            // in DisableCtrlForAVIRecoding are disabled while btnAVI stays usable to stop it.
+            // in DisableCtrlForAVIRecording are disabled while btnAVI stays usable to stop it.
             bSaveAvi = !bSaveAvi;
             if (bSaveAvi)
             {
@@ -2236,7 +2236,7 @@ namespace InstantPlayer
                 one.SaveAvi = bSaveAvi;
                 btnAVI.Image = Image.FromFile(SKINSPATH + "btnAVI.Image.png");
             }
-            DisableCtrlForAVIRecoding(!bSaveAvi);
+            DisableCtrlForAVIRecording(!bSaveAvi);
         }
 
         #region::Event Tab
@@ -2340,7 +2340,7 @@ namespace InstantPlayer
                 }
                 else
                 {
-                    bSeekFistPosition  = false;
+                    bSeekFirstPosition  = false;
                 }
                 
             }
@@ -2422,7 +2422,7 @@ namespace InstantPlayer
             cbEventEnd.SelectedIndex = cbEventStart.SelectedIndex;
         }
 
-        private void DisableCtrlForAVIRecoding(bool bEnable)
+        private void DisableCtrlForAVIRecording(bool bEnable)
         {
             cbCameraList.Enabled = bEnable;
             timeBar1.Enabled = bEnable;

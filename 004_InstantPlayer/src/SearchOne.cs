@@ -125,7 +125,7 @@ namespace InstantPlay
             }
         }
 
-        public string CameaName
+        public string CameraName
         {
             get { return camera != null ? camera.Name : null; }
         }

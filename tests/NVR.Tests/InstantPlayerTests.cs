@@ -124,7 +124,7 @@ namespace NVR.Tests
                     // Another camera reloads at the next tick (local mode opens no relay).
                     Get<ComboBox>(form, "cbCameraList").SelectedIndex = 1;
                     Call(form, "timer_1sec_Tick", null, EventArgs.Empty);
-                    Assert.Equal("Back", one.CameaName);
+                    Assert.Equal("Back", one.CameraName);
                     Assert.Single(calendar.GetDateInfo(OtherDay));
                     Assert.Equal(0, bar.getCameraEvent(0, 600));
                     Assert.Equal(1, bar.getCameraEvent(0, 660));
@@ -135,7 +135,7 @@ namespace NVR.Tests
                     Call(calendar, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
                     Get<ComboBox>(form, "cbCameraList").SelectedIndex = 0;
                     Call(form, "timer_1sec_Tick", null, EventArgs.Empty);
-                    Assert.Equal("Front", one.CameaName);
+                    Assert.Equal("Front", one.CameraName);
                 }
                 finally
                 {
