@@ -170,10 +170,10 @@ namespace InstantPlayer
                 netFS.Event_ReadDataStatus += new EventHandler(netFS_Event_ReadDataStatus);
             }
             // ResponseXml and LoadCameraInfo both work under this folder.
-            String logPath = @"C:\ProgramData\\NVR" + @"\Remote";
-            if (!Directory.Exists(logPath))
+            String remotePath = @"C:\ProgramData\\NVR" + @"\Remote";
+            if (!Directory.Exists(remotePath))
             {
-                Directory.CreateDirectory(logPath);
+                Directory.CreateDirectory(remotePath);
             }
 
             SearchDate = DateTime.Now;
@@ -358,7 +358,7 @@ namespace InstantPlayer
         /// Handles the per-minute recording map for one day. Each char stands for minute
         /// hour*60+minute. The chars '0' and '1' become bytes 0 and 1, and any other char is kept
         /// as its code for the timebar. fillPos is the first minute that is neither '\0' nor '0',
-        /// and nLastSec is the last such minute; both are minute indexes. Example: fillPos 545
+        /// and nLastMinute is the last such minute; both are minute indexes. Example: fillPos 545
         /// gives h 9 and m 5, a start at 09:05.
         /// </summary>
         void netFS_Event_Response1DayMinutesInfo(object sender, EventArgs e)
@@ -391,14 +391,14 @@ namespace InstantPlayer
                 int h = 0;
                 int m = 0;
                 int fillPos = -1;
-                int nLastSec = 0;
+                int nLastMinute = 0;
                 
                 for (i = 0; i < chTimeR.Length; i++)
                 {
                     if (fillPos < 0 && chTimeR[i] > '\0' && chTimeR[i] != '0')
                         fillPos = i;
                     if (chTimeR[i] > '\0' && chTimeR[i] != '0')
-                        nLastSec = i;
+                        nLastMinute = i;
                     btTimeR[i] = (byte)chTimeR[i];
                     if (chTimeR[i] == '0')
                         btTimeR[i] = (byte)(chTimeR[i] - '0');
@@ -473,7 +473,7 @@ namespace InstantPlayer
                 }
                 else if (one.BackPlay)
                 {
-                    timeBar1.setTimeIndex((uint)nLastSec);
+                    timeBar1.setTimeIndex((uint)nLastMinute);
                 }
 
                 // Set by the day rollover in timer_1sec_Tick, so playback resumes once the next
@@ -986,8 +986,8 @@ namespace InstantPlayer
                 if (!bRemote)
                 {
                     GetMonthInfo(selYear, selMonth);
-                    DateTime dtNow = new DateTime(selYear, selMonth, selDay);
-                    FS_ReadHourInfo(dtNow);
+                    DateTime dtSelected = new DateTime(selYear, selMonth, selDay);
+                    FS_ReadHourInfo(dtSelected);
                     // A bookmark being gone to is sought instead of the day's first recording.
                     if (curBookMark != null)
                     {
@@ -1014,10 +1014,10 @@ namespace InstantPlayer
                     if (SelectedCamera.bOpenCamera)
                     {
                         GetMonthInfo(selYear, selMonth);
-                        DateTime dtNow = new DateTime(selYear, selMonth, selDay);
+                        DateTime dtSelected = new DateTime(selYear, selMonth, selDay);
 
                         monthCalendar1.ClearSelection();
-                        monthCalendar1.SelectDate(dtNow);
+                        monthCalendar1.SelectDate(dtSelected);
                     }
                 }
             }
@@ -1336,20 +1336,20 @@ namespace InstantPlayer
         delegate void one_Event_AVIBackupDoneSafe(object sender, EventArgs e);
 
         /// <summary>
-        /// Raised with the DateTime of each decoded frame. nSec holds a minute index: 13:07:45
+        /// Raised with the DateTime of each decoded frame. nMinute holds a minute index: 13:07:45
         /// gives 787. The timebar cursor moves only when that minute changes. SeekTime.Year == 1
         /// means SeekTime is still default(DateTime).
         /// </summary>
         void one_Event_ReadDataTime(object sender, EventArgs e)
         {
             nReadEventCount++;
-            int nSec;
+            int nMinute;
             lock (this)
             {
 
                 ReadTime = (DateTime)sender ;
                 DateTime time = ReadTime;
-                nSec = ((time.Hour * 60) + time.Minute);
+                nMinute = ((time.Hour * 60) + time.Minute);
 
                 if (SeekTime.Year == 1)
                     SeekTime = ReadTime;
@@ -1368,7 +1368,7 @@ namespace InstantPlayer
                     
                     DebugView.Out(string.Format("Change Day===>{0:T}", ReadTime));
                 }
-                if(timeBar1.getTimeIndex() != nSec)
+                if(timeBar1.getTimeIndex() != nMinute)
                 {
                     SeekTime = ReadTime;
                     timeBar1.setTimeIndex((uint)( SeekTime.Hour * 60 + SeekTime.Minute));
@@ -2256,7 +2256,7 @@ namespace InstantPlayer
             }
         }
 
-        private void dateTimePicker1_ValueChanged(object sender, EventArgs e)
+        private void dtpEvent_ValueChanged(object sender, EventArgs e)
         {
         }
 
@@ -2352,11 +2352,11 @@ namespace InstantPlayer
         private void btnReload_Click(object sender, EventArgs e)
         {
             bCancelEventRequest = false;
-            int b = 0;
-            int.TryParse(this.cbEventStart.Text, out b);
-            int ee = 1;
-            int.TryParse(this.cbEventEnd.Text, out ee);
-            RequestEventInfo(dtpEvent.Value, b, ee);
+            int startHour = 0;
+            int.TryParse(this.cbEventStart.Text, out startHour);
+            int endHour = 1;
+            int.TryParse(this.cbEventEnd.Text, out endHour);
+            RequestEventInfo(dtpEvent.Value, startHour, endHour);
         }
 
         void ShowProgress(bool bShow ,int Max)
@@ -3030,7 +3030,7 @@ namespace InstantPlayer
             this.dtpEvent.Name = "dtpEvent";
             this.dtpEvent.Size = new System.Drawing.Size(216, 21);
             this.dtpEvent.TabIndex = 1;
-            this.dtpEvent.ValueChanged += new System.EventHandler(this.dateTimePicker1_ValueChanged);
+            this.dtpEvent.ValueChanged += new System.EventHandler(this.dtpEvent_ValueChanged);
             // 
             // btnCancel
             // 

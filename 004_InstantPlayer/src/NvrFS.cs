@@ -42,18 +42,18 @@ namespace InstantPlay
         [DllImport("NvrFS.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern unsafe int Read_Prev2(byte[] szCamNo, byte[] data, byte[] hdr, int* len, int iFrameOnly);
 
-        public static int CameraOpen(char[] camNo) { return CameraOpen(Z(camNo)); }
-        public static int Read_Day(char[] camNo, int year, int month, byte[] days) { return Read_Day(Z(camNo), year, month, days); }
-        public static int Read_Hour(char[] camNo, int year, int month, int day, byte[] hours) { return Read_Hour(Z(camNo), year, month, day, hours); }
-        public static int Read_Minute(char[] camNo, int year, int month, int day, int hour, int dst, byte[] minutes) { return Read_Minute(Z(camNo), year, month, day, hour, dst, minutes); }
-        public static unsafe int Read3(char[] camNo, ushort[] ymdhms, int dst, byte[] data, byte[] hdr, int* len) { return Read3(Z(camNo), ymdhms, dst, data, hdr, len); }
-        public static unsafe int Read_Next2(char[] camNo, byte[] data, byte[] hdr, int* len, int iFrameOnly) { return Read_Next2(Z(camNo), data, hdr, len, iFrameOnly); }
-        public static unsafe int Read_Prev2(char[] camNo, byte[] data, byte[] hdr, int* len, int iFrameOnly) { return Read_Prev2(Z(camNo), data, hdr, len, iFrameOnly); }
+        public static int CameraOpen(char[] camNo) { return CameraOpen(ToCString(camNo)); }
+        public static int Read_Day(char[] camNo, int year, int month, byte[] days) { return Read_Day(ToCString(camNo), year, month, days); }
+        public static int Read_Hour(char[] camNo, int year, int month, int day, byte[] hours) { return Read_Hour(ToCString(camNo), year, month, day, hours); }
+        public static int Read_Minute(char[] camNo, int year, int month, int day, int hour, int dst, byte[] minutes) { return Read_Minute(ToCString(camNo), year, month, day, hour, dst, minutes); }
+        public static unsafe int Read3(char[] camNo, ushort[] ymdhms, int dst, byte[] data, byte[] hdr, int* len) { return Read3(ToCString(camNo), ymdhms, dst, data, hdr, len); }
+        public static unsafe int Read_Next2(char[] camNo, byte[] data, byte[] hdr, int* len, int iFrameOnly) { return Read_Next2(ToCString(camNo), data, hdr, len, iFrameOnly); }
+        public static unsafe int Read_Prev2(char[] camNo, byte[] data, byte[] hdr, int* len, int iFrameOnly) { return Read_Prev2(ToCString(camNo), data, hdr, len, iFrameOnly); }
 
         /// <summary>
         /// The camera number as zero-terminated ASCII.
         /// </summary>
-        private static byte[] Z(char[] s)
+        private static byte[] ToCString(char[] s)
         {
             byte[] b = new byte[s.Length + 1];
             for (int i = 0; i < s.Length; i++)
