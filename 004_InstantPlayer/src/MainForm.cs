@@ -574,7 +574,7 @@ namespace InstantPlayer
                         }
                     }
                     
-                    DateTime dtLocal = CTime.ConvertFromUnixTimestamp((double)recordEvt.dwLocal, (double)recordEvt.dwLocal - recordEvt.dwSystem);
+                    DateTime dtLocal = CTime.ConvertFromUnixTimestamp(recordEvt.dwLocal, (double)recordEvt.dwLocal - recordEvt.dwSystem);
                     string strEventName="";
                     // dwType is matched as a single value, so a packet with more than one bit set
                     // shows "Unknown".
@@ -2116,7 +2116,7 @@ namespace InstantPlayer
             {
                 ListViewItem item = lvBookMark.Items[e.Item];
                 BookMark bm = (BookMark)item.Tag;
-                bm.Comment = (string)e.Label;
+                bm.Comment = e.Label;
             }
             catch (Exception ex)
             {

@@ -42,18 +42,18 @@ namespace InstantPlay
 
             connectResult = new ConnectResult(CB_ConnectResult);
             MediaRS.SetCB_ConnectResult(connectResult);
-            gc_connectResult = GCHandle.Alloc((object)connectResult);
+            gc_connectResult = GCHandle.Alloc(connectResult);
 
             disconnectResult = new DisconnectResult(CB_DisconnectResult);
             MediaRS.SetCB_Disconnected(disconnectResult);
-            gc_disconnectResult = GCHandle.Alloc((object)disconnectResult);
+            gc_disconnectResult = GCHandle.Alloc(disconnectResult);
 
             relayCommand = new RelayCommand(CB_RelayCommand);
             relayRecordData = new RelayRecordData(CB_RelayRecordData);
             MediaRS.SetCB_RelayCommand(relayCommand);
             MediaRS.SetCB_RelayRecordData(relayRecordData);
-            gc_relayCommand = GCHandle.Alloc((object)relayCommand);
-            gc_relayRecordData = GCHandle.Alloc((object)relayRecordData);
+            gc_relayCommand = GCHandle.Alloc(relayCommand);
+            gc_relayRecordData = GCHandle.Alloc(relayRecordData);
 
             DebugView.Out("Try Connect to NVRMedia....." + Server_IP + ":" + Server_MediaPort);
             SockIdx = MediaRS.ConnectMediaServer(Server_IP.ToCharArray(), new char[0], new char[0], Server_MediaPort);

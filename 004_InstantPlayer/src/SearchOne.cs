@@ -121,7 +121,7 @@ namespace InstantPlay
                     }
                 }
                 if (fileName != null && Event_AVIBackupDone != null)
-                    Event_AVIBackupDone((object)fileName, EventArgs.Empty);
+                    Event_AVIBackupDone(fileName, EventArgs.Empty);
             }
         }
 
@@ -486,7 +486,7 @@ namespace InstantPlay
             if (gen != playGen)
                 return;
             if (Event_ReadDataTime != null)
-                Event_ReadDataTime((object)frameTime, EventArgs.Empty);
+                Event_ReadDataTime(frameTime, EventArgs.Empty);
         }
 
         void WriteAviFrame(byte[] data, int len, int width, int height, DateTime frameTime)
