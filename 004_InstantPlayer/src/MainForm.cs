@@ -337,7 +337,6 @@ namespace InstantPlayer
                     item.Enabled = true;
                     item.BoldedDate = true;
                     dateItems.Add(item);
-                    DateTime dt = item.Date;
 
                     bFoundOne = true;
                 }
@@ -1462,8 +1461,7 @@ namespace InstantPlayer
             if (startHour < 0) startHour = 0;// for init All timecursor
             
             SearchDate = new DateTime(dt.Year, dt.Month, dt.Day, startHour, startMinute, 0);
-                int counter = 0;
-                timeBar1.initChannel(counter, SelectedCamera.Name, true, cFullR);
+                timeBar1.initChannel(0, SelectedCamera.Name, true, cFullR);
                 Array.Clear(cFullR, 0, 1440);
 
             btHourR = null; btTimeR = null; cFullR = null; camNo = null;
@@ -1732,7 +1730,6 @@ namespace InstantPlayer
                             item.Enabled = true;
                             item.BoldedDate = true;
                             dateItems.Add(item);
-                            DateTime d  = item.Date;
                             bFoundOne = true;
                         }
 
