@@ -98,7 +98,7 @@ namespace NVRPlugin
             lbNvr.Text = "Local NVR: not found";
 
             IEnumerable<Camera> registered = NvrXmls.LoadCameras();
-            String denied = NvrXmls.ReadDeleteDeviceFile() ?? "";
+            String denied = NvrXmls.ReadDenyDeviceFile() ?? "";
             int nDenied = 0;
 
             foreach (String location in SearchLocations())

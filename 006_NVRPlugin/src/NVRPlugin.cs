@@ -401,7 +401,7 @@ namespace NVRPlugin
         /// <summary>
         /// Deny된 장비 정보가 작성된 파일을 읽어들인다.
         /// </summary>
-        public static String ReadDeleteDeviceFile()
+        public static String ReadDenyDeviceFile()
         {
             String fileName = @"C:\ProgramData\NVR\Web\xml\denyDevice.txt";
             try

@@ -150,7 +150,7 @@ namespace NVR.Tests
                 {
                     form.Show();
                     Click(form, "btnDeny", Cam2);
-                    Assert.Equal("00:40:8C:00:00:09;" + Cam2 + ";", NvrXmls.ReadDeleteDeviceFile());
+                    Assert.Equal("00:40:8C:00:00:09;" + Cam2 + ";", NvrXmls.ReadDenyDeviceFile());
 
                     Click(form, "btnSearch");
                     Assert.Null(State(form, Cam2));
