@@ -63,7 +63,7 @@ namespace NVRPlugin
         }
 
         [DllImport("user32", EntryPoint = "FindWindow")]
-        private static extern IntPtr FindWindow(string IPClassName, string IpWindowName);
+        private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 
         [DllImport("user32", EntryPoint = "SetForegroundWindow")]
         public static extern int SetForegroundWindow(int hwnd);
