@@ -33,7 +33,7 @@ namespace NVRPlugin
             foreach (Process p in processList)
             {
                 String strProcessName;
-                try { strProcessName = p.ProcessName.ToString(); } catch (InvalidOperationException) { continue; } // 목록을 얻은 뒤 종료된 프로세스
+                try { strProcessName = p.ProcessName; } catch (InvalidOperationException) { continue; } // 목록을 얻은 뒤 종료된 프로세스
                 if (strProcessName.Equals(_ProjectName))
                 {
                     // This copy has not created its window yet, so a window with this title
