@@ -776,7 +776,7 @@ namespace NVRServiceController
                     string substr2 = recieve_cmd.Substring(4, (recieve_cmd.Length - 4));
                     // ASCII decoding turns every byte above 127 into '?'. The 1102 payload is
                     // decoded again as UTF-8 so those bytes keep their characters.
-                    if (int.Parse(substr) == 1102)
+                    if (int.Parse(substr) == (int)RSCmd.CAM_STATUS)
                     {
                         byte[] Unicode_buff2 = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, CmdBuff, 0, size);
                         string recieve_cmd2 = Encoding.Unicode.GetString(Unicode_buff2);
