@@ -1543,7 +1543,7 @@ namespace NVRServiceController
                 // Returns true once the id checks out, even if a step in this switch throws.
                 switch (nType)
                 {
-                    case 0:   //Login
+                    case (int)AuthType.LOGIN:   //Login
                         {
                             LoginUser = userid;
                             btnLogin.Text               = m_ResourceManager.GetString("BTN_LOGOUT");
@@ -1554,14 +1554,14 @@ namespace NVRServiceController
                             DebugView.Out(DebugView.LOG_TYPE.LOGIN, "IDS_LOGIN", LoginUser);
                             break;
                         }
-                    case 1:  //LogOut
+                    case (int)AuthType.LOGOUT:  //LogOut
                         {
                             DebugView.Out(DebugView.LOG_TYPE.LOGIN, "IDS_LOGOUT", LoginUser);
                             LoginUser = null;
                             btnLogin.Text = m_ResourceManager.GetString("BTN_LOGIN");
                             break;
                         }
-                    case 2: // EXIT
+                    case (int)AuthType.EXIT: // EXIT
                         {
                             m_bForceExit = true;
                             this.Close();
