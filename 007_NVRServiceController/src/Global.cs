@@ -49,7 +49,7 @@ namespace NVRServiceController
     /// than keeping the pointer.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    unsafe public delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int widht, int height, int dwReserved);
+    unsafe public delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int width, int height, int dwReserved);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     unsafe public delegate void RelayAudioData(int iSockidx, int channel, byte* data, int size, int codec, int dwReserved);

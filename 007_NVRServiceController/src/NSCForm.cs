@@ -771,16 +771,16 @@ namespace NVRServiceController
                     // than four characters, or a non-numeric code, throws and is logged by the
                     // catch below.
                     byte[] Unicode_buff = Encoding.Convert(Encoding.ASCII, Encoding.Unicode, CmdBuff, 0, size);
-                    string recieve_cmd = Encoding.Unicode.GetString(Unicode_buff);
-                    string substr = recieve_cmd.Substring(0, 4);
-                    string substr2 = recieve_cmd.Substring(4, (recieve_cmd.Length - 4));
+                    string receive_cmd = Encoding.Unicode.GetString(Unicode_buff);
+                    string substr = receive_cmd.Substring(0, 4);
+                    string substr2 = receive_cmd.Substring(4, (receive_cmd.Length - 4));
                     // ASCII decoding turns every byte above 127 into '?'. The 1102 payload is
                     // decoded again as UTF-8 so those bytes keep their characters.
                     if (int.Parse(substr) == (int)RSCmd.CAM_STATUS)
                     {
                         byte[] Unicode_buff2 = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, CmdBuff, 0, size);
-                        string recieve_cmd2 = Encoding.Unicode.GetString(Unicode_buff2);
-                        substr2 = recieve_cmd2.Substring(4);
+                        string receive_cmd2 = Encoding.Unicode.GetString(Unicode_buff2);
+                        substr2 = receive_cmd2.Substring(4);
                     }
 
                     switch (int.Parse(substr))
