@@ -977,20 +977,20 @@ namespace NVRServiceController
                 double dtOld = CTime.ConvertToUnixTimestamp(dtUserAction);
                 double dtNew = arminutes[cbAutoLogout.SelectedIndex - 1] * 60; 
 
-                // The value is in seconds, despite its name. For example, index 2 gives 5 minutes,
+                // The value is in seconds. For example, index 2 gives 5 minutes,
                 // so dtNew is 300. After 295 idle seconds the result is -5, and the label counts
                 // down "5". Above 0 the user is logged out.
-                double nDiffMinute = dtNow - dtOld - dtNew;
-                if (nDiffMinute > -10)
+                double nDiffSecond = dtNow - dtOld - dtNew;
+                if (nDiffSecond > -10)
                 {
-                    lbLoginStatus.Text = string.Format(m_ResourceManager.GetString("MSG5"), -1* nDiffMinute);
+                    lbLoginStatus.Text = string.Format(m_ResourceManager.GetString("MSG5"), -1* nDiffSecond);
                 }
                 else
                 {
                     lbLoginStatus.Text = m_ResourceManager.GetString("BTN_LOGIN") + " : " + LoginUser;
                 }
 
-                if (nDiffMinute > 0)
+                if (nDiffSecond > 0)
                 {
                     btnLogin_Click(this, new EventArgs());
                 }
