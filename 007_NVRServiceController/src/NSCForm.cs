@@ -1527,9 +1527,9 @@ namespace NVRServiceController
                 MessageBox.Show(m_ResourceManager.GetString("MSG3"));
                 return false;
             }
-            StringBuilder passwd = new StringBuilder(121);
-            AUTHUSER.GetServerName(passwd);
-            string strip = passwd.ToString();
+            StringBuilder sb_server = new StringBuilder(121);
+            AUTHUSER.GetServerName(sb_server);
+            string strip = sb_server.ToString();
             StringBuilder sb_pw = new StringBuilder(121);
             string key = "PW";
             AUTHUSER.GetData(key, sb_pw);
