@@ -448,9 +448,9 @@ namespace NVRServiceController
             this.lvConnectedList.TabIndex = 0;
             this.lvConnectedList.UseCompatibleStateImageBehavior = false;
             this.lvConnectedList.View = System.Windows.Forms.View.Details;
-            this.lvConnectedList.DrawColumnHeader += new System.Windows.Forms.DrawListViewColumnHeaderEventHandler(this.lvCamera_DrawColumnHeader);
-            this.lvConnectedList.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.lvCamera_DrawItem);
-            this.lvConnectedList.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.lvCamera_DrawSubItem);
+            this.lvConnectedList.DrawColumnHeader += new System.Windows.Forms.DrawListViewColumnHeaderEventHandler(this.lvConnectedList_DrawColumnHeader);
+            this.lvConnectedList.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.lvConnectedList_DrawItem);
+            this.lvConnectedList.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.lvConnectedList_DrawSubItem);
             // 
             // chSocketIdx
             // 

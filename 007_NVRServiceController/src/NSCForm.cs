@@ -174,7 +174,7 @@ namespace NVRServiceController
             cbUpdatePeriod.SelectedIndex = 0;
 
             // DataGridView  설정
-            this.lvConnectedList.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(this.lvCamera_DrawColumnHeader);
+            this.lvConnectedList.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(this.lvConnectedList_DrawColumnHeader);
             
             // This is the folder of this executable with a trailing separator, for example
             // "C:\X\App.exe" gives "C:\X\". The server and client are started from it.
@@ -282,7 +282,7 @@ namespace NVRServiceController
         /// A header with no Center or Right alignment is drawn left-aligned, since that is the
         /// StringFormat default.
         /// </summary>
-        private void lvCamera_DrawColumnHeader(object sender, DrawListViewColumnHeaderEventArgs e)
+        private void lvConnectedList_DrawColumnHeader(object sender, DrawListViewColumnHeaderEventArgs e)
         {
             using (StringFormat sf = new StringFormat())
             {
@@ -309,13 +309,13 @@ namespace NVRServiceController
             }
         }
 
-        private void lvCamera_DrawItem(object sender, DrawListViewItemEventArgs e)
+        private void lvConnectedList_DrawItem(object sender, DrawListViewItemEventArgs e)
         {
             e.DrawBackground();
             e.DrawText();
          }
 
-        private void lvCamera_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
+        private void lvConnectedList_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
         {
             e.DrawBackground();
             e.DrawText();
