@@ -1603,8 +1603,17 @@ namespace TimeBarUserControl
         /// </summary>
         private void TimeIndex2TimeString(uint timeindex)
         {
-            uint m = timeindex / 60;
-            uint s = timeindex % 60;
+            uint h = timeindex / 60;
+            uint m = timeindex % 60;
+            string hourString;
+            if (h < 10)
+            {
+                hourString = "0" + h;
+            }
+            else
+            {
+                hourString = h + "";
+            }
             string minuteString;
             if (m < 10)
             {
@@ -1614,16 +1623,7 @@ namespace TimeBarUserControl
             {
                 minuteString = m + "";
             }
-            string secondString;
-            if (s < 10)
-            {
-                secondString = "0" + s;
-            }
-            else
-            {
-                secondString = s + "";
-            }
-            this.timeDataString = minuteString + ":" + secondString;
+            this.timeDataString = hourString + ":" + minuteString;
         }
 
         private void panelAxisMouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
