@@ -655,7 +655,7 @@ namespace TimeBarUserControl
                         }
                     }
                 }
-                int nTempTimeBarCurInex = this.timeBarCurIndex;
+                int nTempTimeBarCurIndex = this.timeBarCurIndex;
                 i = 0;
                 if (false == m_bModeOneChannel)
                 {
@@ -671,7 +671,7 @@ namespace TimeBarUserControl
                             }
                             // timeBarCurIndex counts visible channels scrolled past. Channels that
                             // are switched off neither take a row nor use up this count.
-                            if (nTempTimeBarCurInex <= 0)
+                            if (nTempTimeBarCurIndex <= 0)
                             {
                                 pen.Width = 8F;
                                 pen.Color = Color.Gray;
@@ -724,7 +724,7 @@ namespace TimeBarUserControl
                             }
                             else
                             {
-                                nTempTimeBarCurInex--;
+                                nTempTimeBarCurIndex--;
                             }
                         }
                     }
@@ -787,7 +787,7 @@ namespace TimeBarUserControl
             {
                 int i;
                 int j = 0;
-                int nTempTimeBarCurInex = this.timeBarCurIndex;
+                int nTempTimeBarCurIndex = this.timeBarCurIndex;
                 for (i = 0; i < this.m_nCameraNum; i++)
                 {
                     if (this.data[i].m_bCamOn)
@@ -796,7 +796,7 @@ namespace TimeBarUserControl
                         {
                             return;
                         }
-                        if (nTempTimeBarCurInex <= 0)
+                        if (nTempTimeBarCurIndex <= 0)
                         {
                             // Long names are cut to a share of the characters matching the share
                             // of width available, then padded with one dot per dropped character.
@@ -822,7 +822,7 @@ namespace TimeBarUserControl
                         }
                         else
                         {
-                            nTempTimeBarCurInex--;
+                            nTempTimeBarCurIndex--;
                         }
                     }
                 }
@@ -1257,7 +1257,7 @@ namespace TimeBarUserControl
             }
             // Hit-tests the name rows using the same visible-row counting as painting. toolTip2 is
             // set once when the pointer enters a name and rearmed after it leaves all names.
-            int nTempTimeBarCurInex = this.timeBarCurIndex;
+            int nTempTimeBarCurIndex = this.timeBarCurIndex;
             int i;
             int j = 0;
             int k = -1;
@@ -1270,7 +1270,7 @@ namespace TimeBarUserControl
                     {
                         break;
                     }
-                    if (nTempTimeBarCurInex <= 0)
+                    if (nTempTimeBarCurIndex <= 0)
                     {
                         Graphics g = this.panelName.CreateGraphics();
                         SizeF textSize = g.MeasureString(this.data[i].m_strCamName, this.Font);
@@ -1299,7 +1299,7 @@ namespace TimeBarUserControl
                     }
                     else
                     {
-                        nTempTimeBarCurInex--;
+                        nTempTimeBarCurIndex--;
                     }
                 }
             }
