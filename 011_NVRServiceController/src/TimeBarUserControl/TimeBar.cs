@@ -681,35 +681,35 @@ namespace TimeBarUserControl
                                     // Adding the column index walks the day table from there, so d
                                     // = 0 is the leftmost visible minute.
                                     int a = d + timeBegin;
-                                    uint t = (uint)this.m_npPix2Time[a];
+                                    uint t = this.m_npPix2Time[a];
                                     if (null != this.data[p].timeState)
                                     {
                                         // Each timeState byte holds flags for one minute: bit 6
                                         // (64) motion, bit 3 (8) failure, bit 0 (1) loss and bit 1
                                         // (2) mask. Motion has priority, then failure, loss and
                                         // mask, and gray is shown when none is set.
-                                        int motion = (int)this.data[p].timeState[t] & (1 << 6);
-                                        int fail = (int)this.data[p].timeState[t] & (1 << 3);
-                                        int loss = (int)this.data[p].timeState[t] & (1 << 0);
-                                        int mask = (int)this.data[p].timeState[t] & (1 << 1);
+                                        int motion = this.data[p].timeState[t] & (1 << 6);
+                                        int fail = this.data[p].timeState[t] & (1 << 3);
+                                        int loss = this.data[p].timeState[t] & (1 << 0);
+                                        int mask = this.data[p].timeState[t] & (1 << 1);
                                         int hddtest = 0;
-                                        if ((int)motion == 64)
+                                        if (motion == 64)
                                         {
                                             pen.Color = Color.Blue;
                                         }
-                                        else if ((int)fail == 8)
+                                        else if (fail == 8)
                                         {
                                             pen.Color = Color.OrangeRed;
                                         }
-                                        else if ((int)loss == 1)
+                                        else if (loss == 1)
                                         {
                                             pen.Color = Color.Orange;
                                         }
-                                        else if ((int)mask == 2)
+                                        else if (mask == 2)
                                         {
                                             pen.Color = Color.GreenYellow;
                                         }
-                                        else if ((int)hddtest == 0)
+                                        else if (hddtest == 0)
                                         {
                                             pen.Color = Color.Gray;
                                         }
@@ -738,31 +738,31 @@ namespace TimeBarUserControl
                         for (int d = 0; d < rightPointer; d++)
                         {
                             int a = d + timeBegin;
-                            uint t = (uint)this.m_npPix2Time[a];
+                            uint t = this.m_npPix2Time[a];
                             if (null != this.data[0].timeState)
                             {
-                                int motion = (int)this.data[0].timeState[t] & (1 << 6);
-                                int fail = (int)this.data[0].timeState[t] & (1 << 3);
-                                int loss = (int)this.data[0].timeState[t] & (1 << 0);
-                                int mask = (int)this.data[0].timeState[t] & (1 << 1);
+                                int motion = this.data[0].timeState[t] & (1 << 6);
+                                int fail = this.data[0].timeState[t] & (1 << 3);
+                                int loss = this.data[0].timeState[t] & (1 << 0);
+                                int mask = this.data[0].timeState[t] & (1 << 1);
                                 int hddtest = 0;
-                                if ((int)motion == 64)
+                                if (motion == 64)
                                 {
                                     pen.Color = Color.Blue;
                                 }
-                                else if ((int)fail == 8)
+                                else if (fail == 8)
                                 {
                                     pen.Color = Color.OrangeRed;
                                 }
-                                else if ((int)loss == 1)
+                                else if (loss == 1)
                                 {
                                     pen.Color = Color.Orange;
                                 }
-                                else if ((int)mask == 2)
+                                else if (mask == 2)
                                 {
                                     pen.Color = Color.GreenYellow;
                                 }
-                                else if ((int)hddtest == 0)
+                                else if (hddtest == 0)
                                 {
                                     pen.Color = Color.Gray;
                                 }
@@ -1284,7 +1284,7 @@ namespace TimeBarUserControl
                             {
                                 if (e.Y > textRect.Location.Y)
                                 {
-                                    if ((int)e.Y < textRect.Location.Y + textRect.Height)
+                                    if (e.Y < textRect.Location.Y + textRect.Height)
                                     {
                                        //이름을 전체 다 보여주기 
                                         k = i;
@@ -1444,9 +1444,9 @@ namespace TimeBarUserControl
                     // under the mouse.
                     if(t1 + e.X <= this.finalPix)
                     {
-                        uint time = (uint)(this.m_npPix2Time[t1 + e.X]);
-                        uint h = (uint)(time / 60);
-                        uint m = (uint)(time % 60);
+                        uint time = this.m_npPix2Time[t1 + e.X];
+                        uint h = time / 60;
+                        uint m = time % 60;
 
                         string hourString;
                         if (h < 10)
