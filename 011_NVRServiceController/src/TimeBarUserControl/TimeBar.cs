@@ -220,8 +220,7 @@ namespace TimeBarUserControl
         /// </summary>
         private void hScroller_Scroll(object sender, ScrollEventArgs e)
         {
-            int value = e.NewValue;
-            this.timeDataDispIndex = (uint)value;
+            this.timeDataDispIndex = (uint)e.NewValue;
             int nPixPosition = 0;
             Point p;
             if (this.timeDataIndex >= this.timeDataDispIndex + this.displayRange * 60)
@@ -920,10 +919,9 @@ namespace TimeBarUserControl
 											new System.Drawing.Point(panelCursorPoint.Width / 2, panelCursorPoint.Height),
 											new System.Drawing.Point(0, panelCursorPoint.Height / 2 ),
 											new System.Drawing.Point(panelCursorPoint.Width, panelCursorPoint.Height / 2 )};
-            System.Drawing.Point[] point = ptt;
 
             System.Drawing.SolidBrush Brush1 = new System.Drawing.SolidBrush(col);
-            e.Graphics.FillPolygon(Brush1, point);
+            e.Graphics.FillPolygon(Brush1, ptt);
         }
 
         /// <summary>
