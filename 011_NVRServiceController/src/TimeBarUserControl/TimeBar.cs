@@ -1652,8 +1652,8 @@ namespace TimeBarUserControl
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            Point test = System.Windows.Forms.Cursor.Position;
-            if (test == this.MousePointAxisPre)
+            Point cursorPosition = System.Windows.Forms.Cursor.Position;
+            if (cursorPosition == this.MousePointAxisPre)
             {
                 timerCnt++;
             }
