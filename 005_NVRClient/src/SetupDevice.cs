@@ -586,7 +586,7 @@ namespace NVRClient
         {
             if (base.InvokeRequired)
             {
-                Ctrl_Involk method = new Ctrl_Involk(this.LoadXML2DataGird);
+                Ctrl_Invoke method = new Ctrl_Invoke(this.LoadXML2DataGird);
                 base.Invoke(method, new object[] { path });
                 return;
             }
@@ -1939,12 +1939,12 @@ namespace NVRClient
 
         private delegate void ControlUsed_Invoke(bool bUsed);
 
-        private delegate void Ctrl_Involk(string path);
+        private delegate void Ctrl_Invoke(string path);
 
         private delegate void Resize_Invoke();
 
         private delegate void SafeUpdateDeviceMsg(int cmd, string strRet);
 
-        private delegate void ShowFindCamera_Involk();
+        private delegate void ShowFindCamera_Invoke();
     }
 }

@@ -219,13 +219,13 @@ namespace NVRClient
   
         }
 
-        private delegate void LoadXML2Main_Involk(string path);
+        private delegate void LoadXML2Main_Invoke(string path);
         public void LoadXML2Main(string path)
         {
             //UI Thread問제. Invoke 처리
             if (this.InvokeRequired)
             {
-                LoadXML2Main_Involk fi = new LoadXML2Main_Involk(LoadXML2Main);
+                LoadXML2Main_Invoke fi = new LoadXML2Main_Invoke(LoadXML2Main);
                 this.Invoke(fi, new object[] { path });
             }
             else

@@ -920,7 +920,7 @@ namespace NVRClient
             {
                 if (base.InvokeRequired)
                 {
-                    DispMonthCalendar_Month_Involk method = new DispMonthCalendar_Month_Involk(this.DispMonthCalendar_Month);
+                    DispMonthCalendar_Month_Invoke method = new DispMonthCalendar_Month_Invoke(this.DispMonthCalendar_Month);
                     base.Invoke(method, new object[] { nInputYear, nInputMonth });
                 }
                 else
@@ -1056,7 +1056,7 @@ namespace NVRClient
         {
             if (base.InvokeRequired)
             {
-                DisplayTable_Involk method = new DisplayTable_Involk(this.DisplayTable);
+                DisplayTable_Invoke method = new DisplayTable_Invoke(this.DisplayTable);
                 base.Invoke(method, new object[] { data });
             }
             else
@@ -1682,7 +1682,7 @@ namespace NVRClient
         {
             if (base.InvokeRequired)
             {
-                LoadXML2Schedule_Involk method = new LoadXML2Schedule_Involk(this.LoadXML2Schedule);
+                LoadXML2Schedule_Invoke method = new LoadXML2Schedule_Invoke(this.LoadXML2Schedule);
                 base.Invoke(method, new object[] { path });
             }
             else
@@ -2137,7 +2137,7 @@ namespace NVRClient
         {
             if (base.InvokeRequired)
             {
-                AlarmSetting_Enable_Involk method = new AlarmSetting_Enable_Involk(this.AlarmSetting_Enable);
+                AlarmSetting_Enable_Invoke method = new AlarmSetting_Enable_Invoke(this.AlarmSetting_Enable);
                 base.Invoke(method, new object[] { flag });
             }
             else
@@ -2347,14 +2347,14 @@ namespace NVRClient
         /// <summary>
         /// Delegates used to marshal calls onto the UI thread through Invoke.
         /// </summary>
-        private delegate void AlarmSetting_Enable_Involk(bool flag);
+        private delegate void AlarmSetting_Enable_Invoke(bool flag);
 
         private delegate void ControlUsed_Invoke(bool bUsed);
 
-        private delegate void DispMonthCalendar_Month_Involk(int nInputYear, int nInputMonth);
+        private delegate void DispMonthCalendar_Month_Invoke(int nInputYear, int nInputMonth);
 
-        private delegate void DisplayTable_Involk(string[] data);
+        private delegate void DisplayTable_Invoke(string[] data);
 
-        private delegate void LoadXML2Schedule_Involk(string path);
+        private delegate void LoadXML2Schedule_Invoke(string path);
     }
 }

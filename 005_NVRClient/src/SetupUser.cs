@@ -238,12 +238,12 @@ namespace NVRClient
         #region 사용자 관련 메소드
         #region user list 장치 불러오기
         // user list 장치 불러오기
-        private delegate void LoadUserList_Involk();
+        private delegate void LoadUserList_Invoke();
         private void LoadUserList()
         {
             if (this.InvokeRequired)
             {
-                LoadUserList_Involk cb = new LoadUserList_Involk(LoadUserList);
+                LoadUserList_Invoke cb = new LoadUserList_Invoke(LoadUserList);
                 this.Invoke(cb, new object[] { });
             }
             else
@@ -287,12 +287,12 @@ namespace NVRClient
         #endregion
         #region 그룹 선택시 로드
         // 그룹 선택시 로드
-        private delegate void LoadUserListGroup_Involk();
+        private delegate void LoadUserListGroup_Invoke();
         private void LoadUserListGroup()
         {
             if (this.InvokeRequired)
             {
-                LoadUserListGroup_Involk cb = new LoadUserListGroup_Involk(LoadUserListGroup);
+                LoadUserListGroup_Invoke cb = new LoadUserListGroup_Invoke(LoadUserListGroup);
                 this.Invoke(cb, new object[] { });
             }
             else
@@ -406,12 +406,12 @@ namespace NVRClient
         #endregion
         #region tree check
         // tree check
-        private delegate void LoadTreeCheck_Involk(ref USER_DATA userData);
+        private delegate void LoadTreeCheck_Invoke(ref USER_DATA userData);
         private void LoadTreeCheck(ref USER_DATA userData)
         {
             if (this.InvokeRequired)
             {
-                LoadTreeCheck_Involk cb = new LoadTreeCheck_Involk(LoadTreeCheck);
+                LoadTreeCheck_Invoke cb = new LoadTreeCheck_Invoke(LoadTreeCheck);
                 this.Invoke(cb, new object[] { userData });
             }
             else
@@ -467,12 +467,12 @@ namespace NVRClient
         }
         #endregion
         #region xml 파일로부터 사용자 불러오기
-        private delegate void LoadXML2User_Involk();
+        private delegate void LoadXML2User_Invoke();
         public void LoadXML2User()
         {
             if (this.InvokeRequired)
             {
-                LoadXML2User_Involk cb = new LoadXML2User_Involk(LoadXML2User);
+                LoadXML2User_Invoke cb = new LoadXML2User_Invoke(LoadXML2User);
                 this.Invoke(cb, new object[] { });
             }
             else
@@ -517,12 +517,12 @@ namespace NVRClient
         #endregion
 
         #region xml 파일로부터 사용자 그룹 불러오기
-        private delegate void comboBoxUserGroup_Involk(string path);
+        private delegate void LoadXML2UserGroup_Invoke(string path);
         public void LoadXML2UserGroup(string path)
         {
             if (this.InvokeRequired)
             {
-                comboBoxUserGroup_Involk cb = new comboBoxUserGroup_Involk(LoadXML2UserGroup);
+                LoadXML2UserGroup_Invoke cb = new LoadXML2UserGroup_Invoke(LoadXML2UserGroup);
                 this.Invoke(cb, new object[] { path });
             }
             else
@@ -552,12 +552,12 @@ namespace NVRClient
         }
 
         // tree set all check
-        private delegate void SetTreeAllCheck_Involk(int nTreeIndex, bool bCheck);
+        private delegate void SetTreeAllCheck_Invoke(int nTreeIndex, bool bCheck);
         private void SetTreeAllCheck(int nTreeIndex, bool bCheck)
         {
             if (this.InvokeRequired)
             {
-                SetTreeAllCheck_Involk cb = new SetTreeAllCheck_Involk(SetTreeAllCheck);
+                SetTreeAllCheck_Invoke cb = new SetTreeAllCheck_Invoke(SetTreeAllCheck);
                 this.Invoke(cb, new object[] { nTreeIndex, bCheck });
             }
             else
@@ -577,12 +577,12 @@ namespace NVRClient
         }
 
         // tree node check
-        private delegate void treeViewUser_AfterCheck_Involk(object sender, TreeViewEventArgs e);
+        private delegate void treeViewUser_AfterCheck_Invoke(object sender, TreeViewEventArgs e);
         private void treeViewUser_AfterCheck(object sender, TreeViewEventArgs e)
         {
             if (this.InvokeRequired)
             {
-                treeViewUser_AfterCheck_Involk cb = new treeViewUser_AfterCheck_Involk(treeViewUser_AfterCheck);
+                treeViewUser_AfterCheck_Invoke cb = new treeViewUser_AfterCheck_Invoke(treeViewUser_AfterCheck);
                 this.Invoke(cb, new object[] { sender, e });
             }
             else
@@ -608,7 +608,7 @@ namespace NVRClient
 
         #region user data grid event
         // cell click
-        private delegate void dataGridViewUser_CellClick_Involk(object sender, DataGridViewCellEventArgs e);
+        private delegate void dataGridViewUser_CellClick_Invoke(object sender, DataGridViewCellEventArgs e);
         private void dataGridViewUser_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex < 0)
