@@ -76,9 +76,9 @@ namespace NVRClient
         private Label labelSubCameraSearch;
         private Label labelSubCameraInfo;
 
-        public SetupDevice(NVRClientMain clinetMain)
+        public SetupDevice(NVRClientMain clientMain)
         {
-            this.main = clinetMain;
+            this.main = clientMain;
             this.InitializeComponent();
             this.BackColor = Color.White;
             this.dataGridView1.RowHeadersVisible = false;

@@ -28,9 +28,9 @@ namespace NVRClient
                                                "DiskRecycleEn", "PreEn", "PreValue", "PostEn", "PostValue", "NVRServer", "MediaServer"};
 
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-        public SetupMain(NVRClientMain clinetMain)
+        public SetupMain(NVRClientMain clientMain)
         {
-            main = clinetMain;
+            main = clientMain;
             InitializeComponent();
             this.BackColor = Color.White;
             m_strXMLpath = "C:\\ProgramData\\";

@@ -89,9 +89,9 @@ namespace NVRClient
         /// </summary>
         private Timer timer = new Timer();
 
-        public SetupSchedules(NVRClientMain clinetMain)
+        public SetupSchedules(NVRClientMain clientMain)
         {
-            this.main = clinetMain;
+            this.main = clientMain;
             base.BackColor = Color.White;
             this.InitializeComponent();
             // The legend boxes take the same colours as the grid cells, replacing the designer

@@ -37,9 +37,9 @@ namespace NVRClient
         private volatile bool bNoRootUserCheck;
         private  NVRClientMain main;
 
-        public SetupUser(NVRClientMain clinetMain)
+        public SetupUser(NVRClientMain clientMain)
         {
-            main = clinetMain;
+            main = clientMain;
             this.InitializeComponent();
             this.BackColor = Color.White;
 
