@@ -211,7 +211,7 @@ namespace NVRClient
                 return;
             }
             this.BControlUsed = bUsed;
-            this.main.CursorEable(bUsed);
+            this.main.CursorEnable(bUsed);
             this.button_Add.Enabled = bUsed;
             this.button_Edit.Enabled = bUsed;
             this.button_Remove.Enabled = bUsed;

@@ -543,7 +543,7 @@ namespace NVRClient
             else
             {
                 this.BControlUsed = bUsed;
-                this.main.CursorEable(bUsed);
+                this.main.CursorEnable(bUsed);
                 this.dataGridViewSchedule.Enabled = bUsed;
                 this.dataGridViewHol.Enabled = bUsed;
                 this.panelScheduleSelect.Enabled = bUsed;

@@ -137,7 +137,7 @@ namespace NVRClient
             {
                 BControlUsed = bUsed;
 
-                main.CursorEable(bUsed);
+                main.CursorEnable(bUsed);
                 panelUserList.Enabled = bUsed;
                 panelUserSetting.Enabled = bUsed;
                 panelUserPermission.Enabled = bUsed;
