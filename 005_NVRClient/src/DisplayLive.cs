@@ -782,7 +782,7 @@ namespace NVRClient
             {
                 viewMode = viewForcameras[cameras.Count - 1];
             }
-            else if (Program.mainWnd.IsSwichingView)
+            else if (Program.mainWnd.IsSwitchingView)
             {
                 viewMode = viewForcameras[cameras.Count - 1];
             }

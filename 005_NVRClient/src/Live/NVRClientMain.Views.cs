@@ -163,9 +163,9 @@ namespace NVRClient
                 c.DisplayPos = cameras.IndexOf(c);
             setup.lastScreen.ViewIndex = index;
 
-            IsSwichingView = true;
+            IsSwitchingView = true;
             displayLive.SetCameras(cameras);
-            IsSwichingView = false;
+            IsSwitchingView = false;
             int mode;
             if (int.TryParse(view.Mode, out mode) && mode > 0)
                 viewModeForm_Event_SelectedLayout(mode, EventArgs.Empty);
@@ -180,9 +180,9 @@ namespace NVRClient
         {
             setup.lastScreen.ViewIndex = -1;
             PlaceCameras();
-            IsSwichingView = true;
+            IsSwitchingView = true;
             UpdateLiveCameras();
-            IsSwichingView = false;
+            IsSwitchingView = false;
             SaveLastScreen();
         }
 
