@@ -593,7 +593,7 @@ namespace NVRClient
                                 return;
 
                             pMainWnd.emapCtrl.bChangedCamera = false;
-                            EMap.EMapCtrl.SendVideoData(arg.Codec, (uint)arg.Width, (uint)arg.Hieght, arg.Buffer, arg.Size);
+                            EMap.EMapCtrl.SendVideoData(arg.Codec, (uint)arg.Width, (uint)arg.Height, arg.Buffer, arg.Size);
                         }
 
                         LiveOneForm pLiveOneForm = pMainWnd.liveOneForm;
@@ -604,7 +604,7 @@ namespace NVRClient
                                 if (pLiveOneForm.GetCamera() == null || pLiveOneForm.GetCamera() != camera)
                                     pLiveOneForm.SetInfo(camera);
 
-                                pLiveOneForm.SetVideoData(arg.CameraNo, arg.Buffer, arg.Width, arg.Hieght, arg.Codec, arg.FrameType, arg.Size);
+                                pLiveOneForm.SetVideoData(arg.CameraNo, arg.Buffer, arg.Width, arg.Height, arg.Codec, arg.FrameType, arg.Size);
                             }
                         }
                     }
@@ -633,7 +633,7 @@ namespace NVRClient
                         // arg.CameraNo is zero-based and Camera.No is one-based.
                         if (arg.CameraNo == one.camera.No - 1 && one.Visible)
                         {
-                            one.OnVideoDataSafe(arg.CameraNo, arg.Buffer, arg.Width, arg.Hieght, (byte)arg.Codec, arg.FrameType, arg.Size);
+                            one.OnVideoDataSafe(arg.CameraNo, arg.Buffer, arg.Width, arg.Height, (byte)arg.Codec, arg.FrameType, arg.Size);
                         }
                     }
                 }

@@ -106,7 +106,7 @@ namespace NVRClient
     public unsafe delegate void RelayRecordData(int iSockidx,void* data, int size,int channel);    
     
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]    
-    public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int widht, int height, int dwReserved);
+    public unsafe delegate void RelayVideoData(int iSockidx, int channel, byte* data, int size, int codec, int frameType, int width, int height, int dwReserved);
 
 
 }

@@ -32,7 +32,7 @@ namespace NVRClient
         public int Codec;
         public int FrameType;
         public int Width;
-        public int Hieght;
+        public int Height;
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ namespace NVRClient
                 arg.Codec = codec;
                 arg.FrameType = frameType;
                 arg.Width = width;
-                arg.Hieght = height;
+                arg.Height = height;
                 Publish(Event_RecvVideoData, null, arg);
             }
             catch (Exception ex)
