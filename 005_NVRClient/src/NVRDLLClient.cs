@@ -59,7 +59,7 @@ namespace NVRClient
         public SetupCheck setupCheck;
 
         public string m_strUserID;
-        public string m_strUstrPW;
+        public string m_strUserPW;
 
 
         public string m_strGroupName;
@@ -81,7 +81,7 @@ namespace NVRClient
             cameraEnable.m_bAudioEnable = new bool[cameraEnable.m_nCameraNum];
 
             m_strUserID = "";
-            m_strUstrPW = "";
+            m_strUserPW = "";
             m_strGroupName = "";
         }
     }

@@ -255,7 +255,7 @@ namespace NVRClient
                 for (int i = 0; i < main.SelectedServer.userData.Length; ++i)
                 {
                     if (main.SelectedServer.ServerID == main.SelectedServer.userData[i].m_strUserID &&
-                        main.SelectedServer.ServerPW == main.SelectedServer.userData[i].m_strUstrPW)
+                        main.SelectedServer.ServerPW == main.SelectedServer.userData[i].m_strUserPW)
                     {
                         // The grid has no group column (Mono refuses a value beyond the columns).
                         dataGridViewUser.Rows.Add((i + 1).ToString(),
@@ -264,7 +264,7 @@ namespace NVRClient
                         int.TryParse(dataGridViewUser.Rows[i].Cells[0].Value.ToString(),
                                      out m_nSelectedList);
                         textBoxUserID.Text = main.SelectedServer.userData[i].m_strUserID;
-                        textBoxUserPW.Text = main.SelectedServer.userData[i].m_strUstrPW;
+                        textBoxUserPW.Text = main.SelectedServer.userData[i].m_strUserPW;
                     }
                     else
                     {
@@ -319,7 +319,7 @@ namespace NVRClient
                     return false;
                 }
 
-                if (userData1.m_strUstrPW != userData2.m_strUstrPW)
+                if (userData1.m_strUserPW != userData2.m_strUserPW)
                 {
                     return false;
                 }
@@ -639,7 +639,7 @@ namespace NVRClient
                     int.TryParse(dataGridViewUser.Rows[i].Cells[0].Value.ToString(), out m_nSelectedList);
                     textBoxUserID.Text = dataGridViewUser[1, e.RowIndex].Value.ToString();
                     textBoxUserPW.Text 
-                        = main.SelectedServer.userData[nRealRowIndex].m_strUstrPW;
+                        = main.SelectedServer.userData[nRealRowIndex].m_strUserPW;
                     textBoxUserPWConfirm.Text = "";
 
                     SetButtonEnableForUser();
@@ -1143,7 +1143,7 @@ namespace NVRClient
                 bNoRootUserCheck = true;
                 LoadTreeCheck(ref main.SelectedServer.userData[nID - 1]);
                 bNoRootUserCheck = false;
-                textBoxUserPW.Text = main.SelectedServer.userData[nID - 1].m_strUstrPW;
+                textBoxUserPW.Text = main.SelectedServer.userData[nID - 1].m_strUserPW;
 
                 dataGridViewUser.Rows[i].Selected = true;
 
