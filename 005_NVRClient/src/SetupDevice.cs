@@ -35,7 +35,7 @@ namespace NVRClient
         private string[] m_strXMLNodeSearch = new string[] { "SearchIndex", "CamModel", "CamIP", "CamPort" };
         /// <summary>
         /// One row per device in device.xml order and one column per m_strXMLNode entry; rebuilt on
-        /// every LoadXML2DataGird.
+        /// every LoadXML2DataGrid.
         /// </summary>
         private string[,] m_strArrXml;
         private NVRClientMain main;
@@ -354,10 +354,10 @@ namespace NVRClient
             string strPath = @"C:\ProgramData\" + @"\NVR\Remote\" + s.IP + "_" + s.Port + @"\device.xml";
             if (bDisplay)
             {
-                this.LoadXML2DataGird(strPath);
+                this.LoadXML2DataGrid(strPath);
             }
             this.main.SetupDeviceTreeUpdate(s);
-            // Must follow LoadXML2DataGird, because the firmware queries walk the rows it has just
+            // Must follow LoadXML2DataGrid, because the firmware queries walk the rows it has just
             // added.
             if (this.bSetupDeviceStart && bDisplay)
             {
@@ -582,11 +582,11 @@ namespace NVRClient
         /// and the firmware and recording cells survive a reload where possible. There are three
         /// cases: an empty grid, a changed device count, and the same count.
         /// </summary>
-        public void LoadXML2DataGird(string path)
+        public void LoadXML2DataGrid(string path)
         {
             if (base.InvokeRequired)
             {
-                Ctrl_Invoke method = new Ctrl_Invoke(this.LoadXML2DataGird);
+                Ctrl_Invoke method = new Ctrl_Invoke(this.LoadXML2DataGrid);
                 base.Invoke(method, new object[] { path });
                 return;
             }
@@ -1073,7 +1073,7 @@ namespace NVRClient
             // Slot 0 takes ChNo values that fail to parse; the search below starts at 1.
             arrUsed[0] = 1;
             // Reads the local device.xml, not the grid, and reuses xmlDoc, replacing what
-            // LoadXML2DataGird loaded.
+            // LoadXML2DataGrid loaded.
             string strPath = @"C:\ProgramData\" + @"\NVR\Remote\" + this.main.SelectedServer.IP + "_" + this.main.SelectedServer.Port + @"\device.xml";
             this.xmlDoc.Load(strPath);
             XmlNodeList nodeList = this.xmlDoc.SelectNodes("/devices/device");
