@@ -19,14 +19,14 @@ namespace NVRClient
         /// One row per holiday. Column 0 is the date as MMDD, 1 is a three-letter English weekday,
         /// 2 is the repeat type ("1" yearly, "2" monthly, "3" weekly) and 3 is the name.
         /// </summary>
-        private string[,] m_strHoilday;
+        private string[,] m_strHoliday;
         private NVRClientMain main;
         private IContainer components;
         private DataGridView dataGridViewSchedule;
         private Label labelTitle;
         private Panel panelHoliday;
         private Label labelSubHoliday;
-        private DataGridView dataGridViewHoilday;
+        private DataGridView dataGridViewHoliday;
         private Button buttonHolidayRemove;
         private Button buttonHolidayAdd;
         private Label labelSubScheduleSetting;
@@ -153,26 +153,26 @@ namespace NVRClient
             this.comboBoxPost.Items.Add("5");
             this.comboBoxPost.Items.Add("10");
             this.dataGridViewSchedule.CellMouseDown += new DataGridViewCellMouseEventHandler(this.dataGridViewSchedule_CellMouseDown);
-            this.dataGridViewHoilday.RowHeadersVisible = false;
-            this.dataGridViewHoilday.BackgroundColor = Color.White;
-            this.dataGridViewHoilday.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dataGridViewHoilday.AutoGenerateColumns = false;
-            this.dataGridViewHoilday.AllowUserToAddRows = false;
-            this.dataGridViewHoilday.MultiSelect = false;
-            this.dataGridViewHoilday.ReadOnly = true;
-            this.dataGridViewHoilday.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            this.dataGridViewHoilday.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            this.dataGridViewHoilday.Columns.Add("Every", Program.mainWnd.m_ResourceManager.GetString("SU_LB_EVERY"));
-            this.dataGridViewHoilday.Columns.Add("Date", Program.mainWnd.m_ResourceManager.GetString("SU_LB_DATE"));
-            this.dataGridViewHoilday.Columns.Add("Name", Program.mainWnd.m_ResourceManager.GetString("SU_LB_NAME"));
-            this.dataGridViewHoilday.Columns[0].Width = 80;
-            this.dataGridViewHoilday.Columns[1].Width = 80;
-            this.dataGridViewHoilday.Columns[2].Width = 110;
+            this.dataGridViewHoliday.RowHeadersVisible = false;
+            this.dataGridViewHoliday.BackgroundColor = Color.White;
+            this.dataGridViewHoliday.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridViewHoliday.AutoGenerateColumns = false;
+            this.dataGridViewHoliday.AllowUserToAddRows = false;
+            this.dataGridViewHoliday.MultiSelect = false;
+            this.dataGridViewHoliday.ReadOnly = true;
+            this.dataGridViewHoliday.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            this.dataGridViewHoliday.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            this.dataGridViewHoliday.Columns.Add("Every", Program.mainWnd.m_ResourceManager.GetString("SU_LB_EVERY"));
+            this.dataGridViewHoliday.Columns.Add("Date", Program.mainWnd.m_ResourceManager.GetString("SU_LB_DATE"));
+            this.dataGridViewHoliday.Columns.Add("Name", Program.mainWnd.m_ResourceManager.GetString("SU_LB_NAME"));
+            this.dataGridViewHoliday.Columns[0].Width = 80;
+            this.dataGridViewHoliday.Columns[1].Width = 80;
+            this.dataGridViewHoliday.Columns[2].Width = 110;
             // 80 + 80 + 110 + 3 = 273 px.
-            this.dataGridViewHoilday.Width = ((this.dataGridViewHoilday.Columns[0].Width + this.dataGridViewHoilday.Columns[1].Width) + this.dataGridViewHoilday.Columns[2].Width) + 3;
+            this.dataGridViewHoliday.Width = ((this.dataGridViewHoliday.Columns[0].Width + this.dataGridViewHoliday.Columns[1].Width) + this.dataGridViewHoliday.Columns[2].Width) + 3;
             // With the designer calendar width of 246 px this gives 246 + 273 + 30 = 549 px. The
             // two panels on the right are then placed 10 px after it.
-            this.panelHoliday.Width = (this.monthCalendar1.Width + this.dataGridViewHoilday.Width) + 30;
+            this.panelHoliday.Width = (this.monthCalendar1.Width + this.dataGridViewHoliday.Width) + 30;
             this.panelScheduleSelect.Location = new Point((this.panelHoliday.Location.X + this.panelHoliday.Size.Width) + 10, this.panelScheduleSelect.Location.Y);
             this.panelScheduleSetting.Location = new Point((this.panelHoliday.Location.X + this.panelHoliday.Size.Width) + 10, this.panelScheduleSetting.Location.Y);
             // Spans from the holiday panel's left edge to the select panel's right edge. At the
@@ -643,18 +643,18 @@ namespace NVRClient
         /// <summary>
         /// Header clicks, with row index -1, are ignored.
         /// </summary>
-        private void dataGridViewHoilday_CellClick(object sender, DataGridViewCellEventArgs e)
+        private void dataGridViewHoliday_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0)
             {
                 int num2;
                 // The holiday is looked up by its name in column 2; Add keeps names unique, so the
                 // first match is the one clicked.
-                string str = this.dataGridViewHoilday[2, e.RowIndex].Value.ToString();
+                string str = this.dataGridViewHoliday[2, e.RowIndex].Value.ToString();
                 int index = -1;
-                for (num2 = 0; num2 < this.m_strHoilday.GetLength(0); num2++)
+                for (num2 = 0; num2 < this.m_strHoliday.GetLength(0); num2++)
                 {
-                    if (this.m_strHoilday[num2, 3] == str)
+                    if (this.m_strHoliday[num2, 3] == str)
                     {
                         index = num2;
                         break;
@@ -664,7 +664,7 @@ namespace NVRClient
                 {
                     // "0315" becomes "03-15", which splits into month 3 and day 15. The date must
                     // therefore be exactly four digits with month first.
-                    string str2 = this.m_strHoilday[index, 0].Insert(2, "-");
+                    string str2 = this.m_strHoliday[index, 0].Insert(2, "-");
                     string[] strArray = str2.Split(new char[] { '-' });
                     int month = 0;
                     int day = 0;
@@ -675,35 +675,35 @@ namespace NVRClient
                         Date = new DateTime(DateTime.Now.Year, month, Math.Min(day, DateTime.DaysInMonth(DateTime.Now.Year, month)))
                     };
                     string str3 = "";
-                    if (this.m_strHoilday[index, 1] == "Sun")
+                    if (this.m_strHoliday[index, 1] == "Sun")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Mon")
+                    else if (this.m_strHoliday[index, 1] == "Mon")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Tue")
+                    else if (this.m_strHoliday[index, 1] == "Tue")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Wed")
+                    else if (this.m_strHoliday[index, 1] == "Wed")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Thu")
+                    else if (this.m_strHoliday[index, 1] == "Thu")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Fri")
+                    else if (this.m_strHoliday[index, 1] == "Fri")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Sat")
+                    else if (this.m_strHoliday[index, 1] == "Sat")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
                     }
-                    else if (this.m_strHoilday[index, 1] == "Hol")
+                    else if (this.m_strHoliday[index, 1] == "Hol")
                     {
                         str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL");
                     }
@@ -711,16 +711,16 @@ namespace NVRClient
                     // buttons can parse it back.
                     string str4 = str3 + "," + month.ToString() + "/" + day.ToString();
                     this.textBoxDate.Text = str4;
-                    this.textBoxName.Text = this.m_strHoilday[index, 3];
-                    if (this.m_strHoilday[index, 2] == "1")
+                    this.textBoxName.Text = this.m_strHoliday[index, 3];
+                    if (this.m_strHoliday[index, 2] == "1")
                     {
                         this.comboBoxSelect.Text = Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_YEAR");
                     }
-                    else if (this.m_strHoilday[index, 2] == "2")
+                    else if (this.m_strHoliday[index, 2] == "2")
                     {
                         this.comboBoxSelect.Text = Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_MONTH");
                     }
-                    else if (this.m_strHoilday[index, 2] == "3")
+                    else if (this.m_strHoliday[index, 2] == "3")
                     {
                         this.comboBoxSelect.Text = Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_WEEK");
                     }
@@ -735,7 +735,7 @@ namespace NVRClient
         /// <summary>
         /// Shows a message only for errors raised while committing a cell value.
         /// </summary>
-        private void dataGridViewHoilday_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        private void dataGridViewHoliday_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             if ((e.Exception != null) && (e.Context == DataGridViewDataErrorContexts.Commit))
             {
@@ -912,11 +912,11 @@ namespace NVRClient
 
         /// <summary>
         /// Rebuilds the holiday list and the calendar marks for one month. It does nothing until
-        /// the first file load has filled m_strHoilday.
+        /// the first file load has filled m_strHoliday.
         /// </summary>
         private void DispMonthCalendar_Month(int nInputYear, int nInputMonth)
         {
-            if (this.m_strHoilday != null)
+            if (this.m_strHoliday != null)
             {
                 if (base.InvokeRequired)
                 {
@@ -928,65 +928,65 @@ namespace NVRClient
                     // Both views are cleared first, so repeated calls do not add duplicate marks
                     // or rows.
                     this.monthCalendar1.ResetDateInfo();
-                    this.dataGridViewHoilday.Rows.Clear();
+                    this.dataGridViewHoliday.Rows.Clear();
                     List<Pabo.Calendar.DateItem> list = new List<Pabo.Calendar.DateItem>();
-                    for (int i = 0; i < this.m_strHoilday.GetLength(0); i++)
+                    for (int i = 0; i < this.m_strHoliday.GetLength(0); i++)
                     {
                         // Same MMDD split as elsewhere: "1225" gives month 12 and day 25.
-                        string str = this.m_strHoilday[i, 0].Insert(2, "-");
+                        string str = this.m_strHoliday[i, 0].Insert(2, "-");
                         string[] strArray = str.Split(new char[] { '-' });
                         int month = 0;
                         int day = 0;
                         int.TryParse(strArray[0], out month);
                         int.TryParse(strArray[1], out day);
-                        if (this.m_strHoilday[i, 2] == "1")
+                        if (this.m_strHoliday[i, 2] == "1")
                         {
-                            this.dataGridViewHoilday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_YEAR"), str, this.m_strHoilday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_YEAR"), str, this.m_strHoliday[i, 3] });
                         }
-                        else if (this.m_strHoilday[i, 2] == "2")
+                        else if (this.m_strHoliday[i, 2] == "2")
                         {
                             // A monthly holiday lists only its day; a weekly one lists its weekday
                             // label. Every holiday is listed whatever the month.
-                            this.dataGridViewHoilday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_MONTH"), strArray[1], this.m_strHoilday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_MONTH"), strArray[1], this.m_strHoliday[i, 3] });
                         }
-                        else if (this.m_strHoilday[i, 2] == "3")
+                        else if (this.m_strHoliday[i, 2] == "3")
                         {
                             string str2 = "";
-                            if (this.m_strHoilday[i, 1] == "Sun")
+                            if (this.m_strHoliday[i, 1] == "Sun")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Mon")
+                            else if (this.m_strHoliday[i, 1] == "Mon")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Tue")
+                            else if (this.m_strHoliday[i, 1] == "Tue")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Wed")
+                            else if (this.m_strHoliday[i, 1] == "Wed")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Thu")
+                            else if (this.m_strHoliday[i, 1] == "Thu")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Fri")
+                            else if (this.m_strHoliday[i, 1] == "Fri")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
                             }
-                            else if (this.m_strHoilday[i, 1] == "Sat")
+                            else if (this.m_strHoliday[i, 1] == "Sat")
                             {
                                 str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
                             }
-                            this.dataGridViewHoilday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_WEEK"), str2, this.m_strHoilday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_WEEK"), str2, this.m_strHoliday[i, 3] });
                         }
                         // Only holidays that fall in the shown month get a calendar mark. The mark
                         // colour encodes the repeat type, GreenYellow yearly, Blue monthly and
                         // Orange weekly, and monthCalendar1_DaySelected reads that type back from
                         // the colour. The two places must change together.
-                        if (this.m_strHoilday[i, 2] == "1")
+                        if (this.m_strHoliday[i, 2] == "1")
                         {
                             // February 29 is not marked in a year without it.
                             if (nInputMonth == month && day <= DateTime.DaysInMonth(nInputYear, nInputMonth))
@@ -999,7 +999,7 @@ namespace NVRClient
                                 list.Add(item);
                             }
                         }
-                        else if (this.m_strHoilday[i, 2] == "2")
+                        else if (this.m_strHoliday[i, 2] == "2")
                         {
                             // A monthly holiday is marked only when its day exists in this table's
                             // month length. For example, day 31 gets no mark in April.
@@ -1014,12 +1014,12 @@ namespace NVRClient
                                 list.Add(item2);
                             }
                         }
-                        else if (this.m_strHoilday[i, 2] == "3")
+                        else if (this.m_strHoliday[i, 2] == "3")
                         {
                             Pabo.Calendar.DateItem item3 = new Pabo.Calendar.DateItem {
                                 Date = new DateTime(nInputYear, nInputMonth, 1)
                             };
-                            string str3 = this.m_strHoilday[i, 1];
+                            string str3 = this.m_strHoliday[i, 1];
                             Pabo.Calendar.DateItem item4 = new Pabo.Calendar.DateItem {
                                 Date = new DateTime(nInputYear, nInputMonth, 1)
                             };
@@ -1245,7 +1245,7 @@ namespace NVRClient
             this.monthCalendar1 = new Pabo.Calendar.MonthCalendar();
             this.buttonHolidayRemove = new Button();
             this.buttonHolidayAdd = new Button();
-            this.dataGridViewHoilday = new DataGridView();
+            this.dataGridViewHoliday = new DataGridView();
             this.labelSubHoliday = new Label();
             this.labelSubScheduleSetting = new Label();
             this.panelScheduleSetting = new Panel();
@@ -1272,7 +1272,7 @@ namespace NVRClient
             this.dataGridViewHol = new DataGridView();
             ((ISupportInitialize)this.dataGridViewSchedule).BeginInit();
             this.panelHoliday.SuspendLayout();
-            ((ISupportInitialize)this.dataGridViewHoilday).BeginInit();
+            ((ISupportInitialize)this.dataGridViewHoliday).BeginInit();
             this.panelScheduleSetting.SuspendLayout();
             ((ISupportInitialize)this.pictureBoxEvent).BeginInit();
             ((ISupportInitialize)this.pictureBoxRecording).BeginInit();
@@ -1338,7 +1338,7 @@ namespace NVRClient
             this.panelHoliday.Controls.Add(this.monthCalendar1);
             this.panelHoliday.Controls.Add(this.buttonHolidayRemove);
             this.panelHoliday.Controls.Add(this.buttonHolidayAdd);
-            this.panelHoliday.Controls.Add(this.dataGridViewHoilday);
+            this.panelHoliday.Controls.Add(this.dataGridViewHoliday);
             this.panelHoliday.Location = new Point(40, 0x144);
             this.panelHoliday.Name = "panelHoliday";
             this.panelHoliday.Size = new Size(0x223, 0x130);
@@ -1417,17 +1417,17 @@ namespace NVRClient
             this.buttonHolidayAdd.Text = "추가";
             this.buttonHolidayAdd.UseVisualStyleBackColor = true;
             this.buttonHolidayAdd.Click += new EventHandler(this.buttonHolidayAdd_Click);
-            this.dataGridViewHoilday.AllowUserToAddRows = false;
-            this.dataGridViewHoilday.AllowUserToDeleteRows = false;
-            this.dataGridViewHoilday.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.DisplayedCells;
-            this.dataGridViewHoilday.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            this.dataGridViewHoilday.Location = new Point(0x106, 10);
-            this.dataGridViewHoilday.Name = "dataGridViewHoilday";
-            this.dataGridViewHoilday.RowTemplate.Height = 0x17;
-            this.dataGridViewHoilday.Size = new Size(0x113, 0xf2);
-            this.dataGridViewHoilday.TabIndex = 1;
-            this.dataGridViewHoilday.CellClick += new DataGridViewCellEventHandler(this.dataGridViewHoilday_CellClick);
-            this.dataGridViewHoilday.DataError += new DataGridViewDataErrorEventHandler(this.dataGridViewHoilday_DataError);
+            this.dataGridViewHoliday.AllowUserToAddRows = false;
+            this.dataGridViewHoliday.AllowUserToDeleteRows = false;
+            this.dataGridViewHoliday.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.DisplayedCells;
+            this.dataGridViewHoliday.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dataGridViewHoliday.Location = new Point(0x106, 10);
+            this.dataGridViewHoliday.Name = "dataGridViewHoliday";
+            this.dataGridViewHoliday.RowTemplate.Height = 0x17;
+            this.dataGridViewHoliday.Size = new Size(0x113, 0xf2);
+            this.dataGridViewHoliday.TabIndex = 1;
+            this.dataGridViewHoliday.CellClick += new DataGridViewCellEventHandler(this.dataGridViewHoliday_CellClick);
+            this.dataGridViewHoliday.DataError += new DataGridViewDataErrorEventHandler(this.dataGridViewHoliday_DataError);
             this.labelSubHoliday.Anchor = AnchorStyles.Top;
             this.labelSubHoliday.AutoSize = true;
             this.labelSubHoliday.BackColor = Color.Transparent;
@@ -1661,7 +1661,7 @@ namespace NVRClient
             ((ISupportInitialize)this.dataGridViewSchedule).EndInit();
             this.panelHoliday.ResumeLayout(false);
             this.panelHoliday.PerformLayout();
-            ((ISupportInitialize)this.dataGridViewHoilday).EndInit();
+            ((ISupportInitialize)this.dataGridViewHoliday).EndInit();
             this.panelScheduleSetting.ResumeLayout(false);
             this.panelScheduleSetting.PerformLayout();
             ((ISupportInitialize)this.pictureBoxEvent).EndInit();
@@ -1745,7 +1745,7 @@ namespace NVRClient
                     {
                         // The array is sized from the child count of the first hoilday element.
                         // Later elements write into the same rows starting at 0.
-                        this.m_strHoilday = new string[node2.ChildNodes.Count, 4];
+                        this.m_strHoliday = new string[node2.ChildNodes.Count, 4];
                     }
                     for (int k = 0; k < node2.ChildNodes.Count; k++)
                     {
@@ -1753,10 +1753,10 @@ namespace NVRClient
                         // "Mon_0315_1" gives weekday "Mon", date "0315" and repeat type "1". An
                         // element name with fewer than three parts makes the indexing below throw.
                         string[] strArray4 = node2.ChildNodes[k].Name.ToString().Split(new char[] { '_' });
-                        this.m_strHoilday[k, 0] = strArray4[1];
-                        this.m_strHoilday[k, 1] = strArray4[0];
-                        this.m_strHoilday[k, 2] = strArray4[2];
-                        this.m_strHoilday[k, 3] = node2.ChildNodes[k].InnerText;
+                        this.m_strHoliday[k, 0] = strArray4[1];
+                        this.m_strHoliday[k, 1] = strArray4[0];
+                        this.m_strHoliday[k, 2] = strArray4[2];
+                        this.m_strHoliday[k, 3] = node2.ChildNodes[k].InnerText;
                     }
                     num2++;
                 }
@@ -1847,9 +1847,9 @@ namespace NVRClient
                 // There is no break, so the last matching holiday wins. An entry matches on month
                 // and day, or on day alone, or on weekday alone, so a monthly or weekly entry can
                 // supply the name for a yearly date.
-                for (int i = 0; i < this.m_strHoilday.GetLength(0); i++)
+                for (int i = 0; i < this.m_strHoliday.GetLength(0); i++)
                 {
-                    string str3 = this.m_strHoilday[i, 0].Insert(2, "-");
+                    string str3 = this.m_strHoliday[i, 0].Insert(2, "-");
                     string[] strArray = str3.Split(new char[] { '-' });
                     int num2 = 0;
                     int num3 = 0;
@@ -1857,15 +1857,15 @@ namespace NVRClient
                     int.TryParse(strArray[1], out num3);
                     if ((num2 == dateInfo[0].Date.Month) && (num3 == dateInfo[0].Date.Day))
                     {
-                        this.textBoxName.Text = this.m_strHoilday[i, 3];
+                        this.textBoxName.Text = this.m_strHoliday[i, 3];
                     }
                     else if (num3 == dateInfo[0].Date.Day)
                     {
-                        this.textBoxName.Text = this.m_strHoilday[i, 3];
+                        this.textBoxName.Text = this.m_strHoliday[i, 3];
                     }
-                    else if (dateInfo[0].Date.DayOfWeek.ToString().Substring(0, 3) == this.m_strHoilday[i, 1])
+                    else if (dateInfo[0].Date.DayOfWeek.ToString().Substring(0, 3) == this.m_strHoliday[i, 1])
                     {
-                        this.textBoxName.Text = this.m_strHoilday[i, 3];
+                        this.textBoxName.Text = this.m_strHoliday[i, 3];
                     }
                 }
                 this.buttonHolidayAdd.Enabled = false;
@@ -2009,9 +2009,9 @@ namespace NVRClient
         {
             bool flag = false;
             int index = -1;
-            for (int i = 0; i < this.dataGridViewHoilday.Rows.Count; i++)
+            for (int i = 0; i < this.dataGridViewHoliday.Rows.Count; i++)
             {
-                if (this.dataGridViewHoilday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
+                if (this.dataGridViewHoliday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
                 {
                     flag = true;
                     index = i;
@@ -2025,12 +2025,12 @@ namespace NVRClient
                 this.buttonHolidayRemove.Enabled = true;
                 if (index >= 0)
                 {
-                    this.dataGridViewHoilday.Rows[index].Selected = true;
+                    this.dataGridViewHoliday.Rows[index].Selected = true;
                 }
             }
             else
             {
-                this.dataGridViewHoilday.ClearSelection();
+                this.dataGridViewHoliday.ClearSelection();
                 this.buttonHolidayAdd.Enabled = true;
                 this.buttonHolidayEdit.Enabled = false;
                 this.buttonHolidayRemove.Enabled = false;
@@ -2165,9 +2165,9 @@ namespace NVRClient
             {
                 // Names are unique across the list because the list click and the name box both
                 // find a holiday by its name.
-                for (int i = 0; i < this.dataGridViewHoilday.Rows.Count; i++)
+                for (int i = 0; i < this.dataGridViewHoliday.Rows.Count; i++)
                 {
-                    if (this.dataGridViewHoilday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
+                    if (this.dataGridViewHoliday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
                     {
                         TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG_INPUT_HOLIDAY_NAME_ALREADY"));
                         return;

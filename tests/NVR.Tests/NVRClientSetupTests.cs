@@ -247,25 +247,25 @@ namespace NVR.Tests
                         Field<TextBox>(page, "textBoxName").Text = "Spring";
                         Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 0;
                         Field<Button>(page, "buttonHolidayAdd").PerformClick();
-                        Assert.True(WaitFor(() => holidays() == key + "1=Spring" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 1, 30));
+                        Assert.True(WaitFor(() => holidays() == key + "1=Spring" && Field<DataGridView>(page, "dataGridViewHoliday").Rows.Count == 1, 30));
                         Field<Button>(page, "buttonHolidayAdd").PerformClick();
                         Assert.Equal("A holiday with this name already exists.", dialogs.Messages.Single());
-                        Call(page, "dataGridViewHoilday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
+                        Call(page, "dataGridViewHoliday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
                         Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 2;
                         Field<Button>(page, "buttonHolidayEdit").PerformClick();
                         Assert.True(WaitFor(() => holidays() == key + "3=Spring", 30));
                         Field<Button>(page, "buttonHolidayRemove").PerformClick();
-                        Assert.True(WaitFor(() => holidays() == "" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 0, 30));
+                        Assert.True(WaitFor(() => holidays() == "" && Field<DataGridView>(page, "dataGridViewHoliday").Rows.Count == 0, 30));
 
                         // A yearly holiday on February 29, listed and clicked in a year without it, and its month shown.
                         Field<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(new DateTime(2028, 2, 29));
                         Field<TextBox>(page, "textBoxName").Text = "Leap";
                         Field<ComboBox>(page, "comboBoxSelect").SelectedIndex = 0;
                         Field<Button>(page, "buttonHolidayAdd").PerformClick();
-                        Assert.True(WaitFor(() => holidays() == "Tue_0229_1=Leap" && Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count == 1, 30));
-                        Call(page, "dataGridViewHoilday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
+                        Assert.True(WaitFor(() => holidays() == "Tue_0229_1=Leap" && Field<DataGridView>(page, "dataGridViewHoliday").Rows.Count == 1, 30));
+                        Call(page, "dataGridViewHoliday_CellClick", null, new DataGridViewCellEventArgs(0, 0));
                         Field<Pabo.Calendar.MonthCalendar>(page, "monthCalendar1").SelectDate(new DateTime(2027, 2, 1));
-                        Assert.Equal(1, Field<DataGridView>(page, "dataGridViewHoilday").Rows.Count);
+                        Assert.Equal(1, Field<DataGridView>(page, "dataGridViewHoliday").Rows.Count);
                     });
             }
         }
