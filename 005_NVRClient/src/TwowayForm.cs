@@ -28,7 +28,7 @@ namespace NVRClient
         private EventWaitHandle inputEvent = new ManualResetEvent(false);
 
         private Camera camera;
-        private bool bNoMicDevice;
+        private bool bMicDevice;
 
         public TwowayForm()
         {
@@ -66,7 +66,7 @@ namespace NVRClient
                     tbStatus.Text = device.FriendlyName;
                     // Set for each device found; stays false when none is found or enumeration
                     // throws.
-                    bNoMicDevice = true;
+                    bMicDevice = true;
                     DebugView.Out(" LoadWasapiDevices() FriendlyName {0}" + device.FriendlyName);
                 }
                 if (devices.Count == 0)
@@ -102,8 +102,8 @@ namespace NVRClient
                 camera = c;
             }
 
-            // bNoMicDevice is true only when at least one capture device was found.
-            if (!bNoMicDevice)
+            // bMicDevice is true only when at least one capture device was found.
+            if (!bMicDevice)
                 return;
 
             if (camera != null)
@@ -164,7 +164,7 @@ namespace NVRClient
                 }
                 btnConnect.Enabled = true;
             }
-            if (!bNoMicDevice)
+            if (!bMicDevice)
                 tbStatus.Text += Environment.NewLine + string.Format(_ResourceManager.GetString("TW_MSG7"), camera.Name);
         }
 

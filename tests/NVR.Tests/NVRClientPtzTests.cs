@@ -213,7 +213,7 @@ namespace NVR.Tests
 
                     // Mono has no WASAPI: the form finds no microphone. Here it is given one, as
                     // LoadWasapiDevices does when it finds a device.
-                    typeof(TwowayForm).GetField("bNoMicDevice", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tw, true);
+                    typeof(TwowayForm).GetField("bMicDevice", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tw, true);
                     connect.Enabled = Field<Button>(tw, "btnDisconnect").Enabled = true;
                     tw.SetCamera(front);
                     Assert.True(WaitFor(() => status.Text == "Two-way audio opened for Front", 10));
