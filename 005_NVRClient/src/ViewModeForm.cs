@@ -13,11 +13,11 @@ namespace NVRClient
         private Button btnView6;
         private Button btnView8;
         private Button btnView9;
-        private Button btnview10;
+        private Button btnView10;
         private Button btnView12;
         private Button btnView16;
-        private Button button1;
-        private Button button2;
+        private Button btnView25;
+        private Button btnView32;
 
         public event EventHandler Event_SelectedLayout;
 
@@ -70,11 +70,11 @@ namespace NVRClient
             this.btnView6 = new System.Windows.Forms.Button();
             this.btnView8 = new System.Windows.Forms.Button();
             this.btnView9 = new System.Windows.Forms.Button();
-            this.btnview10 = new System.Windows.Forms.Button();
+            this.btnView10 = new System.Windows.Forms.Button();
             this.btnView12 = new System.Windows.Forms.Button();
             this.btnView16 = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.btnView25 = new System.Windows.Forms.Button();
+            this.btnView32 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // btnView1
@@ -132,16 +132,16 @@ namespace NVRClient
             this.btnView9.UseVisualStyleBackColor = true;
             this.btnView9.Click += new System.EventHandler(this.btnView_Click);
             // 
-            // btnview10
+            // btnView10
             // 
-            this.btnview10.Location = new System.Drawing.Point(222, 4);
-            this.btnview10.Name = "btnview10";
-            this.btnview10.Size = new System.Drawing.Size(36, 23);
-            this.btnview10.TabIndex = 0;
-            this.btnview10.Tag = "10";
-            this.btnview10.Text = "10";
-            this.btnview10.UseVisualStyleBackColor = true;
-            this.btnview10.Click += new System.EventHandler(this.btnView_Click);
+            this.btnView10.Location = new System.Drawing.Point(222, 4);
+            this.btnView10.Name = "btnView10";
+            this.btnView10.Size = new System.Drawing.Size(36, 23);
+            this.btnView10.TabIndex = 0;
+            this.btnView10.Tag = "10";
+            this.btnView10.Text = "10";
+            this.btnView10.UseVisualStyleBackColor = true;
+            this.btnView10.Click += new System.EventHandler(this.btnView_Click);
             // 
             // btnView12
             // 
@@ -165,27 +165,27 @@ namespace NVRClient
             this.btnView16.UseVisualStyleBackColor = true;
             this.btnView16.Click += new System.EventHandler(this.btnView_Click);
             // 
-            // button1
+            // btnView25
             // 
-            this.button1.Location = new System.Drawing.Point(348, 4);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(36, 23);
-            this.button1.TabIndex = 0;
-            this.button1.Tag = "25";
-            this.button1.Text = "25";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.btnView_Click);
+            this.btnView25.Location = new System.Drawing.Point(348, 4);
+            this.btnView25.Name = "btnView25";
+            this.btnView25.Size = new System.Drawing.Size(36, 23);
+            this.btnView25.TabIndex = 0;
+            this.btnView25.Tag = "25";
+            this.btnView25.Text = "25";
+            this.btnView25.UseVisualStyleBackColor = true;
+            this.btnView25.Click += new System.EventHandler(this.btnView_Click);
             // 
-            // button2
+            // btnView32
             // 
-            this.button2.Location = new System.Drawing.Point(391, 4);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(36, 23);
-            this.button2.TabIndex = 0;
-            this.button2.Tag = "32";
-            this.button2.Text = "32";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.btnView_Click);
+            this.btnView32.Location = new System.Drawing.Point(391, 4);
+            this.btnView32.Name = "btnView32";
+            this.btnView32.Size = new System.Drawing.Size(36, 23);
+            this.btnView32.TabIndex = 0;
+            this.btnView32.Tag = "32";
+            this.btnView32.Text = "32";
+            this.btnView32.UseVisualStyleBackColor = true;
+            this.btnView32.Click += new System.EventHandler(this.btnView_Click);
             // 
             // ViewModeForm
             // 
@@ -193,11 +193,11 @@ namespace NVRClient
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.DimGray;
             this.ClientSize = new System.Drawing.Size(436, 31);
-            this.Controls.Add(this.button2);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnView32);
+            this.Controls.Add(this.btnView25);
             this.Controls.Add(this.btnView16);
             this.Controls.Add(this.btnView12);
-            this.Controls.Add(this.btnview10);
+            this.Controls.Add(this.btnView10);
             this.Controls.Add(this.btnView9);
             this.Controls.Add(this.btnView8);
             this.Controls.Add(this.btnView6);
