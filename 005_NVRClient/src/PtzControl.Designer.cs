@@ -60,14 +60,14 @@ namespace NVRClient
             this.btnPresetDel = new System.Windows.Forms.Button();
             this.btnPresetSet = new System.Windows.Forms.Button();
             this.cbPtzPreset = new System.Windows.Forms.ComboBox();
-            this.cbPatten = new System.Windows.Forms.ComboBox();
+            this.cbPattern = new System.Windows.Forms.ComboBox();
             this.btnSwingRun = new System.Windows.Forms.Button();
-            this.btnPattenRun = new System.Windows.Forms.Button();
-            this.btnPattenStop = new System.Windows.Forms.Button();
+            this.btnPatternRun = new System.Windows.Forms.Button();
+            this.btnPatternStop = new System.Windows.Forms.Button();
             this.cbSwing = new System.Windows.Forms.ComboBox();
             this.btnGroupRun = new System.Windows.Forms.Button();
             this.cbGroup = new System.Windows.Forms.ComboBox();
-            this.btnPattenRecord = new System.Windows.Forms.Button();
+            this.btnPatternRecord = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
             this.pictureBox1.SuspendLayout();
             this.panel2.SuspendLayout();
@@ -439,14 +439,14 @@ namespace NVRClient
             this.cbPtzPreset.TabIndex = 1;
             this.cbPtzPreset.SelectedIndexChanged += new System.EventHandler(this.cbPtzPreset_SelectedIndexChanged);
             // 
-            // cbPatten
+            // cbPattern
             // 
-            this.cbPatten.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cbPatten.FormattingEnabled = true;
-            this.cbPatten.Location = new System.Drawing.Point(76, 100);
-            this.cbPatten.Name = "cbPatten";
-            this.cbPatten.Size = new System.Drawing.Size(106, 20);
-            this.cbPatten.TabIndex = 12;
+            this.cbPattern.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbPattern.FormattingEnabled = true;
+            this.cbPattern.Location = new System.Drawing.Point(76, 100);
+            this.cbPattern.Name = "cbPattern";
+            this.cbPattern.Size = new System.Drawing.Size(106, 20);
+            this.cbPattern.TabIndex = 12;
             // 
             // btnSwingRun
             // 
@@ -458,25 +458,25 @@ namespace NVRClient
             this.btnSwingRun.UseVisualStyleBackColor = true;
             this.btnSwingRun.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
             // 
-            // btnPattenRun
+            // btnPatternRun
             // 
-            this.btnPattenRun.Image = ((System.Drawing.Image)(resources.GetObject("btnPattenRun.Image")));
-            this.btnPattenRun.Location = new System.Drawing.Point(142, 125);
-            this.btnPattenRun.Name = "btnPattenRun";
-            this.btnPattenRun.Size = new System.Drawing.Size(40, 23);
-            this.btnPattenRun.TabIndex = 14;
-            this.btnPattenRun.UseVisualStyleBackColor = true;
-            this.btnPattenRun.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
+            this.btnPatternRun.Image = ((System.Drawing.Image)(resources.GetObject("btnPatternRun.Image")));
+            this.btnPatternRun.Location = new System.Drawing.Point(142, 125);
+            this.btnPatternRun.Name = "btnPatternRun";
+            this.btnPatternRun.Size = new System.Drawing.Size(40, 23);
+            this.btnPatternRun.TabIndex = 14;
+            this.btnPatternRun.UseVisualStyleBackColor = true;
+            this.btnPatternRun.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
             // 
-            // btnPattenStop
+            // btnPatternStop
             // 
-            this.btnPattenStop.Image = ((System.Drawing.Image)(resources.GetObject("btnPattenStop.Image")));
-            this.btnPattenStop.Location = new System.Drawing.Point(97, 125);
-            this.btnPattenStop.Name = "btnPattenStop";
-            this.btnPattenStop.Size = new System.Drawing.Size(40, 23);
-            this.btnPattenStop.TabIndex = 15;
-            this.btnPattenStop.UseVisualStyleBackColor = true;
-            this.btnPattenStop.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
+            this.btnPatternStop.Image = ((System.Drawing.Image)(resources.GetObject("btnPatternStop.Image")));
+            this.btnPatternStop.Location = new System.Drawing.Point(97, 125);
+            this.btnPatternStop.Name = "btnPatternStop";
+            this.btnPatternStop.Size = new System.Drawing.Size(40, 23);
+            this.btnPatternStop.TabIndex = 15;
+            this.btnPatternStop.UseVisualStyleBackColor = true;
+            this.btnPatternStop.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
             // 
             // cbSwing
             // 
@@ -508,27 +508,27 @@ namespace NVRClient
             this.cbGroup.TabIndex = 20;
             this.cbGroup.SelectedIndexChanged += new System.EventHandler(this.cbGroup_SelectedIndexChanged);
             // 
-            // btnPattenRecord
+            // btnPatternRecord
             // 
-            this.btnPattenRecord.Image = ((System.Drawing.Image)(resources.GetObject("btnPattenRecord.Image")));
-            this.btnPattenRecord.Location = new System.Drawing.Point(51, 125);
-            this.btnPattenRecord.Name = "btnPattenRecord";
-            this.btnPattenRecord.Size = new System.Drawing.Size(40, 23);
-            this.btnPattenRecord.TabIndex = 16;
-            this.btnPattenRecord.UseVisualStyleBackColor = true;
-            this.btnPattenRecord.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
+            this.btnPatternRecord.Image = ((System.Drawing.Image)(resources.GetObject("btnPatternRecord.Image")));
+            this.btnPatternRecord.Location = new System.Drawing.Point(51, 125);
+            this.btnPatternRecord.Name = "btnPatternRecord";
+            this.btnPatternRecord.Size = new System.Drawing.Size(40, 23);
+            this.btnPatternRecord.TabIndex = 16;
+            this.btnPatternRecord.UseVisualStyleBackColor = true;
+            this.btnPatternRecord.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanTiltCmd);
             // 
             // panel1
             // 
             this.panel1.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("panel1.BackgroundImage")));
-            this.panel1.Controls.Add(this.btnPattenRecord);
+            this.panel1.Controls.Add(this.btnPatternRecord);
             this.panel1.Controls.Add(this.cbGroup);
             this.panel1.Controls.Add(this.btnGroupRun);
             this.panel1.Controls.Add(this.cbSwing);
-            this.panel1.Controls.Add(this.btnPattenStop);
-            this.panel1.Controls.Add(this.btnPattenRun);
+            this.panel1.Controls.Add(this.btnPatternStop);
+            this.panel1.Controls.Add(this.btnPatternRun);
             this.panel1.Controls.Add(this.btnSwingRun);
-            this.panel1.Controls.Add(this.cbPatten);
+            this.panel1.Controls.Add(this.cbPattern);
             this.panel1.Controls.Add(this.cbPtzPreset);
             this.panel1.Controls.Add(this.btnPresetSet);
             this.panel1.Controls.Add(this.btnPresetDel);
@@ -603,14 +603,14 @@ namespace NVRClient
         private System.Windows.Forms.Button btnPresetDel;
         private System.Windows.Forms.Button btnPresetSet;
         private System.Windows.Forms.ComboBox cbPtzPreset;
-        private System.Windows.Forms.ComboBox cbPatten;
+        private System.Windows.Forms.ComboBox cbPattern;
         private System.Windows.Forms.Button btnSwingRun;
-        private System.Windows.Forms.Button btnPattenRun;
-        private System.Windows.Forms.Button btnPattenStop;
+        private System.Windows.Forms.Button btnPatternRun;
+        private System.Windows.Forms.Button btnPatternStop;
         private System.Windows.Forms.ComboBox cbSwing;
         private System.Windows.Forms.Button btnGroupRun;
         private System.Windows.Forms.ComboBox cbGroup;
-        private System.Windows.Forms.Button btnPattenRecord;
+        private System.Windows.Forms.Button btnPatternRecord;
         private System.Windows.Forms.Panel panel1;
 
     }

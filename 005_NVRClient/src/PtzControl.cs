@@ -49,9 +49,9 @@ namespace NVRClient
             // 初始化运动轨迹
             for (int i = 1; i <= 4; i++)
             {
-                this.cbPatten.Items.Add(i.ToString());
+                this.cbPattern.Items.Add(i.ToString());
             }
-            this.cbPatten.SelectedIndex = 0;
+            this.cbPattern.SelectedIndex = 0;
 
             // 初始化速度组
             for (int i = 1; i <= 8; i++)
@@ -315,22 +315,22 @@ namespace NVRClient
                 {
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_PRESET_GOTO;
                 }
-                else if (btnPattenRecord.Equals(sender))
+                else if (btnPatternRecord.Equals(sender))
                 {
                     //开始记录
-                    pr = this.cbPatten.SelectedIndex + 1;
+                    pr = this.cbPattern.SelectedIndex + 1;
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_PATTEN_RECORD;
                 }
-                else if (btnPattenStop.Equals(sender))
+                else if (btnPatternStop.Equals(sender))
                 {
                     // For the pattern record, stop and run buttons, pr carries the 1-based pattern
                     // number (1 to 4) in place of the preset number.
-                    pr = this.cbPatten.SelectedIndex + 1;
+                    pr = this.cbPattern.SelectedIndex + 1;
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_PATTEN_RECORD_STOP;
                 }
-                else if (btnPattenRun.Equals(sender))
+                else if (btnPatternRun.Equals(sender))
                 {
-                    pr = this.cbPatten.SelectedIndex + 1;
+                    pr = this.cbPattern.SelectedIndex + 1;
                     nCmd = (int)QUADANO_CommandType.QUADANO_CMD_PATTEN_RECORD_RUN;
                 }
                 else if (btnSwingRun.Equals(sender))
