@@ -17,7 +17,7 @@ namespace NVRClient
     /// </summary>
     public enum NVRClient_UserRight
     {
-        NVRCLIENT_USERRIGHT_DEVICE_SETUP = 0,     // SetupDevice passes 0
+        NVRCLIENT_USERRIGHT_DEVICE_SETUP = 0,     // SetupDevice's Add, Edit, Remove and Search
         NVRCLIENT_USERRIGHT_PTZ_CAMERA = 1,
     }
 }

@@ -569,7 +569,7 @@ namespace NVRClient
                     }
                     this.timerRecording.Start();
                     return;
-                case 1236:
+                case (int)NetRS.CMD_LIST.CMD_CHANGE_USER_4WIN_PROCESS:
                     // This reply reloads user.xml, not device.xml.
                     this.main.SelectedServer.RequestXml = "user.xml";
                     this.main.netCmd.Send_RelayCommand(this.main.SelectedServer, "1002user.xml");
@@ -811,7 +811,7 @@ namespace NVRClient
         /// </summary>
         private void button_Add_Click(object sender, EventArgs e)
         {
-            if (!this.main.CheckPermissionServer(this.main.SelectedServer, 0))
+            if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
                 return;
             }
@@ -1222,7 +1222,7 @@ namespace NVRClient
         /// </summary>
         private void buttonCameraSearch_Click(object sender, EventArgs e)
         {
-            if (!this.main.CheckPermissionServer(this.main.SelectedServer, 0))
+            if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
                 return;
             }
@@ -1245,7 +1245,7 @@ namespace NVRClient
         /// </summary>
         private void button_Remove_Click_1(object sender, EventArgs e)
         {
-            if (!this.main.CheckPermissionServer(this.main.SelectedServer, 0))
+            if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
                 return;
             }
@@ -1288,7 +1288,7 @@ namespace NVRClient
         /// </summary>
         private void button_Edit_Click_1(object sender, EventArgs e)
         {
-            if (!this.main.CheckPermissionServer(this.main.SelectedServer, 0))
+            if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
                 return;
             }
