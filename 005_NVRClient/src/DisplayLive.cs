@@ -522,7 +522,7 @@ namespace NVRClient
 
                         Camera camera = l.camera;
                         // EmergencyMask has one bit per camera at bit No - 1, so camera 3 is 0x4.
-                        uint cammask = (uint)((uint)0x1 << (camera.No - 1));
+                        uint cammask = (uint)0x1 << (camera.No - 1);
                         if (camera.Emergency)
                             camera.server.EmergencyMask |= cammask;
                         else
@@ -1552,7 +1552,7 @@ namespace NVRClient
                 // For the 548x449 designer size in 4-tile mode, w is 274 and h is 224, so tile
                 // {1,0,1,1} becomes (274,0,273,223). The minus one leaves a one-pixel gap between
                 // neighbours.
-                Rectangle r = new Rectangle(((int)(rc[i, 0]) * w), ((int)(rc[i, 1]) * h), ((int)(rc[i, 2]) * w) - 1, ((int)(rc[i, 3]) * h) - 1);
+                Rectangle r = new Rectangle((rc[i, 0] * w), (rc[i, 1] * h), (rc[i, 2] * w) - 1, (rc[i, 3] * h) - 1);
                 rectList.Add(r);
             }
             return;

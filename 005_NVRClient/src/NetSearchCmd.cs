@@ -90,18 +90,18 @@ namespace NVRClient
             //delegate
             connectResult = new ConnectResult(CB_ConnectResult);
             MediaRS.SetCB_ConnectResult(connectResult);
-            gc_connectResult = GCHandle.Alloc((object)connectResult);
+            gc_connectResult = GCHandle.Alloc(connectResult);
 
             disconnectResult = new DisconnectResult(CB_DisconnectResult);
             MediaRS.SetCB_Disconnected(disconnectResult);
-            gc_disconnectResult = GCHandle.Alloc((object)disconnectResult);
+            gc_disconnectResult = GCHandle.Alloc(disconnectResult);
 
             relayCommand = new RelayCommand(CB_RelayCommand);
             relayRecordData = new RelayRecordData(CB_RelayRecordData);
             MediaRS.SetCB_RelayCommand(relayCommand);
             MediaRS.SetCB_RelayRecordData(relayRecordData);
-            gc_relayCommand = GCHandle.Alloc((object)relayCommand);
-            gc_relayRecordData = GCHandle.Alloc((object)relayRecordData);
+            gc_relayCommand = GCHandle.Alloc(relayCommand);
+            gc_relayRecordData = GCHandle.Alloc(relayRecordData);
 
             return true;
         }
@@ -127,7 +127,7 @@ namespace NVRClient
             NVR_PW = s.ServerPW.ToCharArray();
 
             DebugView.Out("Try Connect to NVRMedia....." + s.ToString());
-            s.SockIdxMedia = MediaRS.ConnectMediaServer(NVR_IP, NVR_ID, NVR_PW, s.Port + (uint)2);
+            s.SockIdxMedia = MediaRS.ConnectMediaServer(NVR_IP, NVR_ID, NVR_PW, s.Port + 2);
         }
 
         /// <summary>

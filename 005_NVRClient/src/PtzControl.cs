@@ -163,8 +163,8 @@ namespace NVRClient
             }
             // Speed indexes 0..7 map to 8, 16, ... 64, in steps of 8. They are sent with every
             // command from this handler, movement or not.
-            int ps = 8*(int)(cbPanSpeed.SelectedIndex + 1);
-            int ts = 8*(int)(cbTiltSpeed.SelectedIndex + 1);
+            int ps = 8*(cbPanSpeed.SelectedIndex + 1);
+            int ts = 8*(cbTiltSpeed.SelectedIndex + 1);
             int pr = 0;
             // Each item's text is the preset number itself, 1 to 128, so pr defaults to the
             // selected preset.

@@ -20,7 +20,7 @@ namespace NVRClient.Ptz
 				url += ":" + camera.Port.ToString();
 			}
 
-			string subUrl = cmd[0] == (char)'/' ? cmd : (char)'/' + cmd;
+			string subUrl = cmd[0] == '/' ? cmd : '/' + cmd;
 
 			HttpWebResponse response = null;
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url + subUrl);
