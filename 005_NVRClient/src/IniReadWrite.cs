@@ -21,7 +21,7 @@ namespace NVRClient
             if (!File.Exists(iniPath)) return null;
             StringBuilder temp = new StringBuilder(255);
             // Values longer than the 255-character buffer come back cut short.
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, iniPath);
+            GetPrivateProfileString(Section, Key, "", temp, 255, iniPath);
             return temp.ToString();
         }
 

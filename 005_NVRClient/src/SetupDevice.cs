@@ -590,8 +590,7 @@ namespace NVRClient
                 base.Invoke(method, new object[] { path });
                 return;
             }
-            string strPath = path;
-            this.xmlDoc.Load(strPath);
+            this.xmlDoc.Load(path);
             // Every device element must have all twelve child elements named in m_strXMLNode. A
             // missing one makes node[...] null, and InnerText throws.
             XmlNodeList nodeList = this.xmlDoc.SelectNodes("/devices/device");

@@ -230,10 +230,8 @@ namespace NVRClient
             }
             else
             {
-                string strPath = path;
-
                 // A missing or malformed file throws here, and the exception reaches the caller.
-                xmlDoc.Load(strPath);
+                xmlDoc.Load(path);
 
                 XmlNodeList nodeList;
                 nodeList = xmlDoc.SelectNodes("/system");

@@ -1687,8 +1687,7 @@ namespace NVRClient
             }
             else
             {
-                string filename = path;
-                this.xmlDoc.Load(filename);
+                this.xmlDoc.Load(path);
                 XmlNodeList list = this.xmlDoc.SelectNodes("/schedules/schedule");
                 int num = this.m_nSchedulesInfoCount;
                 string[] strArray = new string[list.Count];
@@ -1780,8 +1779,7 @@ namespace NVRClient
         /// </summary>
         private void monthCalendar1_DaySelected(object sender, Pabo.Calendar.DaySelectedEventArgs e)
         {
-            Pabo.Calendar.DaySelectedEventArgs args = e;
-            DateTime time = DateTime.Parse(args.Days[0]);
+            DateTime time = DateTime.Parse(e.Days[0]);
             string str = "";
             if (time.DayOfWeek.ToString().Substring(0, 3) == "Sun")
             {
@@ -1819,8 +1817,7 @@ namespace NVRClient
             // A weekday label containing either character would break that parse.
             string str2 = str + "," + time.Month.ToString() + "/" + time.Day.ToString();
             this.textBoxDate.Text = str2;
-            Pabo.Calendar.DateItem[] dateInfo = new Pabo.Calendar.DateItem[5];
-            dateInfo = this.monthCalendar1.GetDateInfo(time);
+            Pabo.Calendar.DateItem[] dateInfo = this.monthCalendar1.GetDateInfo(time);
             // An unmarked day offers only Add and clears the form.
             if (dateInfo.GetLength(0) == 0)
             {
@@ -1879,10 +1876,9 @@ namespace NVRClient
         /// </summary>
         private void monthCalendar1_MonthChanged(object sender, Pabo.Calendar.MonthChangedEventArgs e)
         {
-            Pabo.Calendar.MonthChangedEventArgs args = e;
-            this.m_nSelectYear = args.Year;
-            this.m_nSelectMonth = args.Month;
-            this.DispMonthCalendar_Month(args.Year, args.Month);
+            this.m_nSelectYear = e.Year;
+            this.m_nSelectMonth = e.Month;
+            this.DispMonthCalendar_Month(e.Year, e.Month);
         }
 
         private void radioButtonEvent_CheckedChanged(object sender, EventArgs e)
@@ -1922,11 +1918,10 @@ namespace NVRClient
         private void ScheduleResize()
         {
             int num = 0x19;
-            int width = num;
             for (int i = 1; i < this.dataGridViewSchedule.Columns.Count; i++)
             {
-                this.dataGridViewSchedule.Columns[i].Width = width;
-                this.dataGridViewHol.Columns[i].Width = width;
+                this.dataGridViewSchedule.Columns[i].Width = num;
+                this.dataGridViewHol.Columns[i].Width = num;
             }
             int num3 = this.dataGridViewSchedule.Size.Width;
             for (int j = 0; j < this.dataGridViewSchedule.Columns.Count; j++)

@@ -527,9 +527,7 @@ namespace NVRClient
             }
             else
             {
-                string filepath = path;
-
-                xmlDoc.Load(filepath);
+                xmlDoc.Load(path);
 
                 XmlNodeList xmlNode = xmlDoc.SelectNodes("/User/UserData");
 

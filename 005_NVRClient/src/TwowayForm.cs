@@ -208,12 +208,10 @@ namespace NVRClient
 
             string message = "1218" + c.No.ToString("00");
 
-            int dataSize = nSize;
-
             int destIndex = 0;
             byte[] bytesMsg = Encoding.UTF8.GetBytes(message);
             // Length is in machine byte order, which is little-endian on Windows PCs.
-            byte[] dataSizes = System.BitConverter.GetBytes(dataSize);
+            byte[] dataSizes = System.BitConverter.GetBytes(nSize);
 
             // Digits are one byte each in UTF-8, so message.Length equals the byte count.
             Array.Copy(bytesMsg, 0, sendBuffer, 0, message.Length);
