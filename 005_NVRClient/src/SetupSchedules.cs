@@ -371,55 +371,55 @@ namespace NVRClient
             }
             else
             {
-                int columnIndex;
+                int rowIndex;
                 int num2;
                 string pValue = "";
                 string str2 = "";
                 string str3 = "";
-                for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Rows.Count; columnIndex++)
+                for (rowIndex = 0; rowIndex < this.dataGridViewSchedule.Rows.Count; rowIndex++)
                 {
                     for (num2 = 0; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
                     {
                         if (num2 == 0)
                         {
-                            if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                            if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                             {
                                 str2 = str2 + "&W1=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                             {
                                 str2 = str2 + "&W2=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                             {
                                 str2 = str2 + "&W3=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                             {
                                 str2 = str2 + "&W4=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                             {
                                 str2 = str2 + "&W5=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                             {
                                 str2 = str2 + "&W6=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                             {
                                 str2 = str2 + "&W7=";
                             }
                         }
-                        else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor == Color.Orange)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.Orange)
                         {
                             str2 = str2 + "1";
                         }
-                        else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor == Color.GreenYellow)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.GreenYellow)
                         {
                             str2 = str2 + "2";
                         }
-                        else if (this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor == Color.Gray)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.Gray)
                         {
                             str2 = str2 + "3";
                         }
@@ -1066,35 +1066,35 @@ namespace NVRClient
                 int num3 = -1;
                 DateTime now = DateTime.Now;
                 int hour = now.Hour;
-                string trueValue = now.DayOfWeek.ToString();
-                trueValue = trueValue.Substring(0, 3);
+                string dayName = now.DayOfWeek.ToString();
+                dayName = dayName.Substring(0, 3);
                 // Maps today to its index in data: Sun is 2 through Sat is 8. DayOfWeek names are
                 // English in every culture, so the three-letter compare does not depend on locale.
-                if (trueValue == "Sun")
+                if (dayName == "Sun")
                 {
                     num3 = 2;
                 }
-                else if (trueValue == "Mon")
+                else if (dayName == "Mon")
                 {
                     num3 = 3;
                 }
-                else if (trueValue == "Tue")
+                else if (dayName == "Tue")
                 {
                     num3 = 4;
                 }
-                else if (trueValue == "Wed")
+                else if (dayName == "Wed")
                 {
                     num3 = 5;
                 }
-                else if (trueValue == "Thu")
+                else if (dayName == "Thu")
                 {
                     num3 = 6;
                 }
-                else if (trueValue == "Fri")
+                else if (dayName == "Fri")
                 {
                     num3 = 7;
                 }
-                else if (trueValue == "Sat")
+                else if (dayName == "Sat")
                 {
                     num3 = 8;
                 }
@@ -2002,18 +2002,18 @@ namespace NVRClient
         /// </summary>
         private void textBoxName_TextChanged(object sender, EventArgs e)
         {
-            bool flag = false;
+            bool bFound = false;
             int index = -1;
             for (int i = 0; i < this.dataGridViewHoliday.Rows.Count; i++)
             {
                 if (this.dataGridViewHoliday.Rows[i].Cells[2].Value.ToString() == this.textBoxName.Text)
                 {
-                    flag = true;
+                    bFound = true;
                     index = i;
                     break;
                 }
             }
-            if (flag)
+            if (bFound)
             {
                 this.buttonHolidayAdd.Enabled = false;
                 this.buttonHolidayEdit.Enabled = true;
@@ -2128,17 +2128,17 @@ namespace NVRClient
             }
         }
 
-        private void AlarmSetting_Enable(bool flag)
+        private void AlarmSetting_Enable(bool bEnable)
         {
             if (base.InvokeRequired)
             {
                 AlarmSetting_Enable_Invoke method = new AlarmSetting_Enable_Invoke(this.AlarmSetting_Enable);
-                base.Invoke(method, new object[] { flag });
+                base.Invoke(method, new object[] { bEnable });
             }
             else
             {
-                this.comboBoxPre.Enabled = flag;
-                this.comboBoxPost.Enabled = flag;
+                this.comboBoxPre.Enabled = bEnable;
+                this.comboBoxPost.Enabled = bEnable;
             }
         }
 
@@ -2342,7 +2342,7 @@ namespace NVRClient
         /// <summary>
         /// Delegates used to marshal calls onto the UI thread through Invoke.
         /// </summary>
-        private delegate void AlarmSetting_Enable_Invoke(bool flag);
+        private delegate void AlarmSetting_Enable_Invoke(bool bEnable);
 
         private delegate void ControlUsed_Invoke(bool bUsed);
 
