@@ -866,13 +866,13 @@ namespace NVRClient
             }
         }
 
-        private int checkUserPermission(Server.Server s, string strSelectServerName)
+        private int checkUserPermission(Server.Server s, string strSelectedUserID)
         {
             if (s.ServerID == "root")
             {
                 return 0;
             }
-            else if(s.ServerID == strSelectServerName)
+            else if(s.ServerID == strSelectedUserID)
             {
                 return 1;
             }
@@ -898,9 +898,9 @@ namespace NVRClient
             }
             if (selectedRow.Count == 0)
                 return;
-            string strSelectServerName = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
-            int by = checkUserPermission(main.SelectedServer, strSelectServerName);
-            if (by < 0)
+            string strSelectedUserID = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
+            int result = checkUserPermission(main.SelectedServer, strSelectedUserID);
+            if (result < 0)
             {
                 TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG_USER_CHECK_EDIT"));
                 return;
@@ -940,8 +940,8 @@ namespace NVRClient
 
             if (m_nSelectedList > 0 && selectedRow.Count > 0)
             {
-                string strSelectServerName = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
-                int result = checkUserPermission(main.SelectedServer, strSelectServerName);
+                string strSelectedUserID = dataGridViewUser.Rows[selectedRow[0].Index].Cells[1].Value.ToString();
+                int result = checkUserPermission(main.SelectedServer, strSelectedUserID);
                 if (result < 0)
                 {
                     TopMostMessageBox.Show(Program.mainWnd.m_ResourceManager.GetString("MSG_USER_CHECK_DELETE"));
