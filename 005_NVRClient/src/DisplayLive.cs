@@ -1366,7 +1366,7 @@ namespace NVRClient
                 }
             }
 
-            int block;
+            int nRows;
             switch (viewMode)
             {
                 // Single view: the tile fills the panel. Each server's mask is set directly to
@@ -1407,53 +1407,53 @@ namespace NVRClient
                     }
                     break;
                 case 4: // 2 by 2
-                    block = 2;
+                    nRows = 2;
                     int nColumns = 2;
-                    generateRect(viewMode, block, nColumns, view4Layout);
+                    generateRect(viewMode, nRows, nColumns, view4Layout);
                     break;
                 case 6: // 2 by 3
-                    block = 2;
+                    nRows = 2;
                     nColumns = 3;
-                    generateRect(viewMode, block, nColumns, view6Layout);
+                    generateRect(viewMode, nRows, nColumns, view6Layout);
                     break;
                 case 8:
-                    block = 4;
+                    nRows = 4;
                     nColumns = 4;
-                    generateRect(viewMode, block, nColumns, view8Layout);
+                    generateRect(viewMode, nRows, nColumns, view8Layout);
                     break;
                 case 9:
-                    block = 3;
+                    nRows = 3;
                     nColumns = 3;
-                    generateRect(viewMode, block, nColumns, view9Layout);
+                    generateRect(viewMode, nRows, nColumns, view9Layout);
 
                     break;
                 case 10:
-                    block = 4;
+                    nRows = 4;
                     nColumns = 4;
-                    generateRect(viewMode, block, nColumns, view10Layout);
+                    generateRect(viewMode, nRows, nColumns, view10Layout);
 
                     break;
                 case 12:
-                    block = 3;
+                    nRows = 3;
                     nColumns = 4;
-                    generateRect(viewMode, block, nColumns, view12Layout);
+                    generateRect(viewMode, nRows, nColumns, view12Layout);
 
                     break;
 
                 case 16: // 4 by 4
-                    block = 4;
+                    nRows = 4;
                     nColumns = 4;
-                    generateRect(viewMode, block, nColumns, view16Layout);
+                    generateRect(viewMode, nRows, nColumns, view16Layout);
                     break;
                 case 25: // 5 by 5
-                    block = 5;
+                    nRows = 5;
                     nColumns = 5;
-                    generateRect(viewMode, block, nColumns, view25Layout);
+                    generateRect(viewMode, nRows, nColumns, view25Layout);
                     break;
                 case 32: // 6 by 6
-                    block = 6;
+                    nRows = 6;
                     nColumns = 6;
-                    generateRect(viewMode, block, nColumns, view33Layout);
+                    generateRect(viewMode, nRows, nColumns, view33Layout);
                     break;
                 default:
                     break;
