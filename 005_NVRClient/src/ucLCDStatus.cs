@@ -111,7 +111,7 @@ namespace NVRClient
             catch (Exception ex)
             {
                 DebugView.Out(ex.Message + Environment.NewLine + ex.StackTrace);
-                Program.mainWnd.m_bNeedRestart++;
+                Program.mainWnd.m_nNeedRestart++;
             }
 
             return null;
