@@ -103,15 +103,15 @@ namespace NVRClient
 
                 //convert the header and the xml to a byte array so it can be written to the
                 //file stream
-                UTF8Encoding temp = new UTF8Encoding(true);
-                Byte[] encodedHeader = temp.GetBytes(header);
+                UTF8Encoding encoding = new UTF8Encoding(true);
+                Byte[] encodedHeader = encoding.GetBytes(header);
 
                 //write the header
                 fileStream.Write(encodedHeader, 0, encodedHeader.Length);
 
                 // XElement.ToString omits the XML declaration, which is why the header is written
                 // by hand before it.
-                Byte[] encodedBytes = temp.GetBytes(xml.ToString());
+                Byte[] encodedBytes = encoding.GetBytes(xml.ToString());
 
                 //write the xml
                 fileStream.Write(encodedBytes, 0, encodedBytes.Length);
