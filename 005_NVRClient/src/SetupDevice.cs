@@ -1036,7 +1036,7 @@ namespace NVRClient
             }
             else if (e.KeyCode == Keys.Delete)
             {
-                this.button_Remove_Click_1(null, null);
+                this.button_Remove_Click(null, null);
             }
         }
 
@@ -1242,7 +1242,7 @@ namespace NVRClient
         /// "1223Mode=3&amp;ChNo=2,5," with a trailing comma. A non-empty name box is required even
         /// though only channel numbers are sent.
         /// </summary>
-        private void button_Remove_Click_1(object sender, EventArgs e)
+        private void button_Remove_Click(object sender, EventArgs e)
         {
             if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
@@ -1285,7 +1285,7 @@ namespace NVRClient
         /// Edits the first selected row only, keeping its ChNo, so edit never changes a channel
         /// number.
         /// </summary>
-        private void button_Edit_Click_1(object sender, EventArgs e)
+        private void button_Edit_Click(object sender, EventArgs e)
         {
             if (!this.main.CheckPermissionServer(this.main.SelectedServer, (int)NVRClient_UserRight.NVRCLIENT_USERRIGHT_DEVICE_SETUP))
             {
@@ -1734,7 +1734,7 @@ namespace NVRClient
             this.button_Remove.TabIndex = 10;
             this.button_Remove.Text = "Remove";
             this.button_Remove.UseVisualStyleBackColor = true;
-            this.button_Remove.Click += new EventHandler(this.button_Remove_Click_1);
+            this.button_Remove.Click += new EventHandler(this.button_Remove_Click);
             this.button_Edit.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.button_Edit.Font = new Font("Gulim", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.button_Edit.Location = new Point(0x76, 0x9b);
@@ -1743,7 +1743,7 @@ namespace NVRClient
             this.button_Edit.TabIndex = 9;
             this.button_Edit.Text = "Edit";
             this.button_Edit.UseVisualStyleBackColor = true;
-            this.button_Edit.Click += new EventHandler(this.button_Edit_Click_1);
+            this.button_Edit.Click += new EventHandler(this.button_Edit_Click);
             this.button_Add.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.button_Add.Font = new Font("Gulim", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.button_Add.Location = new Point(20, 0x9b);

@@ -244,7 +244,7 @@ namespace NVRClient
             this.timer.Interval = 0x7530;
         }
 
-        private void buttonApply_Click_1(object sender, EventArgs e)
+        private void buttonApply_Click(object sender, EventArgs e)
         {
             if ((this.main.SelectedServer == null) || !this.main.SelectedServer.bConnected)
             {
@@ -1485,7 +1485,7 @@ namespace NVRClient
             this.buttonApply.TabIndex = 0x11;
             this.buttonApply.Text = "적용";
             this.buttonApply.UseVisualStyleBackColor = true;
-            this.buttonApply.Click += new EventHandler(this.buttonApply_Click_1);
+            this.buttonApply.Click += new EventHandler(this.buttonApply_Click);
             this.buttonApplyAll.Location = new Point(0x12, 0x99);
             this.buttonApplyAll.Name = "buttonApplyAll";
             this.buttonApplyAll.Size = new Size(0x48, 0x19);

@@ -118,7 +118,7 @@ namespace NVRClient
             this.buttonRefresh.TabIndex = 7;
             this.buttonRefresh.Text = "Tree Refresh";
             this.buttonRefresh.UseVisualStyleBackColor = true;
-            this.buttonRefresh.Click += new System.EventHandler(this.buttonRefresh_Click_1);
+            this.buttonRefresh.Click += new System.EventHandler(this.buttonRefresh_Click);
             // 
             // labelSubUserPermission
             // 

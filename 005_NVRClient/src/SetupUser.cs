@@ -771,7 +771,7 @@ namespace NVRClient
         }
 
         // user refresh
-        private void buttonRefresh_Click_1(object sender, EventArgs e)
+        private void buttonRefresh_Click(object sender, EventArgs e)
         {
             DataGridViewSelectedRowCollection selectedRow = dataGridViewUser.SelectedRows;
             if (selectedRow.Count > 0)
