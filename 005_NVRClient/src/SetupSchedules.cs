@@ -1689,29 +1689,29 @@ namespace NVRClient
             {
                 this.xmlDoc.Load(path);
                 XmlNodeList list = this.xmlDoc.SelectNodes("/schedules/schedule");
-                int num = this.m_nSchedulesInfoCount;
-                string[] strArray = new string[list.Count];
-                string[] strArray2 = new string[list.Count];
-                int num2 = 0;
+                int nFields = this.m_nSchedulesInfoCount;
+                string[] arrChannels = new string[list.Count];
+                string[] arrNames = new string[list.Count];
+                int nNode = 0;
                 foreach (XmlNode node in list)
                 {
-                    string[] strArray3 = new string[num];
-                    for (int i = 0; i < num; i++)
+                    string[] arrFields = new string[nFields];
+                    for (int i = 0; i < nFields; i++)
                     {
                         // Every schedule element needs all fourteen children. A missing one makes
                         // the indexer return null, and InnerText then throws.
-                        strArray3[i] = node[this.m_strXMLNode[i]].InnerText;
+                        arrFields[i] = node[this.m_strXMLNode[i]].InnerText;
                     }
-                    strArray[num2] = strArray3[0];
-                    strArray2[num2] = strArray3[1];
-                    num2++;
+                    arrChannels[nNode] = arrFields[0];
+                    arrNames[nNode] = arrFields[1];
+                    nNode++;
                 }
                 this.comboBoxChannel.Items.Clear();
                 this.comboName.Items.Clear();
                 for (int j = 0; j < list.Count; j++)
                 {
-                    this.comboBoxChannel.Items.Add(strArray[j]);
-                    this.comboName.Items.Add(strArray2[j]);
+                    this.comboBoxChannel.Items.Add(arrChannels[j]);
+                    this.comboName.Items.Add(arrNames[j]);
                 }
                 // An empty file leaves both combos empty with nothing selected.
                 if (list.Count != 0)
@@ -1737,10 +1737,10 @@ namespace NVRClient
                 }
                 // The XPath must match the element name exactly as spelled in schedule.xml.
                 list = this.xmlDoc.SelectNodes("/schedules/hoilday");
-                num2 = 0;
+                nNode = 0;
                 foreach (XmlNode node2 in list)
                 {
-                    if (num2 == 0)
+                    if (nNode == 0)
                     {
                         // The array is sized from the child count of the first hoilday element.
                         // Later elements write into the same rows starting at 0.
@@ -1751,13 +1751,13 @@ namespace NVRClient
                         // A child element name holds three parts split on '_'. For example
                         // "Mon_0315_1" gives weekday "Mon", date "0315" and repeat type "1". An
                         // element name with fewer than three parts makes the indexing below throw.
-                        string[] strArray4 = node2.ChildNodes[k].Name.ToString().Split(new char[] { '_' });
-                        this.m_strHoliday[k, 0] = strArray4[1];
-                        this.m_strHoliday[k, 1] = strArray4[0];
-                        this.m_strHoliday[k, 2] = strArray4[2];
+                        string[] arrParts = node2.ChildNodes[k].Name.ToString().Split(new char[] { '_' });
+                        this.m_strHoliday[k, 0] = arrParts[1];
+                        this.m_strHoliday[k, 1] = arrParts[0];
+                        this.m_strHoliday[k, 2] = arrParts[2];
                         this.m_strHoliday[k, 3] = node2.ChildNodes[k].InnerText;
                     }
-                    num2++;
+                    nNode++;
                 }
                 // Reopens the month last shown in the calendar, or the current month the first
                 // time.
@@ -1917,30 +1917,30 @@ namespace NVRClient
         /// </summary>
         private void ScheduleResize()
         {
-            int num = 0x19;
+            int nCellSize = 0x19;
             for (int i = 1; i < this.dataGridViewSchedule.Columns.Count; i++)
             {
-                this.dataGridViewSchedule.Columns[i].Width = num;
-                this.dataGridViewHol.Columns[i].Width = num;
+                this.dataGridViewSchedule.Columns[i].Width = nCellSize;
+                this.dataGridViewHol.Columns[i].Width = nCellSize;
             }
-            int num3 = this.dataGridViewSchedule.Size.Width;
+            int nDayWidth = this.dataGridViewSchedule.Size.Width;
             for (int j = 0; j < this.dataGridViewSchedule.Columns.Count; j++)
             {
                 if (this.dataGridViewSchedule.Columns[j].Name != "Day")
                 {
-                    num3 -= this.dataGridViewSchedule.Columns[j].Width;
+                    nDayWidth -= this.dataGridViewSchedule.Columns[j].Width;
                 }
             }
-            this.dataGridViewSchedule.Columns[0].Width = num3 - 3;
+            this.dataGridViewSchedule.Columns[0].Width = nDayWidth - 3;
             for (int k = 0; k < this.dataGridViewSchedule.Rows.Count; k++)
             {
-                this.dataGridViewSchedule.Rows[k].Height = num;
+                this.dataGridViewSchedule.Rows[k].Height = nCellSize;
             }
             this.dataGridViewSchedule.Size = new Size(this.dataGridViewSchedule.Size.Width, 0xc3);
             // The holiday grid uses the same widths, so its hours line up under the schedule grid.
-            this.dataGridViewHol.Columns[0].Width = num3 - 3;
-            this.dataGridViewHol.Rows[0].Height = num;
-            this.dataGridViewHol.Size = new Size(this.dataGridViewSchedule.Size.Width, num);
+            this.dataGridViewHol.Columns[0].Width = nDayWidth - 3;
+            this.dataGridViewHol.Rows[0].Height = nCellSize;
+            this.dataGridViewHol.Size = new Size(this.dataGridViewSchedule.Size.Width, nCellSize);
             // Places the holiday row 5 px below the schedule grid.
             this.dataGridViewHol.Location = new Point(this.dataGridViewSchedule.Location.X, (this.dataGridViewSchedule.Location.Y + this.dataGridViewSchedule.Size.Height) + 5);
         }
@@ -2168,51 +2168,51 @@ namespace NVRClient
                         return;
                     }
                 }
-                string str = this.textBoxName.Text;
+                string strName = this.textBoxName.Text;
                 // textBoxDate must hold "label,M/D" as written by DaySelected or the list click.
-                // Without a comma, strArray[1] is out of range.
-                string[] strArray = this.textBoxDate.Text.Split(new char[] { ',' });
-                string[] strArray2 = strArray[1].Split(new char[] { '/' });
-                int num2 = 0;
-                int num3 = 0;
-                int.TryParse(strArray2[0], out num2);
-                int.TryParse(strArray2[1], out num3);
+                // Without a comma, arrDate[1] is out of range.
+                string[] arrDate = this.textBoxDate.Text.Split(new char[] { ',' });
+                string[] arrMonthDay = arrDate[1].Split(new char[] { '/' });
+                int nMonth = 0;
+                int nDay = 0;
+                int.TryParse(arrMonthDay[0], out nMonth);
+                int.TryParse(arrMonthDay[1], out nDay);
                 // Month and day are padded to two digits each, so 3/15 gives "0315", the same MMDD
                 // form read from the file.
-                string str2 = string.Format("{0:00}", num2) + string.Format("{0:00}", num3);
-                string str3 = "";
-                if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                string strMMDD = string.Format("{0:00}", nMonth) + string.Format("{0:00}", nDay);
+                string strWeekday = "";
+                if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                 {
-                    str3 = "Sun";
+                    strWeekday = "Sun";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                 {
-                    str3 = "Mon";
+                    strWeekday = "Mon";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                 {
-                    str3 = "Tue";
+                    strWeekday = "Tue";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                 {
-                    str3 = "Wed";
+                    strWeekday = "Wed";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                 {
-                    str3 = "Thu";
+                    strWeekday = "Thu";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                 {
-                    str3 = "Fri";
+                    strWeekday = "Fri";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                 {
-                    str3 = "Sat";
+                    strWeekday = "Sat";
                 }
                 // Example: "1229Add,Mon,0315,1,New Year". The repeat type is SelectedIndex + 1, so
                 // yearly, monthly and weekly become 1, 2 and 3, the same codes stored in the file.
                 // The name is the last field and follows four commas.
-                string s = "1229Add," + str3 + "," + str2 + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + str;
+                string s = "1229Add," + strWeekday + "," + strMMDD + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + strName;
                 // Holiday commands go out as raw UTF-8 bytes on the server socket, not through
                 // Send_RelayCommand like the schedule.
                 byte[] bytes = Encoding.UTF8.GetBytes(s);
@@ -2237,43 +2237,43 @@ namespace NVRClient
             }
             else
             {
-                string[] strArray = this.textBoxDate.Text.Split(new char[] { ',' });
-                string[] strArray2 = strArray[1].Split(new char[] { '/' });
-                int num = 0;
-                int num2 = 0;
-                int.TryParse(strArray2[0], out num);
-                int.TryParse(strArray2[1], out num2);
-                string str = string.Format("{0:00}", num) + string.Format("{0:00}", num2);
-                string str2 = "";
-                if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                string[] arrDate = this.textBoxDate.Text.Split(new char[] { ',' });
+                string[] arrMonthDay = arrDate[1].Split(new char[] { '/' });
+                int nMonth = 0;
+                int nDay = 0;
+                int.TryParse(arrMonthDay[0], out nMonth);
+                int.TryParse(arrMonthDay[1], out nDay);
+                string strMMDD = string.Format("{0:00}", nMonth) + string.Format("{0:00}", nDay);
+                string strWeekday = "";
+                if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                 {
-                    str2 = "Sun";
+                    strWeekday = "Sun";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                 {
-                    str2 = "Mon";
+                    strWeekday = "Mon";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                 {
-                    str2 = "Tue";
+                    strWeekday = "Tue";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                 {
-                    str2 = "Wed";
+                    strWeekday = "Wed";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                 {
-                    str2 = "Thu";
+                    strWeekday = "Thu";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                 {
-                    str2 = "Fri";
+                    strWeekday = "Fri";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                 {
-                    str2 = "Sat";
+                    strWeekday = "Sat";
                 }
-                string s = "1229Edt," + str2 + "," + str + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + this.textBoxName.Text;
+                string s = "1229Edt," + strWeekday + "," + strMMDD + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + this.textBoxName.Text;
                 byte[] bytes = Encoding.UTF8.GetBytes(s);
                 NetRS.NET_SendCommand(this.main.SelectedServer.SockIdx, bytes, bytes.Length);
                 this.ControlUsed(false);
@@ -2296,43 +2296,43 @@ namespace NVRClient
             }
             else
             {
-                string[] strArray = this.textBoxDate.Text.Split(new char[] { ',' });
-                string[] strArray2 = strArray[1].Split(new char[] { '/' });
-                int num = 0;
-                int num2 = 0;
-                int.TryParse(strArray2[0], out num);
-                int.TryParse(strArray2[1], out num2);
-                string str = string.Format("{0:00}", num) + string.Format("{0:00}", num2);
-                string str2 = "";
-                if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                string[] arrDate = this.textBoxDate.Text.Split(new char[] { ',' });
+                string[] arrMonthDay = arrDate[1].Split(new char[] { '/' });
+                int nMonth = 0;
+                int nDay = 0;
+                int.TryParse(arrMonthDay[0], out nMonth);
+                int.TryParse(arrMonthDay[1], out nDay);
+                string strMMDD = string.Format("{0:00}", nMonth) + string.Format("{0:00}", nDay);
+                string strWeekday = "";
+                if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                 {
-                    str2 = "Sun";
+                    strWeekday = "Sun";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                 {
-                    str2 = "Mon";
+                    strWeekday = "Mon";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                 {
-                    str2 = "Tue";
+                    strWeekday = "Tue";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                 {
-                    str2 = "Wed";
+                    strWeekday = "Wed";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                 {
-                    str2 = "Thu";
+                    strWeekday = "Thu";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                 {
-                    str2 = "Fri";
+                    strWeekday = "Fri";
                 }
-                else if (strArray[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                else if (arrDate[0] == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                 {
-                    str2 = "Sat";
+                    strWeekday = "Sat";
                 }
-                string s = "1229Rem," + str2 + "," + str + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + this.textBoxName.Text;
+                string s = "1229Rem," + strWeekday + "," + strMMDD + "," + ((this.comboBoxSelect.SelectedIndex + 1)).ToString() + "," + this.textBoxName.Text;
                 byte[] bytes = Encoding.UTF8.GetBytes(s);
                 NetRS.NET_SendCommand(this.main.SelectedServer.SockIdx, bytes, bytes.Length);
                 this.ControlUsed(false);
