@@ -252,110 +252,110 @@ namespace NVRClient
             }
             else
             {
-                int num2;
-                int num3;
+                int rowIndex;
+                int columnIndex;
                 string pValue = "";
-                string str2 = "";
-                string str3 = "";
-                for (num2 = 0; num2 < this.dataGridViewSchedule.Rows.Count; num2++)
+                string strDays = "";
+                string strAlarm = "";
+                for (rowIndex = 0; rowIndex < this.dataGridViewSchedule.Rows.Count; rowIndex++)
                 {
-                    for (num3 = 0; num3 < this.dataGridViewSchedule.Columns.Count; num3++)
+                    for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Columns.Count; columnIndex++)
                     {
-                        if (num3 == 0)
+                        if (columnIndex == 0)
                         {
                             // Rows are identified by comparing the label with the same resource
                             // strings used in the constructor, so those labels must stay distinct.
                             // Sunday to Saturday become W1 to W7, and the 24 hour digits of each
                             // row follow its marker.
-                            if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                            if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                             {
-                                str2 = str2 + "&W1=";
+                                strDays = strDays + "&W1=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                             {
-                                str2 = str2 + "&W2=";
+                                strDays = strDays + "&W2=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                             {
-                                str2 = str2 + "&W3=";
+                                strDays = strDays + "&W3=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                             {
-                                str2 = str2 + "&W4=";
+                                strDays = strDays + "&W4=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                             {
-                                str2 = str2 + "&W5=";
+                                strDays = strDays + "&W5=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                             {
-                                str2 = str2 + "&W6=";
+                                strDays = strDays + "&W6=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                             {
-                                str2 = str2 + "&W7=";
+                                strDays = strDays + "&W7=";
                             }
                         }
-                        else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Style.BackColor == Color.Orange)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.Orange)
                         {
-                            str2 = str2 + "1";
+                            strDays = strDays + "1";
                         }
-                        else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Style.BackColor == Color.GreenYellow)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.GreenYellow)
                         {
-                            str2 = str2 + "2";
+                            strDays = strDays + "2";
                         }
-                        else if (this.dataGridViewSchedule.Rows[num2].Cells[num3].Style.BackColor == Color.Gray)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.Gray)
                         {
-                            str2 = str2 + "3";
+                            strDays = strDays + "3";
                         }
                         else
                         {
-                            str2 = str2 + "0";
+                            strDays = strDays + "0";
                         }
                     }
                 }
-                for (num3 = 0; num3 < this.dataGridViewHol.Columns.Count; num3++)
+                for (columnIndex = 0; columnIndex < this.dataGridViewHol.Columns.Count; columnIndex++)
                 {
-                    if (num3 == 0)
+                    if (columnIndex == 0)
                     {
-                        if (this.dataGridViewHol.Rows[0].Cells[num3].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL"))
+                        if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL"))
                         {
-                            str2 = str2 + "&HO=";
+                            strDays = strDays + "&HO=";
                         }
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num3].Style.BackColor == Color.Orange)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.Orange)
                     {
-                        str2 = str2 + "1";
+                        strDays = strDays + "1";
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num3].Style.BackColor == Color.GreenYellow)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.GreenYellow)
                     {
-                        str2 = str2 + "2";
+                        strDays = strDays + "2";
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num3].Style.BackColor == Color.Gray)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.Gray)
                     {
-                        str2 = str2 + "3";
+                        strDays = strDays + "3";
                     }
                     else
                     {
-                        str2 = str2 + "0";
+                        strDays = strDays + "0";
                     }
                 }
                 // Both enable flags are always sent as 1, whatever the recording mode.
-                str3 = str3 + "&PreEn=";
-                str3 = str3 + "1";
-                str3 = str3 + "&PreValue=" + this.comboBoxPre.Text;
-                str3 = str3 + "&PostEn=";
-                str3 = str3 + "1";
-                int num4 = 0;
-                int.TryParse(this.comboBoxPost.Text, out num4);
+                strAlarm = strAlarm + "&PreEn=";
+                strAlarm = strAlarm + "1";
+                strAlarm = strAlarm + "&PreValue=" + this.comboBoxPre.Text;
+                strAlarm = strAlarm + "&PostEn=";
+                strAlarm = strAlarm + "1";
+                int nPost = 0;
+                int.TryParse(this.comboBoxPost.Text, out nPost);
                 // The value sent is the shown post-alarm plus one: "5" sends PostValue=6.
                 // DisplayTable maps both 5 and 6 back to the "5" item, so either form reads back
                 // the same way.
-                str3 = str3 + "&PostValue=" + (num4 + 1).ToString();
+                strAlarm = strAlarm + "&PostValue=" + (nPost + 1).ToString();
                 // Example of the finished string: "1228&ChNo=3&W1=<24 digits>...&W7=<24
                 // digits>&HO=<24 digits>&PreEn=1&PreValue=2&PostEn=1&PostValue=6". The channel
                 // number is the combo text, not its index.
-                pValue = "1228&ChNo=" + this.comboBoxChannel.Text + str2 + str3;
+                pValue = "1228&ChNo=" + this.comboBoxChannel.Text + strDays + strAlarm;
                 this.m_nSelectChannel = this.comboBoxChannel.SelectedIndex;
                 this.main.SelectedServer.RequestXml = "schedule.xml";
                 this.main.netCmd.Send_RelayCommand(this.main.SelectedServer, pValue);
@@ -372,100 +372,100 @@ namespace NVRClient
             else
             {
                 int rowIndex;
-                int num2;
+                int columnIndex;
                 string pValue = "";
-                string str2 = "";
-                string str3 = "";
+                string strDays = "";
+                string strAlarm = "";
                 for (rowIndex = 0; rowIndex < this.dataGridViewSchedule.Rows.Count; rowIndex++)
                 {
-                    for (num2 = 0; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
+                    for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Columns.Count; columnIndex++)
                     {
-                        if (num2 == 0)
+                        if (columnIndex == 0)
                         {
-                            if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
+                            if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN"))
                             {
-                                str2 = str2 + "&W1=";
+                                strDays = strDays + "&W1=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON"))
                             {
-                                str2 = str2 + "&W2=";
+                                strDays = strDays + "&W2=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE"))
                             {
-                                str2 = str2 + "&W3=";
+                                strDays = strDays + "&W3=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED"))
                             {
-                                str2 = str2 + "&W4=";
+                                strDays = strDays + "&W4=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU"))
                             {
-                                str2 = str2 + "&W5=";
+                                strDays = strDays + "&W5=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI"))
                             {
-                                str2 = str2 + "&W6=";
+                                strDays = strDays + "&W6=";
                             }
-                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
+                            else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT"))
                             {
-                                str2 = str2 + "&W7=";
+                                strDays = strDays + "&W7=";
                             }
                         }
-                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.Orange)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.Orange)
                         {
-                            str2 = str2 + "1";
+                            strDays = strDays + "1";
                         }
-                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.GreenYellow)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.GreenYellow)
                         {
-                            str2 = str2 + "2";
+                            strDays = strDays + "2";
                         }
-                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[num2].Style.BackColor == Color.Gray)
+                        else if (this.dataGridViewSchedule.Rows[rowIndex].Cells[columnIndex].Style.BackColor == Color.Gray)
                         {
-                            str2 = str2 + "3";
+                            strDays = strDays + "3";
                         }
                         else
                         {
-                            str2 = str2 + "0";
+                            strDays = strDays + "0";
                         }
                     }
                 }
-                for (num2 = 0; num2 < this.dataGridViewHol.Columns.Count; num2++)
+                for (columnIndex = 0; columnIndex < this.dataGridViewHol.Columns.Count; columnIndex++)
                 {
-                    if (num2 == 0)
+                    if (columnIndex == 0)
                     {
-                        if (this.dataGridViewHol.Rows[0].Cells[num2].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL"))
+                        if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Value.ToString() == Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL"))
                         {
-                            str2 = str2 + "&HO=";
+                            strDays = strDays + "&HO=";
                         }
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num2].Style.BackColor == Color.Orange)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.Orange)
                     {
-                        str2 = str2 + "1";
+                        strDays = strDays + "1";
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num2].Style.BackColor == Color.GreenYellow)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.GreenYellow)
                     {
-                        str2 = str2 + "2";
+                        strDays = strDays + "2";
                     }
-                    else if (this.dataGridViewHol.Rows[0].Cells[num2].Style.BackColor == Color.Gray)
+                    else if (this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor == Color.Gray)
                     {
-                        str2 = str2 + "3";
+                        strDays = strDays + "3";
                     }
                     else
                     {
-                        str2 = str2 + "0";
+                        strDays = strDays + "0";
                     }
                 }
-                str3 = str3 + "&PreEn=";
-                str3 = str3 + "1";
-                str3 = str3 + "&PreValue=" + this.comboBoxPre.Text;
-                str3 = str3 + "&PostEn=";
-                str3 = str3 + "1";
-                int num3 = 0;
-                int.TryParse(this.comboBoxPost.Text, out num3);
-                str3 = str3 + "&PostValue=" + (num3 + 1).ToString();
+                strAlarm = strAlarm + "&PreEn=";
+                strAlarm = strAlarm + "1";
+                strAlarm = strAlarm + "&PreValue=" + this.comboBoxPre.Text;
+                strAlarm = strAlarm + "&PostEn=";
+                strAlarm = strAlarm + "1";
+                int nPost = 0;
+                int.TryParse(this.comboBoxPost.Text, out nPost);
+                strAlarm = strAlarm + "&PostValue=" + (nPost + 1).ToString();
                 // ChNo=0 replaces the selected channel number; this is the only difference from
                 // the Apply string.
-                pValue = "1228&ChNo=0" + str2 + str3;
+                pValue = "1228&ChNo=0" + strDays + strAlarm;
                 this.m_nSelectChannel = this.comboBoxChannel.SelectedIndex;
                 this.main.SelectedServer.RequestXml = "schedule.xml";
                 this.main.netCmd.Send_RelayCommand(this.main.SelectedServer, pValue);
