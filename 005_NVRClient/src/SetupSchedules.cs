@@ -647,16 +647,16 @@ namespace NVRClient
         {
             if (e.RowIndex >= 0)
             {
-                int num2;
+                int nRow;
                 // The holiday is looked up by its name in column 2; Add keeps names unique, so the
                 // first match is the one clicked.
-                string str = this.dataGridViewHoliday[2, e.RowIndex].Value.ToString();
+                string strName = this.dataGridViewHoliday[2, e.RowIndex].Value.ToString();
                 int index = -1;
-                for (num2 = 0; num2 < this.m_strHoliday.GetLength(0); num2++)
+                for (nRow = 0; nRow < this.m_strHoliday.GetLength(0); nRow++)
                 {
-                    if (this.m_strHoliday[num2, 3] == str)
+                    if (this.m_strHoliday[nRow, 3] == strName)
                     {
-                        index = num2;
+                        index = nRow;
                         break;
                     }
                 }
@@ -664,53 +664,53 @@ namespace NVRClient
                 {
                     // "0315" becomes "03-15", which splits into month 3 and day 15. The date must
                     // therefore be exactly four digits with month first.
-                    string str2 = this.m_strHoliday[index, 0].Insert(2, "-");
-                    string[] strArray = str2.Split(new char[] { '-' });
+                    string strMonthDay = this.m_strHoliday[index, 0].Insert(2, "-");
+                    string[] arrMonthDay = strMonthDay.Split(new char[] { '-' });
                     int month = 0;
                     int day = 0;
-                    int.TryParse(strArray[0], out month);
-                    int.TryParse(strArray[1], out day);
+                    int.TryParse(arrMonthDay[0], out month);
+                    int.TryParse(arrMonthDay[1], out day);
                     Pabo.Calendar.DateItem item = new Pabo.Calendar.DateItem {
                         // February 29 falls on the 28th in a year without it.
                         Date = new DateTime(DateTime.Now.Year, month, Math.Min(day, DateTime.DaysInMonth(DateTime.Now.Year, month)))
                     };
-                    string str3 = "";
+                    string strWeekday = "";
                     if (this.m_strHoliday[index, 1] == "Sun")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
                     }
                     else if (this.m_strHoliday[index, 1] == "Mon")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
                     }
                     else if (this.m_strHoliday[index, 1] == "Tue")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
                     }
                     else if (this.m_strHoliday[index, 1] == "Wed")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
                     }
                     else if (this.m_strHoliday[index, 1] == "Thu")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
                     }
                     else if (this.m_strHoliday[index, 1] == "Fri")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
                     }
                     else if (this.m_strHoliday[index, 1] == "Sat")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
                     }
                     else if (this.m_strHoliday[index, 1] == "Hol")
                     {
-                        str3 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL");
+                        strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL");
                     }
                     // Uses the same "label,M/D" format as DaySelected so the Edit and Remove
                     // buttons can parse it back.
-                    string str4 = str3 + "," + month.ToString() + "/" + day.ToString();
-                    this.textBoxDate.Text = str4;
+                    string strDateText = strWeekday + "," + month.ToString() + "/" + day.ToString();
+                    this.textBoxDate.Text = strDateText;
                     this.textBoxName.Text = this.m_strHoliday[index, 3];
                     if (this.m_strHoliday[index, 2] == "1")
                     {
@@ -933,54 +933,54 @@ namespace NVRClient
                     for (int i = 0; i < this.m_strHoliday.GetLength(0); i++)
                     {
                         // Same MMDD split as elsewhere: "1225" gives month 12 and day 25.
-                        string str = this.m_strHoliday[i, 0].Insert(2, "-");
-                        string[] strArray = str.Split(new char[] { '-' });
+                        string strMonthDay = this.m_strHoliday[i, 0].Insert(2, "-");
+                        string[] arrMonthDay = strMonthDay.Split(new char[] { '-' });
                         int month = 0;
                         int day = 0;
-                        int.TryParse(strArray[0], out month);
-                        int.TryParse(strArray[1], out day);
+                        int.TryParse(arrMonthDay[0], out month);
+                        int.TryParse(arrMonthDay[1], out day);
                         if (this.m_strHoliday[i, 2] == "1")
                         {
-                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_YEAR"), str, this.m_strHoliday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_YEAR"), strMonthDay, this.m_strHoliday[i, 3] });
                         }
                         else if (this.m_strHoliday[i, 2] == "2")
                         {
                             // A monthly holiday lists only its day; a weekly one lists its weekday
                             // label. Every holiday is listed whatever the month.
-                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_MONTH"), strArray[1], this.m_strHoliday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_MONTH"), arrMonthDay[1], this.m_strHoliday[i, 3] });
                         }
                         else if (this.m_strHoliday[i, 2] == "3")
                         {
-                            string str2 = "";
+                            string strWeekday = "";
                             if (this.m_strHoliday[i, 1] == "Sun")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
                             }
                             else if (this.m_strHoliday[i, 1] == "Mon")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
                             }
                             else if (this.m_strHoliday[i, 1] == "Tue")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
                             }
                             else if (this.m_strHoliday[i, 1] == "Wed")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
                             }
                             else if (this.m_strHoliday[i, 1] == "Thu")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
                             }
                             else if (this.m_strHoliday[i, 1] == "Fri")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
                             }
                             else if (this.m_strHoliday[i, 1] == "Sat")
                             {
-                                str2 = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
+                                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
                             }
-                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_WEEK"), str2, this.m_strHoliday[i, 3] });
+                            this.dataGridViewHoliday.Rows.Add(new object[] { Program.mainWnd.m_ResourceManager.GetString("SU_CB_EVERY_WEEK"), strWeekday, this.m_strHoliday[i, 3] });
                         }
                         // Only holidays that fall in the shown month get a calendar mark. The mark
                         // colour encodes the repeat type, GreenYellow yearly, Blue monthly and
@@ -1003,8 +1003,8 @@ namespace NVRClient
                         {
                             // A monthly holiday is marked only when its day exists in this table's
                             // month length. For example, day 31 gets no mark in April.
-                            int[] numArray = new int[] { 0x1f, 0x1c, 0x1f, 30, 0x1f, 30, 0x1f, 0x1f, 30, 0x1f, 30, 0x1f };
-                            if (numArray[nInputMonth - 1] >= day)
+                            int[] arrDaysInMonth = new int[] { 0x1f, 0x1c, 0x1f, 30, 0x1f, 30, 0x1f, 0x1f, 30, 0x1f, 30, 0x1f };
+                            if (arrDaysInMonth[nInputMonth - 1] >= day)
                             {
                                 Pabo.Calendar.DateItem item2 = new Pabo.Calendar.DateItem();
                                 item2.Date = new DateTime(nInputYear, nInputMonth, day);
@@ -1019,7 +1019,7 @@ namespace NVRClient
                             Pabo.Calendar.DateItem item3 = new Pabo.Calendar.DateItem {
                                 Date = new DateTime(nInputYear, nInputMonth, 1)
                             };
-                            string str3 = this.m_strHoliday[i, 1];
+                            string strWeekdayKey = this.m_strHoliday[i, 1];
                             Pabo.Calendar.DateItem item4 = new Pabo.Calendar.DateItem {
                                 Date = new DateTime(nInputYear, nInputMonth, 1)
                             };
@@ -1030,7 +1030,7 @@ namespace NVRClient
                             {
                                 // Weekday keys in the file are the first three letters of the
                                 // English DayOfWeek name, such as "Tue".
-                                if (item4.Date.DayOfWeek.ToString().Substring(0, 3) == str3)
+                                if (item4.Date.DayOfWeek.ToString().Substring(0, 3) == strWeekdayKey)
                                 {
                                     Pabo.Calendar.DateItem item5 = new Pabo.Calendar.DateItem();
                                     item5.Date = new DateTime(nInputYear, nInputMonth, item4.Date.Day);
@@ -1061,9 +1061,9 @@ namespace NVRClient
             }
             else
             {
-                int num = 0;
-                int index = 0;
-                int num3 = -1;
+                int nRow = 0;
+                int nColumn = 0;
+                int nToday = -1;
                 DateTime now = DateTime.Now;
                 int hour = now.Hour;
                 string dayName = now.DayOfWeek.ToString();
@@ -1072,81 +1072,81 @@ namespace NVRClient
                 // English in every culture, so the three-letter compare does not depend on locale.
                 if (dayName == "Sun")
                 {
-                    num3 = 2;
+                    nToday = 2;
                 }
                 else if (dayName == "Mon")
                 {
-                    num3 = 3;
+                    nToday = 3;
                 }
                 else if (dayName == "Tue")
                 {
-                    num3 = 4;
+                    nToday = 4;
                 }
                 else if (dayName == "Wed")
                 {
-                    num3 = 5;
+                    nToday = 5;
                 }
                 else if (dayName == "Thu")
                 {
-                    num3 = 6;
+                    nToday = 6;
                 }
                 else if (dayName == "Fri")
                 {
-                    num3 = 7;
+                    nToday = 7;
                 }
                 else if (dayName == "Sat")
                 {
-                    num3 = 8;
+                    nToday = 8;
                 }
-                for (num = 0; num < this.dataGridViewSchedule.Rows.Count; num++)
+                for (nRow = 0; nRow < this.dataGridViewSchedule.Rows.Count; nRow++)
                 {
-                    for (index = 0; index < (this.dataGridViewSchedule.Columns.Count - 1); index++)
+                    for (nColumn = 0; nColumn < (this.dataGridViewSchedule.Columns.Count - 1); nColumn++)
                     {
-                        // data[num + 2] works because data[0] is ChNo, data[1] is CamName and
+                        // data[nRow + 2] works because data[0] is ChNo, data[1] is CamName and
                         // data[2..8] are Sun to Sat, the same order as the grid rows. Each day
                         // string needs at least 24 characters, one per hour; column index + 1
                         // skips the day label column.
-                        string str2 = data[num + 2].Substring(index, 1);
-                        if (str2 == "1")
+                        string strHourCode = data[nRow + 2].Substring(nColumn, 1);
+                        if (strHourCode == "1")
                         {
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.BackColor = Color.Orange;
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.SelectionBackColor = Color.Orange;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.BackColor = Color.Orange;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.SelectionBackColor = Color.Orange;
                         }
-                        else if (str2 == "2")
+                        else if (strHourCode == "2")
                         {
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.BackColor = Color.GreenYellow;
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.SelectionBackColor = Color.GreenYellow;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.BackColor = Color.GreenYellow;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.SelectionBackColor = Color.GreenYellow;
                         }
-                        else if (str2 == "3")
+                        else if (strHourCode == "3")
                         {
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.BackColor = Color.Gray;
-                            this.dataGridViewSchedule.Rows[num].Cells[index + 1].Style.SelectionBackColor = Color.Gray;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.BackColor = Color.Gray;
+                            this.dataGridViewSchedule.Rows[nRow].Cells[nColumn + 1].Style.SelectionBackColor = Color.Gray;
                         }
                     }
                 }
-                for (index = 0; index < (this.dataGridViewHol.Columns.Count - 1); index++)
+                for (nColumn = 0; nColumn < (this.dataGridViewHol.Columns.Count - 1); nColumn++)
                 {
-                    string str3 = data[9].Substring(index, 1);
-                    if (str3 == "1")
+                    string strHolCode = data[9].Substring(nColumn, 1);
+                    if (strHolCode == "1")
                     {
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.BackColor = Color.Orange;
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.SelectionBackColor = Color.Orange;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.BackColor = Color.Orange;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.SelectionBackColor = Color.Orange;
                     }
-                    else if (str3 == "2")
+                    else if (strHolCode == "2")
                     {
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.BackColor = Color.GreenYellow;
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.SelectionBackColor = Color.GreenYellow;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.BackColor = Color.GreenYellow;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.SelectionBackColor = Color.GreenYellow;
                     }
-                    else if (str3 == "3")
+                    else if (strHolCode == "3")
                     {
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.BackColor = Color.Gray;
-                        this.dataGridViewHol.Rows[0].Cells[index + 1].Style.SelectionBackColor = Color.Gray;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.BackColor = Color.Gray;
+                        this.dataGridViewHol.Rows[0].Cells[nColumn + 1].Style.SelectionBackColor = Color.Gray;
                     }
                 }
                 // The current hour on today's row decides which mode button starts checked. For
                 // example, Wednesday at 14:30 reads character 14 of data[5].
-                string str4 = data[num3].Substring(hour, 1);
-                if (str4 == "1")
+                string strNowCode = data[nToday].Substring(hour, 1);
+                if (strNowCode == "1")
                 {
                     // Setting Checked in code does not raise the Click handlers that toggle the
                     // alarm combos, so each branch sets their Enabled state here.
@@ -1154,13 +1154,13 @@ namespace NVRClient
                     this.comboBoxPre.Enabled = false;
                     this.comboBoxPost.Enabled = false;
                 }
-                else if (str4 == "2")
+                else if (strNowCode == "2")
                 {
                     this.radioButtonEvent.Checked = true;
                     this.comboBoxPre.Enabled = true;
                     this.comboBoxPost.Enabled = true;
                 }
-                else if (str4 == "3")
+                else if (strNowCode == "3")
                 {
                     this.radioButtonNon.Checked = true;
                     this.comboBoxPre.Enabled = false;
@@ -1780,43 +1780,43 @@ namespace NVRClient
         private void monthCalendar1_DaySelected(object sender, Pabo.Calendar.DaySelectedEventArgs e)
         {
             DateTime time = DateTime.Parse(e.Days[0]);
-            string str = "";
+            string strWeekday = "";
             if (time.DayOfWeek.ToString().Substring(0, 3) == "Sun")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SUN");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Mon")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_MON");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Tue")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_TUE");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Wed")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_WED");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Thu")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_THU");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Fri")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_FRI");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Sat")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_SAT");
             }
             else if (time.DayOfWeek.ToString().Substring(0, 3) == "Hol")
             {
-                str = Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL");
+                strWeekday = Program.mainWnd.m_ResourceManager.GetString("SU_LB_HOL");
             }
             // The "label,M/D" text written here is what Add, Edit and Remove split on ',' and '/'.
             // A weekday label containing either character would break that parse.
-            string str2 = str + "," + time.Month.ToString() + "/" + time.Day.ToString();
-            this.textBoxDate.Text = str2;
+            string strDateText = strWeekday + "," + time.Month.ToString() + "/" + time.Day.ToString();
+            this.textBoxDate.Text = strDateText;
             Pabo.Calendar.DateItem[] dateInfo = this.monthCalendar1.GetDateInfo(time);
             // An unmarked day offers only Add and clears the form.
             if (dateInfo.GetLength(0) == 0)
@@ -1846,17 +1846,17 @@ namespace NVRClient
                 // supply the name for a yearly date.
                 for (int i = 0; i < this.m_strHoliday.GetLength(0); i++)
                 {
-                    string str3 = this.m_strHoliday[i, 0].Insert(2, "-");
-                    string[] strArray = str3.Split(new char[] { '-' });
-                    int num2 = 0;
-                    int num3 = 0;
-                    int.TryParse(strArray[0], out num2);
-                    int.TryParse(strArray[1], out num3);
-                    if ((num2 == dateInfo[0].Date.Month) && (num3 == dateInfo[0].Date.Day))
+                    string strMonthDay = this.m_strHoliday[i, 0].Insert(2, "-");
+                    string[] arrMonthDay = strMonthDay.Split(new char[] { '-' });
+                    int nMonth = 0;
+                    int nDay = 0;
+                    int.TryParse(arrMonthDay[0], out nMonth);
+                    int.TryParse(arrMonthDay[1], out nDay);
+                    if ((nMonth == dateInfo[0].Date.Month) && (nDay == dateInfo[0].Date.Day))
                     {
                         this.textBoxName.Text = this.m_strHoliday[i, 3];
                     }
-                    else if (num3 == dateInfo[0].Date.Day)
+                    else if (nDay == dateInfo[0].Date.Day)
                     {
                         this.textBoxName.Text = this.m_strHoliday[i, 3];
                     }
