@@ -750,51 +750,51 @@ namespace NVRClient
         /// </summary>
         private void dataGridViewSchedule_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
-            int columnIndex = 0;
-            int num2 = 0;
+            int nIndex = 0;
+            int nColumn = 0;
             // The drag flag is set on press and cleared on mouse up or when the pointer leaves the
             // grid.
             this.m_bDragflag = true;
             if ((e.RowIndex == -1) && (e.ColumnIndex == 0))
             {
-                for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Rows.Count; columnIndex++)
+                for (nIndex = 0; nIndex < this.dataGridViewSchedule.Rows.Count; nIndex++)
                 {
                     // Column 0 holds the day label, so painting starts at column 1.
-                    for (num2 = 1; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
+                    for (nColumn = 1; nColumn < this.dataGridViewSchedule.Columns.Count; nColumn++)
                     {
                         if (this.radioButtonRecording.Checked)
                         {
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor = Color.Orange;
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.SelectionBackColor = Color.Orange;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.BackColor = Color.Orange;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.SelectionBackColor = Color.Orange;
                         }
                         else if (this.radioButtonEvent.Checked)
                         {
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor = Color.GreenYellow;
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.SelectionBackColor = Color.GreenYellow;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.BackColor = Color.GreenYellow;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.SelectionBackColor = Color.GreenYellow;
                         }
                         else if (this.radioButtonNon.Checked)
                         {
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.BackColor = Color.Gray;
-                            this.dataGridViewSchedule.Rows[columnIndex].Cells[num2].Style.SelectionBackColor = Color.Gray;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.BackColor = Color.Gray;
+                            this.dataGridViewSchedule.Rows[nIndex].Cells[nColumn].Style.SelectionBackColor = Color.Gray;
                         }
                     }
                 }
-                for (columnIndex = 1; columnIndex < this.dataGridViewHol.Columns.Count; columnIndex++)
+                for (nIndex = 1; nIndex < this.dataGridViewHol.Columns.Count; nIndex++)
                 {
                     if (this.radioButtonRecording.Checked)
                     {
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor = Color.Orange;
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.SelectionBackColor = Color.Orange;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.BackColor = Color.Orange;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.SelectionBackColor = Color.Orange;
                     }
                     else if (this.radioButtonEvent.Checked)
                     {
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor = Color.GreenYellow;
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.SelectionBackColor = Color.GreenYellow;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.BackColor = Color.GreenYellow;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.SelectionBackColor = Color.GreenYellow;
                     }
                     else if (this.radioButtonNon.Checked)
                     {
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.BackColor = Color.Gray;
-                        this.dataGridViewHol.Rows[0].Cells[columnIndex].Style.SelectionBackColor = Color.Gray;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.BackColor = Color.Gray;
+                        this.dataGridViewHol.Rows[0].Cells[nIndex].Style.SelectionBackColor = Color.Gray;
                     }
                 }
             }
@@ -802,26 +802,26 @@ namespace NVRClient
             {
                 if (this.radioButtonRecording.Checked)
                 {
-                    for (num2 = 1; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
+                    for (nColumn = 1; nColumn < this.dataGridViewSchedule.Columns.Count; nColumn++)
                     {
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.BackColor = Color.Orange;
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.SelectionBackColor = Color.Orange;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.BackColor = Color.Orange;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.SelectionBackColor = Color.Orange;
                     }
                 }
                 else if (this.radioButtonEvent.Checked)
                 {
-                    for (num2 = 1; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
+                    for (nColumn = 1; nColumn < this.dataGridViewSchedule.Columns.Count; nColumn++)
                     {
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.BackColor = Color.GreenYellow;
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.SelectionBackColor = Color.GreenYellow;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.BackColor = Color.GreenYellow;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.SelectionBackColor = Color.GreenYellow;
                     }
                 }
                 else if (this.radioButtonNon.Checked)
                 {
-                    for (num2 = 1; num2 < this.dataGridViewSchedule.Columns.Count; num2++)
+                    for (nColumn = 1; nColumn < this.dataGridViewSchedule.Columns.Count; nColumn++)
                     {
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.BackColor = Color.Gray;
-                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[num2].Style.SelectionBackColor = Color.Gray;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.BackColor = Color.Gray;
+                        this.dataGridViewSchedule.Rows[e.RowIndex].Cells[nColumn].Style.SelectionBackColor = Color.Gray;
                     }
                 }
             }
@@ -829,30 +829,30 @@ namespace NVRClient
             {
                 if (this.radioButtonRecording.Checked)
                 {
-                    for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Rows.Count; columnIndex++)
+                    for (nIndex = 0; nIndex < this.dataGridViewSchedule.Rows.Count; nIndex++)
                     {
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.BackColor = Color.Orange;
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Orange;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.BackColor = Color.Orange;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Orange;
                     }
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.BackColor = Color.Orange;
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Orange;
                 }
                 else if (this.radioButtonEvent.Checked)
                 {
-                    for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Rows.Count; columnIndex++)
+                    for (nIndex = 0; nIndex < this.dataGridViewSchedule.Rows.Count; nIndex++)
                     {
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.BackColor = Color.GreenYellow;
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.GreenYellow;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.BackColor = Color.GreenYellow;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.GreenYellow;
                     }
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.BackColor = Color.GreenYellow;
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.GreenYellow;
                 }
                 else if (this.radioButtonNon.Checked)
                 {
-                    for (columnIndex = 0; columnIndex < this.dataGridViewSchedule.Rows.Count; columnIndex++)
+                    for (nIndex = 0; nIndex < this.dataGridViewSchedule.Rows.Count; nIndex++)
                     {
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.BackColor = Color.Gray;
-                        this.dataGridViewSchedule.Rows[columnIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Gray;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.BackColor = Color.Gray;
+                        this.dataGridViewSchedule.Rows[nIndex].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Gray;
                     }
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.BackColor = Color.Gray;
                     this.dataGridViewHol.Rows[0].Cells[e.ColumnIndex].Style.SelectionBackColor = Color.Gray;
@@ -2044,9 +2044,9 @@ namespace NVRClient
         /// </summary>
         public void UpdateScheduleFile(NVRClient.Server.Server s, bool bDisplay)
         {
-            string str = "C:\\ProgramData\\\\NVR\\Remote\\" + s.IP + "_" + s.Port + @"\";
+            string strPath = "C:\\ProgramData\\\\NVR\\Remote\\" + s.IP + "_" + s.Port + @"\";
             this.DispServer = s;
-            str = str + "schedule.xml";
+            strPath = strPath + "schedule.xml";
             try
             {
                 if (bDisplay)
@@ -2060,7 +2060,7 @@ namespace NVRClient
                 }
                 if (bDisplay)
                 {
-                    this.LoadXML2Schedule(str);
+                    this.LoadXML2Schedule(strPath);
                 }
             }
             catch (Exception exception)
