@@ -1397,21 +1397,21 @@ namespace NVRClient
             }
             if (!this.m_bSortingFlagGrid1)
             {
-                bool flag = false;
+                bool bFlagNum = false;
                 if (e.ColumnIndex == 0)
                 {
-                    flag = true;
+                    bFlagNum = true;
                 }
-                this.dataGridView1.Sort(new RowComparer(SortOrder.Descending, e.ColumnIndex, flag));
+                this.dataGridView1.Sort(new RowComparer(SortOrder.Descending, e.ColumnIndex, bFlagNum));
                 this.m_bSortingFlagGrid1 = true;
                 return;
             }
-            bool flag2 = false;
+            bool bFlagNum2 = false;
             if (e.ColumnIndex == 0)
             {
-                flag2 = true;
+                bFlagNum2 = true;
             }
-            this.dataGridView1.Sort(new RowComparer(SortOrder.Ascending, e.ColumnIndex, flag2));
+            this.dataGridView1.Sort(new RowComparer(SortOrder.Ascending, e.ColumnIndex, bFlagNum2));
             this.m_bSortingFlagGrid1 = false;
         }
 
@@ -1423,21 +1423,21 @@ namespace NVRClient
             }
             if (!this.m_bSortingFlagGridSearch)
             {
-                bool flag = false;
+                bool bFlagNum = false;
                 if (e.ColumnIndex == 0)
                 {
-                    flag = true;
+                    bFlagNum = true;
                 }
-                this.dataGridViewSearch.Sort(new RowComparer(SortOrder.Descending, e.ColumnIndex, flag));
+                this.dataGridViewSearch.Sort(new RowComparer(SortOrder.Descending, e.ColumnIndex, bFlagNum));
                 this.m_bSortingFlagGridSearch = true;
                 return;
             }
-            bool flag2 = false;
+            bool bFlagNum2 = false;
             if (e.ColumnIndex == 0)
             {
-                flag2 = true;
+                bFlagNum2 = true;
             }
-            this.dataGridViewSearch.Sort(new RowComparer(SortOrder.Ascending, e.ColumnIndex, flag2));
+            this.dataGridViewSearch.Sort(new RowComparer(SortOrder.Ascending, e.ColumnIndex, bFlagNum2));
             this.m_bSortingFlagGridSearch = false;
         }
 
