@@ -20,7 +20,7 @@ namespace NVRClient.Live
             base.Dispose(disposing);
         }
 
-        #region Windows Form MoudleDesigner generated code
+        #region Windows Form Designer generated code
 
         /// <summary>
         /// Required method for Designer support - do not modify
