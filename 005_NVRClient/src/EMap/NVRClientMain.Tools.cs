@@ -127,7 +127,7 @@ namespace NVRClient
                 return null;
             string exe = Path.Combine(Application.StartupPath, "InstantPlayer.exe");
             if (!File.Exists(exe))
-                exe = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../004_InstantPlayer/bin/Debug/net48/InstantPlayer.exe"));
+                exe = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../InstantPlayer/bin/Debug/net48/InstantPlayer.exe"));
             string args = string.Format("Remote {0} {1} {2} {3} {4}", c.No, c.server.IP, c.server.Port, this.Left + 40, this.Top + 40);
             DebugView.Out("Search: " + exe + " " + args);
             try
