@@ -44,7 +44,7 @@ namespace NVR.Tests
             devices.Save(Xml + "device.xml");
             Directory.CreateDirectory(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\");
             devices.Save(@"C:\ProgramData\\NVR\Remote\127.0.0.1_" + Port + @"\device.xml");
-            Process.Start(new ProcessStartInfo("sh", Path.Combine(AppContext.BaseDirectory, "../../../../../005_NVRClient/prepare-run.sh")) { UseShellExecute = false, WorkingDirectory = Environment.CurrentDirectory }).WaitForExit();
+            Process.Start(new ProcessStartInfo("sh", Path.Combine(AppContext.BaseDirectory, "../../../../../NVRClient/prepare-run.sh")) { UseShellExecute = false, WorkingDirectory = Environment.CurrentDirectory }).WaitForExit();
         }
 
         /// <summary>
