@@ -1,4 +1,4 @@
-// Part of the NVR server stand-in: the UPnP side of the network the NVR plug-in (006 NVRPlugin)
+// Part of the NVR server stand-in: the UPnP side of the network the NVR plug-in (NVRPlugin)
 // searches. It stands in for the cameras on the LAN and for the NVR itself, which answer an SSDP
 // M-SEARCH with the LOCATION of their UPnP device description, and for the NVR's handling of
 // adddevice.txt (the plug-in's request to add a camera: the NVR adds it to device.xml and deletes
